@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CSLoginLoading : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+	
+	}
+}

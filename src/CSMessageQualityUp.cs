@@ -1,0 +1,66 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Shows an equipment upgrade, comparing the total of eight stats before and after.
+/// </summary>
+public class CSMessageQualityUp : MonoBehaviour
+{
+	public static CSMessageQualityUp s_instance;
+
+	public UIPanel m_Panel;
+
+	public CSUIItemListEntry m_BeforeObject;
+
+	public CSUIItemListEntry m_AfterObject;
+
+	public CSMessageQualityUpItem[] m_ContentItems;
+
+	private Action m_ClickOK;
+
+	private void Awake()
+	{
+		CSMessageQualityUp.s_instance = this;
+	}
+
+	private void Start()
+	{
+		base.gameObject.SetActive(false);
+	}
+
+	public void OnMessageDisplay(CSDatabase.InventoryInfo originalequip, CSDatabase.InventoryInfo afterequip, Action clickOK = null)
+	{
+		this.m_Panel.gameObject.SetActive(true);
+		CSUIsManager.s_SetChildList(base.gameObject, true);
+		CSUIsManager.s_PanelEffect(this.m_Panel, true, null, true);
+		this.m_BeforeObject.Init(originalequip, false);
+		this.m_BeforeObject.m_itemObject.SetFrame(originalequip.Quality, originalequip);
+		// The star count is applied only to the "before" item.
+		this.m_BeforeObject.m_itemObject.ShowStar(originalequip.m_lv);
+		this.m_AfterObject.Init(afterequip, false);
+		this.m_ClickOK = clickOK;
+		// The before total is computed from the owned item itself, while the after total comes
+		// from the target id alone, so its level is not included.
+		CSPropertyValue cSPropertyValue = CSDataCenter.CalculateEquipmentPropertyValue(originalequip, 0);
+		float num = cSPropertyValue.Jab + cSPropertyValue.Hook + cSPropertyValue.Upper + cSPropertyValue.Spirit + cSPropertyValue.Vigor + cSPropertyValue.Defense_Jab + cSPropertyValue.Defense_Hook + cSPropertyValue.Defense_Upper;
+		CSPropertyValue equipmentPropertyValue = CSDataCenter.GetEquipmentPropertyValue(afterequip.m_id, 0);
+		float num2 = equipmentPropertyValue.Jab + equipmentPropertyValue.Hook + equipmentPropertyValue.Upper + equipmentPropertyValue.Spirit + equipmentPropertyValue.Vigor + equipmentPropertyValue.Defense_Jab + equipmentPropertyValue.Defense_Hook + equipmentPropertyValue.Defense_Upper;
+		// Only the first content row is filled, with the totals truncated to int.
+		this.m_ContentItems[0].SetData(CSDatabase.PropertyCode.BloodAddition, (int)num, (int)num2, true);
+	}
+
+	public void ClickOK()
+	{
+		if (this.m_ClickOK != null)
+		{
+			this.m_ClickOK();
+		}
+		CSUIsManager.s_PanelEffect(this.m_Panel, false, new Holoville.HOTween.Core.TweenDelegate.TweenCallback(this.ClickOK_Finish), true);
+	}
+
+	public void ClickOK_Finish()
+	{
+		this.m_Panel.gameObject.SetActive(false);
+		CSUIsManager.s_SetChildList(base.gameObject, false);
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class CSResolutionScale : MonoBehaviour {
+
+    /// <summary>
+    /// Never assigned or read in this class.
+    /// </summary>
+    float m_manualHeight;
+
+	// Use this for initialization
+	void Start () {
+	}
+	
+
+}

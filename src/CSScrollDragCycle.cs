@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class CSScrollDragCycle : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

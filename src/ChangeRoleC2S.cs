@@ -1,0 +1,22 @@
+using UnityEngine;
+using System.Collections;
+
+public class ChangeRoleC2S : CSCommunication.Sender
+{
+    /// <summary>
+    /// With pseudo set, the reply is parsed locally and rid is ignored.
+    /// </summary>
+    public static void Send(string rid,Hashtable pseudo = null)
+    {
+        if(pseudo == null)
+        {
+            Hashtable param = new Hashtable();
+            param.Add(CSPacketKey.key_rid, rid);
+            SendPacket(typeof(ChangeRoleC2S).Name, param);
+        }
+        else
+        {
+            new ChangeRoleS2C().Parse(pseudo);
+        }
+    }
+}

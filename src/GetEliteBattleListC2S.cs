@@ -1,0 +1,22 @@
+using UnityEngine;
+using System.Collections;
+
+public class GetEliteBattleListC2S : CSCommunication.Sender
+{
+	/// <summary>
+	/// With pseudo set, the table is parsed locally and no request is sent.
+	/// </summary>
+	public static void Send(Hashtable pseudo = null)
+	{
+		if (pseudo == null)
+		{
+			Hashtable postData = new Hashtable();
+			
+			CSCommunication.SendPacket(typeof(GetEliteBattleListC2S).Name, postData, true);
+		}
+		else
+		{
+			new GetEliteBattleListS2C().Parse(pseudo);
+		}
+	}
+}

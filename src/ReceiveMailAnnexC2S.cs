@@ -1,0 +1,21 @@
+using System.Collections;
+
+public class ReceiveMailAnnexC2S : CSCommunication.Sender
+{
+    /// <summary>
+    /// serial is sent as a long under "serial"; a pseudo table is parsed as the reply instead.
+    /// </summary>
+    public static void Send(long serial, Hashtable pseudo = null)
+    {
+        if (pseudo == null)
+        {
+            Hashtable param = new Hashtable();
+            param.Add("serial", serial);
+            CSCommunication.SendPacket(typeof(ReceiveMailAnnexC2S).Name, param, true);
+        }
+        else
+        {
+            new ReceiveMailAnnexS2C().Parse(pseudo);
+        }
+    }
+}

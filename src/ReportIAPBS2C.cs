@@ -1,0 +1,34 @@
+using System;
+using System.Collections;
+using CSCommunication ;
+using CSDatabase;
+using CSRespondData;
+using CSUI;
+using CSDecode;
+using UnityEngine;
+
+/// <summary>
+/// Raises only the result code, or -1 when "res" is missing.
+/// </summary>
+public class ReportIAPBS2C : Receiver
+{
+	public static event System.Action<int> onRespond;
+	
+	public override void Parse ( Hashtable param ) 
+	{
+		string key = "res";
+		if( !param.ContainsKey(key) )
+		{
+			Debug.LogWarning("packet key: " + key + " is not exist!");
+			if (onRespond != null)
+				onRespond(-1);
+			
+			return;
+		}
+		
+		int res = int.Parse( param[key].ToString() );
+		
+		if (onRespond != null)
+			onRespond(res);
+	}
+}
