@@ -1,0 +1,2 @@
+// Stand-ins for plug-ins: placeholder.
+internal static class PluginsStandIn { }
