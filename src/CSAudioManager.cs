@@ -9,6 +9,10 @@ using System.Collections.Generic;
 /// </summary>
 public class CSAudioManager : MonoBehaviour
 {
+    // Indexes of m_MusicList (0 battle, 5 lobby, 7 chapter choice).
+    public enum AD_Type { InGameEnd = 5 }
+    public static class BGMusicType { public const int InterfaceLogin = 1; }
+
     /// <summary>
     /// PlayerPrefs keys for the saved 0–100 slider values; changing a key string drops the saved
     /// setting and falls back to 50.
@@ -318,7 +322,7 @@ public class CSAudioManager : MonoBehaviour
     /// </summary>
     int m_NowPlayIndex = int.MaxValue;
 
-    public void ChangeMusic(int index, bool fade)
+    public void ChangeMusic(int index, bool fade = true)
     {
         if (m_MusicList == null)
         {

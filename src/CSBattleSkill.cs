@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using CSDatabase;
+using static CSDatabase;
 
 /// <summary>
 /// Runs one active skill in three phases (Begin, Use, End); each phase adds effect values into
@@ -74,7 +74,7 @@ public class CSBattleSkill
 
         this.Clear();
 
-        m_SkillInfo = CSDatabase.CSDatabase.instance.GetSkillInfoById(skillID);
+        m_SkillInfo = CSDatabase.instance.GetSkillInfoById(skillID);
     }
 
     /// <summary>
@@ -196,14 +196,14 @@ public class CSBattleSkill
                     float Damage_Durable = 0;
                     Damage_Durable = m_AccDamageDurable * m_SkillInfo.m_selfDamage;
 
-                    if (((_StateSkill.m_Role as CSRoleFightInfo).m_RoleData.Blood - Damage_Blood) < 1)
+                    if ((_StateSkill.m_Role.m_RoleData.Blood - Damage_Blood) < 1)
                     {
-                        Damage_Blood = (_StateSkill.m_Role as CSRoleFightInfo).m_RoleData.Blood - 1;
+                        Damage_Blood = _StateSkill.m_Role.m_RoleData.Blood - 1;
                     }
 
-                    if (((_StateSkill.m_Role as CSRoleFightInfo).m_RoleData.Durable - Damage_Durable) < 1)
+                    if ((_StateSkill.m_Role.m_RoleData.Durable - Damage_Durable) < 1)
                     {
-                        Damage_Durable = (_StateSkill.m_Role as CSRoleFightInfo).m_RoleData.Durable - 1;
+                        Damage_Durable = _StateSkill.m_Role.m_RoleData.Durable - 1;
                     }
 
                     _StateSkill.DoDamage(m_RoleStateManager_Use, Damage_Durable, Damage_Blood, m_AccDizzy, m_DizzyTime);

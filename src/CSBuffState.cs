@@ -123,7 +123,7 @@ public class CSBuffState
     /// <summary>
     /// Reusing an active buff restarts its timer instead of adding a second icon.
     /// </summary>
-    public void Use(float needTime)
+    public void Use(float needTime = 0)
     {
         m_needTime = needTime;
         m_UseTimer = needTime;
@@ -135,7 +135,7 @@ public class CSBuffState
         }
         else
         {
-            CSDatabase.SkillEffectType type = CSDatabase.CSDatabase.instance.GetSkillEffectTypeByIndex(m_EffectType);
+            CSDatabase.SkillEffectType type = CSDatabase.instance.GetSkillEffectTypeByIndex(m_EffectType);
 
             if (type != null)
             {

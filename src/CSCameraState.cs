@@ -365,7 +365,7 @@ public class CSCameraState : MonoBehaviour {
   /// ZoomOutTimer is not used. Under LASTATK it cancels an active zoom-in so the two don't fight
   /// over the FOV.
   /// </summary>
-  public void OnCameraZoomOut (float ZoomOutTimer, Action Callback) {
+  public void OnCameraZoomOut (float ZoomOutTimer, Action Callback = null) {
     if (CameraState == CAMERA_STATE.LASTATK) {
       m_ZoomInEnable = false;
     }
@@ -383,7 +383,7 @@ public class CSCameraState : MonoBehaviour {
     m_TimeToSlowCallback = Callback;
   }
 
-  public void OnTimeToFast(bool Line, Action Callback){
+  public void OnTimeToFast(bool Line, Action Callback = null){
     m_TimeToFastEnable = true;
     m_TimeToFastLine = Line;
     m_TimeToFastTime = Time.timeScale / CSGameManager.s_TimeSpeed;

@@ -100,7 +100,7 @@ public class CSCharManager : MonoBehaviour
         );
     }
 
-    public void CreatePlayerBody(PacketRoleInfo pk, Action Callback)
+    public void CreatePlayerBody(PacketRoleInfo pk, Action Callback = null)
     {
         // Passive bonuses are rebuilt for both fighters before the body is created, so equipment
         // and suit effects are in place when the callback runs.

@@ -10,6 +10,10 @@ public class CSCommunication : MonoBehaviour {
         // client to server	    
         public Sender(){
         }
+
+        protected static void SendPacket(string method, Hashtable param, bool IsWaitResult = true){
+            CSCommunication.SendPacket(method, param, IsWaitResult);
+        }
     }
     	    
     public class Receiver{
@@ -333,7 +337,7 @@ public class CSCommunication : MonoBehaviour {
     private float m_AccTime = 0f;
     private int m_AccCount = 0;
 
-    public static void SendPacket(string method, Hashtable param, bool IsWaitResult)
+    public static void SendPacket(string method, Hashtable param, bool IsWaitResult = true)
     {
         if( instance.m_IsWaitResult == false )
             instance.m_IsWaitResult = IsWaitResult;

@@ -3,9 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using FullInspector;
 using System.Security.Cryptography;
-using HighlyEngineTools;
 
 /// <summary>
 /// 資料來源是伺服器 => Server

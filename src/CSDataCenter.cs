@@ -258,6 +258,7 @@ public class CSDataCenter : MonoBehaviour
 	{
 		NotRead = 0,		//未讀取
 		Read = 1,		//已讀取
+		Unread = NotRead,
 	}
 	
 	public class MailData

@@ -5,6 +5,7 @@ using UnityEngine;
 
 public class CSDataManager : MonoBehaviour
 {
+	public static class ATLAS_SHADER_MODE { public const int READ432 = 0; public const int READ432_LIVEDAGK = 1; }	// SetAtlasShaderMode: 1 while a screen is open, 0 after
 	public static string CS_ShowStory = "IsShowStory";
 
 	private static CSDataManager _instance;

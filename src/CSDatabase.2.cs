@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Boomlagoon.JSON;
 using System.Collections;
 using UnityEngine.UI;
 

@@ -894,7 +894,7 @@ public partial class CSDatabase
                 foreach (object obj in ((Hashtable)MiniJSON.jsonDecode(fields[7])))
                 {
                     DictionaryEntry dictionaryEntry = (DictionaryEntry)obj;
-                    arrayList.Add(this.NewRewardInfo(dictionaryEntry.Key.ToString(), int.Parse(dictionaryEntry.Value.ToString()), string.Empty, 0));
+                    arrayList.Add(NewRewardInfo(dictionaryEntry.Key.ToString(), int.Parse(dictionaryEntry.Value.ToString()), string.Empty, 0));
                 }
                 foreach (object obj2 in arrayList)
                 {

@@ -725,7 +725,7 @@ public partial class CSDatabase {
 	/// The result is true when the feature is locked. When the lock system is off, or there is no
 	/// row for this type, the feature is treated as open.
 	/// </summary>
-	public bool GetLockResult( LockType Type , bool ShowLockMessage ) {
+	public bool GetLockResult( LockType Type , bool ShowLockMessage = false ) {
 		if( !CSSceneManager.s_instance.m_LockSystem ) {
 			return false;
 		}

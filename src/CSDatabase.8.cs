@@ -40,6 +40,7 @@ public partial class CSDatabase
         None = 0,   // 不是不是一般出擊關卡
         Show = 1,   // 可出擊關卡
         Bouns = 2,  // 獎勵關卡
+        StudentVs7week = 1,     // first OutSide chapter (CSInterfaceOutSide shows chapters by this number)
     };
 
 	// 特別關面的類型
@@ -145,6 +146,7 @@ public partial class CSDatabase
 		ATTACK,
 		DODGE,
 		DEFENSE,
+		NULL = NONE,
 	}
 	
 	// PS:攻守切換使用
@@ -156,7 +158,8 @@ public partial class CSDatabase
 	    NONE,
 	    JAB,	//左拳
 	    HOOK,	//右拳
-	    UPPER	//上段
+	    UPPER,	//上段
+	    NULL = NONE,
 	}
     
     public enum FragmentType
@@ -181,6 +184,7 @@ public partial class CSDatabase
         Waist = 5,
         Accessory = 6,
         Headgear = 7,
+        Null = None,
     }
     
     public enum ItemEffectCode
@@ -285,6 +289,7 @@ public partial class CSDatabase
         Doing = 0,      // 進行中
         Finish = 1,     // 已完成
         GetFinish = 2,      // 已獎勵過
+        Start = Doing,      // started and not finished
     }
 
     public enum MissionType
@@ -394,6 +399,7 @@ public partial class CSDatabase
         HpLess = 3,
         CDTime = 4,
         Append = 5,
+        Null = Damage,
     }
     
     public enum SkillType
@@ -424,7 +430,56 @@ public partial class CSDatabase
         Chapter,
         Level,
         EnoughItem,
-        Mission
+        Mission,
+        Skill,
+        None = Create,  // open from the start
+    }
+
+    // Stat keys of the server's "prop" tables and of AttrValue.m_key: the codes of PropertyCode.
+    public enum ATTRIBUTE
+    {
+        JAB = PropertyCode.Jab,
+        HOOK = PropertyCode.Hook,
+        UPPER = PropertyCode.Upper,
+        SPIRIT = PropertyCode.Spirit,
+        VIGOR = PropertyCode.Vigor,
+        DEFENSE_JAB = PropertyCode.Defense_Jab,
+        DEFENSE_HOOK = PropertyCode.Defense_Hook,
+        DEFENSE_UPPER = PropertyCode.Defense_Upper,
+        SPEED_JAB = PropertyCode.Speed_Jab,
+        SPEED_HOOK = PropertyCode.Speed_Hook,
+        SPEED_UPPER = PropertyCode.Speed_Upper,
+        CRITLV = PropertyCode.CritLV,
+        BLOODREPLY = PropertyCode.BloodReply,
+        CRITDAMAGE = PropertyCode.CritDamage,
+        BLOODADDITION = PropertyCode.BloodAddition,
+    }
+
+    // Values of SkillEffect.Target: skill_info's target column (1 opponent, 2 self) minus one.
+    public static class SkillAttributeTarget
+    {
+        public const int Opponent = 0;
+        public const int Self = 1;
+    }
+
+    // ChapterInfo.m_Mode, the last digit of a chapter ID.
+    public enum CSChapterMode
+    {
+        Normal = 0,
+        Elite = 1,
+    }
+
+    public static class Rule
+    {
+        public static class Lock
+        {
+            public const LockType None = LockType.None;
+        }
+    }
+
+    public static class LogisticType
+    {
+        public const LogisticsType Null = LogisticsType.None;
     }
 
     #endregion

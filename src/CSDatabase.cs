@@ -141,7 +141,7 @@ public partial class CSDatabase
             while (enumerator.MoveNext())
             {
                 KeyValuePair<string, CSDatabase.NpcInfo> current = enumerator.Current;
-                using (List<string>.Enumerator enumerator2 = current.Value.m_equipIn.GetEnumerator())
+                using (List<string>.Enumerator enumerator2 = new List<string>(current.Value.m_equipIn).GetEnumerator())
                 {
                     while (enumerator2.MoveNext())
                     {
@@ -399,7 +399,7 @@ public partial class CSDatabase
     /// Unlike the callback overload, this one keeps the header row at index 0. Null or empty data
     /// gives an empty list, and any separator type other than TAB splits on commas.
     /// </summary>
-    public ArrayList ParseTextData(string Data, FileSeparateType Type)
+    public ArrayList ParseTextData(string Data, FileSeparateType Type = FileSeparateType.TAB)
     {
         ArrayList arrayList = new ArrayList();
         if (Data != null && Data != string.Empty)
@@ -476,7 +476,7 @@ public partial class CSDatabase
     /// </summary>
     public string LoadTextData(string filename, string path = "", bool IsCheck = true)
     {
-        if (IsCheck && CSSceneManager.s_instance.m_DataType == DataType.Local)
+        if (IsCheck && CSSceneManager.s_instance.m_DataType == CSSceneManager.ResourcesDataType.Resource)
         {
             return this.LoadingFromResources(filename, path);
         }
@@ -1071,7 +1071,7 @@ public partial class CSDatabase
     /// The first and last rows follow table enumeration order, not section order. An empty match
     /// gives null.
     /// </summary>
-    public CSDatabase.ChapterInfo GetChapterFirstInfo(CSDatabase.CSChapterType type, int chapter, int mode)
+    public CSDatabase.ChapterInfo GetChapterFirstInfo(CSDatabase.CSChapterType type, int chapter = 1, int mode = 0)
     {
         System.Collections.ArrayList allChapterInfoById = this.GetAllChapterInfoById(type, chapter, mode);
         if (allChapterInfoById.Count > 0)
@@ -1123,7 +1123,7 @@ public partial class CSDatabase
     /// example, type 1, chapter 3, section 5 and mode 2 give 100000 + 3000 + 50 + 2 = 103052. This
     /// only round-trips while mode &lt; 10, section &lt; 100 and chapter &lt; 100.
     /// </summary>
-    public CSDatabase.ChapterInfo GetChapterInfo(CSDatabase.CSChapterType type, int chapter, int section, int mode)
+    public CSDatabase.ChapterInfo GetChapterInfo(CSDatabase.CSChapterType type, int chapter, int section, int mode = 0)
     {
         int num = mode;
         num += section * 10;

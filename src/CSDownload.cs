@@ -1,5 +1,4 @@
 using UnityEngine;
-using Facebook;
 using System;
 
 //此脚本用于用户下载界面

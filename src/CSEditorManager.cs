@@ -17,6 +17,7 @@ public class Complete
 }
 public class CSEditorManager : MonoBehaviour
 {	
+	public static class Version { public const Editor_Ver Old = Editor_Ver.Old; }
 	public static CSEditorManager s_instance;
 	
 	private CSEditorParseInfo m_CSEditorParseInfo;

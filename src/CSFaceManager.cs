@@ -17,6 +17,7 @@ public class CSFaceManager : MonoBehaviour
         HP_low_Angry,   //HP低生氣
         HP50,           //Hp50%
         HP20,           //HP20%
+        Anime_Gogogo,
         Max,            //最大數值
     }
 

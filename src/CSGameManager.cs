@@ -5,6 +5,9 @@ using Holoville.HOTween;
 
 public class CSGameManager : MonoBehaviour
 {
+	public enum GAMESTATE { NONE, GAME_IDLE, GAMEREADY, GAMESTART, GAMEING, GAMEPAUSE, GAME_INTERMISSION, GAME_KO, GAME_KOCLIMB, GAMEOVER, GAMELEAVE }
+	public static class GameState { public const GAMESTATE FIGHTING = GAMESTATE.GAMEING; public const GAMESTATE MainField = GAMESTATE.NONE; }
+	public enum GAMEOVERRESULT { GAMEOVERLOSELEFT = 2 }	// ReportPvEResultC2S result: 1 win, 0 lose, 2 lose by leaving
 	public static float						s_TimeSpeed						= 1.0f;		// 遊戲速度
 	public static bool						s_IsBrokenModel					= false;	// 改造模式啟用  //
 	public static float						s_IsBrokenModelTimeSpeed		= 0.75f;	// 改造模式速度  //
@@ -2392,7 +2395,7 @@ public class CSGameManager : MonoBehaviour
 		}
 	}
 
-	public void PlayFlash( int Count, int Times )
+	public void PlayFlash( int Count, int Times = 1 )
 	{
 		foreach( CS_FX_FlashManagement flash in m_FX_FlashManagement )
 		{

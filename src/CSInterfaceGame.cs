@@ -889,7 +889,7 @@ public class CSInterfaceGame : MonoBehaviour
         m_LabelReplyBlood[(int)type].text = "+" + addValue + "HP";
 
         GameObject clone = effectRoot.transform.parent.gameObject;
-        effectRoot.PlayClone(target: clone);
+        effectRoot.PlayClone(null, clone);
     }
 
     //**************************************************
@@ -931,7 +931,7 @@ public class CSInterfaceGame : MonoBehaviour
         m_GamePause.SetEnable(true);
         // Time scale 0 freezes the match while the pause panel is open.
         CSSceneManager.s_instance.TimeScaleController(0.0f);
-        CSGameManager.s_instance.OnGamePauseEvent(isPause: true);
+        CSGameManager.s_instance.OnGamePauseEvent(PauseEnable: true);
     }
 
     public void ClickAutoFight()

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using TeamUtility.IO;
 using Holoville.HOTween;
 using Holoville.HOTween.Plugins;
 

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 public class CSInterfaceLogin : MonoBehaviour 
 {
+	public enum s_LoginType { 帳號 = 1 }	// login type of an account with a password (the fast login sends 0)
 	public static CSInterfaceLogin s_instance;
 	//自動登入所需資料
 	public static string s_RloeId;

@@ -255,7 +255,7 @@ public class CSInterfaceLotteryMessageItem : MonoBehaviour
 			}
 
 			m_LastEffectTime = m_ItemLastEffectTime;
-			m_Effect.Play(PlayEnd, lastTime: m_LastEffectTime);
+			m_Effect.Play(PlayEnd, EndTime: m_LastEffectTime);
 		}
 		else
 		{
@@ -379,7 +379,7 @@ public class CSInterfaceLotteryMessageItem : MonoBehaviour
 				m_RareItem.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
 				m_RareItem.m_ShowRareEffect.SetActive(true);
 				m_RareItemPanel.transform.localPosition = new Vector3(0,0,0);
-				m_Effect.Play(lastTime: m_ItemLastEffectTime);
+				m_Effect.Play(EndTime: m_ItemLastEffectTime);
 				yield return new WaitForSeconds(m_ItemLastEffectTime + 0.5f);
 
 				TweenPosition.Begin(m_RareItemPanel, 0.5f, new Vector3(-800,0,0));
@@ -393,7 +393,7 @@ public class CSInterfaceLotteryMessageItem : MonoBehaviour
 				m_RareMultiItem.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
 				m_RareMultiItem.m_ShowRareEffect.SetActive(true);
 				m_RareMultiItemPanel.transform.localPosition = new Vector3(0,0,0);
-				_effect.Play(lastTime: m_RareMultiItemLastEffectTime);
+				_effect.Play(EndTime: m_RareMultiItemLastEffectTime);
 				yield return new WaitForSeconds(m_RareMultiItemLastEffectTime + 0.5f);
 
 				TweenPosition.Begin(m_RareMultiItemPanel, 0.5f, new Vector3(-800,0,0));
@@ -411,7 +411,7 @@ public class CSInterfaceLotteryMessageItem : MonoBehaviour
 		m_MultiItemPanel.SetActive(true);
 		// PlayEnd fires only after every rare reveal, so the buttons and tutorial wait for the
 		// whole sequence.
-		m_Effect.Play(PlayEnd, lastTime: m_LastEffectTime);
+		m_Effect.Play(PlayEnd, EndTime: m_LastEffectTime);
 	}
 
 	private void PlayEnd()

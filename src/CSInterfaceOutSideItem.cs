@@ -52,9 +52,9 @@ public class CSInterfaceOutSideItem : MonoBehaviour
 		//判定是否需要unlock
 		if(CSDataCenter.m_PKHallRoad.LV < m_Data.m_UnlockLv)
 		{
-			foreach(UISprite Data in m_GraySprite)
+			foreach(UISprite GraySprite in m_GraySprite)
 			{
-				Data.color = Color.black;
+				GraySprite.color = Color.black;
 			}
 			m_Difficulty.color = m_GrayColor;
 		}

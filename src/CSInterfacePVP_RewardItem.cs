@@ -7,6 +7,7 @@ using UnityEngine;
 /// </summary>
 public class CSInterfacePVP_RewardItem : MonoBehaviour
 {
+	public enum Type { PVP_Coin_General = 1, PVP_Coin_Virtual = 2, PVP_Coin_PVP = 3, PVP_Item = 4 }	// the Type of SetData
 	[SerializeField]
 	private UILabel m_ItemAmount;
 	[SerializeField]

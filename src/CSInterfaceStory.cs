@@ -49,7 +49,7 @@ public class CSInterfaceStory : MonoBehaviour {
 	ShowTime=0為一開始,1為結束
 	EndCallback=Function
 	*/
-	public static void Show( int ChapterID, int ShowTime, System.Action EndCallback ){
+	public static void Show( int ChapterID, int ShowTime, System.Action EndCallback = null ){
 		CSDatabase.ChapterInfo ChapterInfo = CSDatabase.instance.GetChapterInfoById( ChapterID );
 		// Story is played only when story mode is on and the chapter type is Dream or Noraml; in
 		// every other case the callback runs at once.

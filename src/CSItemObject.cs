@@ -524,7 +524,7 @@ public class CSItemObject : MonoBehaviour
 	/// Shows equipment by explicit level and quality instead of database values; m_Frame and m_Pic
 	/// must be assigned or this throws.
 	/// </summary>
-	public void SetEquitData(string ID, int Lv, int Quality, bool IsShowStar)
+	public void SetEquitData(string ID, int Lv, int Quality, bool IsShowStar = true)
 	{
 		if (this.m_AddIcon != null)
 		{

@@ -52,7 +52,7 @@ public class CSMessageChoose : MonoBehaviour
     #endregion
 
     // 預設的提示訊息顯示
-    public void OnMessageDisplay(string str, System.Action clickOK, System.Action clickCancel, bool ChangeColor, int depth = 140, string btnEnter = "", string btnCancel = "")
+    public void OnMessageDisplay(string str, System.Action clickOK, System.Action clickCancel = null, bool ChangeColor = true, int depth = 140, string btnEnter = "", string btnCancel = "")
     {
         // The news panel is closed first so it does not stay over this dialog.
         if (CSLoginPanel_News.s_instance != null)

@@ -26,7 +26,7 @@ public class CSMessageClick : MonoBehaviour
         this.gameObject.SetActive(false);
     }
     //-------------------------------------------------
-    public void OnMessageDisplay(string str,System.Action clickOK, bool ChangeColor, int Depth = int.MaxValue )
+    public void OnMessageDisplay(string str,System.Action clickOK = null, bool ChangeColor = true, int Depth = int.MaxValue )
     {
         if ( null != CSLoginPanel_News.s_instance )
         {

@@ -135,7 +135,7 @@ public class CSMessageItem : MonoBehaviour
         this.CancelInvoke();
     }
 
-    public void OverItem( CSItemObject ItemIbject )
+    public void OverItem( CSItemObject ItemIbject = null )
     {
 		if ( null != ItemIbject && ItemIbject.m_Info != null )
 		{

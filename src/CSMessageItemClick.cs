@@ -85,7 +85,7 @@ public class CSMessageItemClick : MonoBehaviour
 	/// Data of 1 item uses the single panel, 2 to 5 the multi panel, and 6 or more the large panel;
 	/// entries past the tenth are not shown.
 	/// </summary>
-	public void ShowItemPanel(ArrayList Data, Action CloseCallback, int Depth = 2147483647, bool IsAddItem = true)
+	public void ShowItemPanel(ArrayList Data, Action CloseCallback = null, int Depth = 2147483647, bool IsAddItem = true)
 	{
 		this.m_Note.text = string.Empty;
 		// Empty data returns before the panel is shown, so the close callback is never stored or

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Utility;
 using Holoville.HOTween;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Utility;
 
 /// <summary>
 /// 滑動螢幕事件

@@ -77,7 +77,7 @@ public class CSPlayEffect : MonoBehaviour {
 	/// Returns how long until PlayEnd runs. A call made while a play is running changes only the
 	/// auto-destroy and auto-hide flags and returns 0.
 	/// </summary>
-	public float Play(System.Action PlayEndCB , bool IsAutoDestroy = false , float EndTime = float.MaxValue , bool IsAutoHide = true)
+	public float Play(System.Action PlayEndCB = null , bool IsAutoDestroy = false , float EndTime = float.MaxValue , bool IsAutoHide = true)
 	{
 		m_IsAutoDestroy = IsAutoDestroy;
         m_IsAutoHide = IsAutoHide;

@@ -89,7 +89,7 @@ public class CSPlayEffectGacha : MonoBehaviour {
     /// <param name="IsAutoHide">是否自动隐藏自己。true : 播放完隐藏自己。</param>
     /// <param name="EndTime">指定结束时间。 设定小于1秒即可，设定5秒则播放5秒就要结束了，表示可能会有些效果要做中断。</param>
     /// <returns>实际需要的时间。</returns>
-    public float Play(System.Action PlayEndCB, bool IsAutoDestroy = false, float EndTime = float.MaxValue, bool IsAutoHide = true)
+    public float Play(System.Action PlayEndCB = null, bool IsAutoDestroy = false, float EndTime = float.MaxValue, bool IsAutoHide = true)
     {
         m_IsAutoDestroy = IsAutoDestroy;
         m_IsAutoHide = IsAutoHide;

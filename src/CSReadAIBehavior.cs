@@ -20,7 +20,6 @@ m_Probability_Passive 在被打狀態的反應機率表
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using PureMVC.Patterns;
 
 /// <summary>
 /// One AI profile row, keyed by m_ID.

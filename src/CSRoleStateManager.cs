@@ -2,10 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using CSDatabase;
+using static CSDatabase;
 
 public class CSRoleStateManager : MonoBehaviour
 {
+	// Older names of the state IDs (ROLE_STATE); GETUP and CLIMB have no state script.
+	public enum STATE_TYPE { IDLE = 1, ATTACK_L = 2, ATTACK_A = 3, ATTACK_T = 4, BLOCK = 5, DODGE_R = 6, HURT = 7, KNOCKDOWN = 8, KO_LOSE = 9, KO_WIN = 10, TKO = 11, SKILL_ATTACK = 13, GETUP = 17, CLIMB = 18 }
 	public ROLE_TYPE m_RoleType = ROLE_TYPE.PLAYER;
 	public ROLE_STATE m_RoleState = ROLE_STATE.ENTER_SCENE;
 	public DIRECTION_TYPE m_ActionDirection;
@@ -619,6 +621,11 @@ public class CSRoleStateManager : MonoBehaviour
 	// Input:ID-角色状态ID
 	//       Parameter-附加参数
 	//------------------------------------------------------------
+	public void ChangeState(ROLE_STATE State, Hashtable Parameter = null)
+	{
+		ChangeState((int)State, Parameter);
+	}
+
 	public void ChangeState(int ID, Hashtable Parameter)
 	{
 		if(CSGameManager.s_GameState != GAMESTATE.GAMEING)
@@ -1379,7 +1386,7 @@ public class CSRoleStateManager : MonoBehaviour
         role.m_FlagAttachList[EffectPos].Clear();
     }
 
-    public void AttachAttackEffect(int EffectPosIndex, string EffectName, bool Attach, bool IsAttachOpponent, bool RotateZero = false)
+    public void AttachAttackEffect(int EffectPosIndex, string EffectName, bool Attach, bool IsAttachOpponent = false, bool RotateZero = false)
     {
         if(CSLoadEffectObj.s_instance == null)
         {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using cn.sharesdk.unity3d;
 using Prime31;
 
 

@@ -104,6 +104,7 @@ public class CSSceneManager : MonoBehaviour
         Resource = 0,
         Server = 1,
         Zip = 2,
+        ALL = Resource,
     }
 	
 	public string[] Time1; 
@@ -446,7 +447,7 @@ public class CSSceneManager : MonoBehaviour
     /// <summary>
     /// reset game
     /// </summary>
-    public void ResetGame(bool IsShowMessage, bool IsConnectEnd, string Text, int Type)
+    public void ResetGame(bool IsShowMessage, bool IsConnectEnd, string Text, int Type = 1)
     {
         m_IsShowMessage = IsShowMessage;
         m_IsConnectEnd = IsConnectEnd;
@@ -517,6 +518,7 @@ public class CSSceneManager : MonoBehaviour
     public void SetLanguage()
     {
 		Debug.LogError("devuser m_Language.ToString() --> " + m_Language.ToString());
+        Localization.lookup = CSLocalization.Get;
         Localization.language = m_Language.ToString();
     }
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using TeamUtility.IO;
 
 /// <summary>
 /// Per-role skill state: database info, its effect attributes and cooldown timing.

@@ -62,7 +62,7 @@ public class CSState_Skill : CSStateBaseScript {
             //-----
         }
         
-        m_Role.m_FaceManager.ChangeState(CSFaceManager.ANIMATIONSTATE.Anime_Gogogo);
+        m_Role.m_FaceManager.ChangeState((int)CSFaceManager.ANIMATIONSTATE.Anime_Gogogo);
         m_Animator.SetTrigger("SkillTrigger");
         // Captured after the trigger so Thump scaling in DoRun multiplies from the speed the skill
         // started at, not from an already slowed value.

@@ -5,6 +5,7 @@ using Holoville.HOTween;
 /// Tweens the main camera between preset shots and back to the shot it had on Awake.
 /// </summary>
 public class CSTakeCamera : MonoBehaviour {
+    public static class CameraPosition { public const int IdlePosition = 0; }	// index of m_cameraTakes
     public UnityEngine.Transform[] m_cameraTakes;
     public int m_fieldOfView;
 

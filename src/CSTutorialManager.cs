@@ -4,6 +4,7 @@ using UnityEngine;
 
 public class CSTutorialManager : MonoBehaviour
 {
+    public static class ActionType { public const int Click = 1; }	// CSTutorial.m_Action of a step that waits for a click
 	protected static CSTutorialManager s_Instance;
     public static CSTutorialManager Instance
     {
@@ -191,7 +192,7 @@ public class CSTutorialManager : MonoBehaviour
 	/// Only a direct end tears down the panels and fires the finish callback; the completion bit is
 	/// recorded either way.
 	/// </summary>
-	public void TutorialEnd(bool IsDirectEnd)
+	public void TutorialEnd(bool IsDirectEnd = false)
 	{
         if (IsDirectEnd)
         {

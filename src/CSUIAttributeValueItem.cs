@@ -13,7 +13,7 @@ public class CSUIAttributeValueItem : MonoBehaviour {
     /// The value is truncated toward zero for display, so -0.7 shows as "0" and 2.9 shows as " +
     /// 2". The sign prefix is added only when showsymbol is true and the value is 0 or more.
     /// </summary>
-    public void ShowIcon (CSDatabase.PropertyCode property, float value, float standardvalue = 0, bool showsymbol = true) {
+    public void ShowIcon (CSDatabase.PropertyCode property, float value = 0, float standardvalue = 0, bool showsymbol = true) {
         this.m_PropertyCode = property;
         this.m_DefendPower = DEFEND_POWER.Normal;
 

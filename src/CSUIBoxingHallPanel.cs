@@ -60,9 +60,9 @@ public class CSUIBoxingHallPanel : MonoBehaviour
 
         // The collider must exist before Update starts raycasting for drags.
         CSTakeCamera.TakeCameraTo(
-            cameraDirection: 2,
-            easeType: EaseType.Linear,
-            duration: 0.2f);
+            index: 2,
+            easetype: EaseType.Linear,
+            durationtime: 0.2f);
 
         CSUIRoleInfo.instance.BringPanel();
         CSUIRoleNameplate.instance.BringPanel();
@@ -70,7 +70,7 @@ public class CSUIBoxingHallPanel : MonoBehaviour
 
         // close loading scene forced
         CSInterfaceBattleLoading.s_instance.SetVisible(
-            isVisible: false, onVisibleResult: null, clearUIsPool: false);
+            IsVisible: false, Text: null, ShowVersion: false);
         
         // These run after the panels are shown, in this order.
         CSCharManager.instance.SetRoleLightActive(ROLE_LIGHT.EQUIP);
@@ -93,7 +93,7 @@ public class CSUIBoxingHallPanel : MonoBehaviour
     {
         CSUIsManager.s_LoadScene_NextUI("Hallroad", "InterfaceBoxingHall", NowInferfaceName, () =>
             {
-                CSCharManager.instance.ChangePlayerAnimatorController(animtype: 0, _rolename: ROLE_TYPE.PLAYER);  
+                CSCharManager.instance.ChangePlayerAnimatorController(index: 0, roleType: ROLE_TYPE.PLAYER);  
                 CSInterfaceBasicInfo.s_instance.OnBasicDisplay(BASICINFO.ALL_RETURN);
             });
     }

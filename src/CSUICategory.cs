@@ -26,6 +26,7 @@ public class CSUICategory : MonoBehaviour
     public enum CategoryType
     {
         None           = 0,
+        Null           = None,
 
         // 装备
         Hair           = 1,

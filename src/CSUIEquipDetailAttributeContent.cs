@@ -11,7 +11,7 @@ public class CSUIEquipDetailAttributeContent : MonoBehaviour
 	/// and, for defense stats, the "A_" sprite instead of "D_". Property codes not listed hide the
 	/// icon.
 	/// </summary>
-	public void ShowIcon(CSDatabase.PropertyCode property, float value, float standardvalue = 0, bool showsymbol = true)
+	public void ShowIcon(CSDatabase.PropertyCode property, float value = 0, float standardvalue = 0, bool showsymbol = true)
 	{
 		m_Icon.gameObject.SetActive(true);
 		if (null != m_PropertyValue)

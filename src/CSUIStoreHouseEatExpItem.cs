@@ -161,8 +161,8 @@ public class CSUIStoreHouseEatExpItem : MonoBehaviour
         // level, overflow is turned into level-ups.
         if (m_PacketRoleInfo.LV >= CSDataCenter.m_PKHallRoad.LV)
         {
-            int tempLevelupExp = CSDatabase.instance.GetRoleExp(m_PacketRoleInfo.LV);
-            if (m_PacketRoleInfo.Exp >= tempLevelupExp)
+            int tempMaxExp = CSDatabase.instance.GetRoleExp(m_PacketRoleInfo.LV);
+            if (m_PacketRoleInfo.Exp >= tempMaxExp)
             {
                 CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get("ExpIsMax"), 3f);
                 return;

@@ -1,5 +1,5 @@
 using System.Collections;
-using CSCommunication;
+using static CSCommunication;
 
 public class GetIapbInfoC2S : Sender
 {

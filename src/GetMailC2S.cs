@@ -1,5 +1,5 @@
 using System.Collections;
-using CSCommunication;
+using static CSCommunication;
 
 public class GetMailC2S : Sender
 {

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using CSCommunication;
+using static CSCommunication;
 using CSRespondData;
 
 public class GetOtherRolesS2C : CSCommunication.Receiver

@@ -1,5 +1,5 @@
 using System.Collections;
-using CSCommunication;
+using static CSCommunication;
 using CSRespondData;
 
 public class GetPvPBattleRecordC2S : Sender

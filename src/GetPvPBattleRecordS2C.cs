@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using CSCommunication;
+using static CSCommunication;
 using CSRespondData;
 
 /// <summary>

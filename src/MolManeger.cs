@@ -1,5 +1,4 @@
 using UnityEngine;
-using Facebook.Unity;
 using System.Collections.Generic;
 using System;
 using System.Security.Cryptography;

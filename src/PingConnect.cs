@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using CSCommunication;
+using static CSCommunication;
 
 public class PingConnect : MonoBehaviour 
 {
@@ -67,7 +67,7 @@ public class PingConnect : MonoBehaviour
 		CSMessageDisplay.s_instance.OnMessageDisplay (Localization.Get("Mes_Connect"));
 
 		string ip = string.Empty;
-		Ipv6.getIPType (CSNetworkManager.host, CSNetworkManager.port.ToString (), ref ip, ref newAddressFamily);
+		Ipv6.getIPType (CSNetworkManager.host, CSNetworkManager.port.ToString (), out ip, out newAddressFamily);
 		Ping ping = new Ping (ip);
 		int timeOut = 0;
 		while (!ping.isDone) 

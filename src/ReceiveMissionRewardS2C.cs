@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
-using CSCommunication ;
+using static CSCommunication ;
 using CSDecode;
 using CSRespondData;
 using CSUI;
-using CSDatabase;
+using static CSDatabase;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using System.Collections;
-using CSCommunication ;
+using static CSCommunication ;
 
 /// <summary>
 /// Registers a role as a PvP contestant along with an AI type string.

@@ -1,5 +1,5 @@
 using System.Collections;
-using CSCommunication ;
+using static CSCommunication ;
 
 /// <summary>
 /// Reports chapter scores, rates and whether the chapter was passed. The lists are sent as given.

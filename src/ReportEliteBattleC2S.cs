@@ -1,5 +1,5 @@
 using System.Collections;
-using CSCommunication ;
+using static CSCommunication ;
 
 /// <summary>
 /// Reports the elite battle state: slot index, role id, and HP and anger for both sides.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
-using CSCommunication ;
-using CSDatabase;
+using static CSCommunication ;
+using static CSDatabase;
 using CSRespondData;
 using CSUI;
 using CSDecode;

@@ -1,5 +1,5 @@
 using System.Collections;
-using CSCommunication ;
+using static CSCommunication ;
 
 /// <summary>
 /// Reports an in-app purchase order. This sender passes false to SendPacket, unlike most senders

@@ -1,5 +1,5 @@
 using System.Collections;
-using CSCommunication ;
+using static CSCommunication ;
 
 /// <summary>
 /// Sends a chapter id under the key "id".

@@ -1,6 +1,6 @@
 using System.Collections;
-using CSCommunication ;
-using CSDatabase;
+using static CSCommunication ;
+using static CSDatabase;
 
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using CSCommunication;
+using static CSCommunication;
 using CSRespondData;
 
 /// <summary>

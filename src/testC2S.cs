@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using CSCommunication;
+using static CSCommunication;
 
 /// <summary>
 /// Each sender sets testS2C.cmd before sending, because testS2C chooses its parser from that field,

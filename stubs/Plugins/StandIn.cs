@@ -1,2 +1,0 @@
-// Stand-ins for plug-ins: placeholder.
-internal static class PluginsStandIn { }
