@@ -321,7 +321,7 @@ public class CSCameraState : MonoBehaviour {
   /// A plain SHAKE never interrupts LASTATK or ZOOM. Other states always start a shake. Starting a
   /// shake drops any pending zoom callbacks.
   /// </summary>
-  public void OnCameraShake(CAMERA_STATE state, float shake, float ContinueTime, Action Callback){
+  public void OnCameraShake(CAMERA_STATE state, float shake, float ContinueTime, Action Callback = null){
     if (state == CAMERA_STATE.SHAKE) {
       if ((CameraState == CAMERA_STATE.LASTATK) || (CameraState == CAMERA_STATE.ZOOM)) {
         return;

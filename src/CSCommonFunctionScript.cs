@@ -468,7 +468,7 @@ public class CSCommonFunctionScript : MonoBehaviour
 		
 	}
 	
-	public static void LocalMoveTo(Transform obj,Vector3 position, float blendingtime, EaseType type,
+	public static void LocalMoveTo(Transform obj,Vector3 position, float blendingtime, EaseType type = EaseType.Linear,
 				TweenDelegate.TweenCallback tc=null,float delay=0,
 	                UpdateType updateType = UpdateType.Update)
 	{
@@ -511,7 +511,7 @@ public class CSCommonFunctionScript : MonoBehaviour
 	}
 	
 	public static void LocalScaleTo(Transform obj,Vector3 scale, float blendingtime,
-										EaseType type,TweenDelegate.TweenCallback tc=null,
+										EaseType type = EaseType.Linear,TweenDelegate.TweenCallback tc=null,
 	                                            float delay=0f, bool noscale=false,
 	                                    UpdateType updateType = UpdateType.Update)
 	{

@@ -4523,7 +4523,7 @@ public class CSDataCenter : MonoBehaviour
 	}
 	
 	//由server主動
-	public void SetDataWithChangeRoleResult(CSRespondData.Role role, bool IsNow)
+	public void SetDataWithChangeRoleResult(CSRespondData.Role role, bool IsNow = true)
 	{
 		m_PKHallRoad.Last_Use = role.rid;
 		

@@ -689,7 +689,7 @@ public class CSItemObject : MonoBehaviour
 	/// <summary>
 	/// Instantiates only when no slot is given, so callers can pass their cached slot every time.
 	/// </summary>
-	public static CSItemObject CloneAndSetObject(CSItemObject ItemObject, GameObject ItemPrefab, GameObject ItemAttach, bool SetDragEnable)
+	public static CSItemObject CloneAndSetObject(CSItemObject ItemObject, GameObject ItemPrefab, GameObject ItemAttach, bool SetDragEnable = false)
 	{
 		if (ItemObject == null)
 		{

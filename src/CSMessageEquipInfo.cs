@@ -30,7 +30,7 @@ public class CSMessageEquipInfo : MonoBehaviour
 	}
      
     //--------------------------------------------	
-    public void OnMessageDisplay( CSPVP_PlayerEquip PlayerData, Vector3 Pos, bool IsMousePos )
+    public void OnMessageDisplay( CSPVP_PlayerEquip PlayerData, Vector3 Pos, bool IsMousePos = false )
     {
         m_Panel.gameObject.SetActive( true );
 

@@ -57,7 +57,7 @@ public class CSUISkillInfoPanel : MonoBehaviour
 			attributeLimit.text = "0";
 		}
 		
-		foreach(var e in info.m_attributeLimit)
+		foreach(CSDatabase.SkillEffect e in info.m_attributeLimit)
 		{
 			// Attribute types start at 1, so type n fills slot n-1; a type beyond the array length
 			// throws.

@@ -211,26 +211,26 @@ public enum DIRECTION_TYPE
 /// </summary>
 public enum CSRoleInteractiveType
 {
-	TouchRole,
-	RotateRole,
-	IdleLobby,
-	IdleHallRoad,
-	Battle,
-	OutSide,
-	Special,
-	Equip,
-	Stockroom,
-	Training,
-	LearnSkill,
-	SkillPoint,
-	Supply,
-	Store,
-	UpdateStore,
-	Lottery,
-	Mail,
-	ChangeRole,
-	HallRoadLevelUp,
-	SpecialDay,
+	TouchRole = 1,
+	IdleLobby = 2,
+	IdleHallRoad = 3,
+	HallRoadLevelUp = 4,
+	RotateRole = 5,
+	Battle = 6,
+	OutSide = 7,
+	Special = 8,
+	Equip = 9,
+	Stockroom = 10,
+	Training = 11,
+	LearnSkill = 12,
+	SkillPoint = 13,
+	Supply = 14,
+	Store = 15,
+	UpdateStore = 16,
+	Lottery = 17,
+	Mail = 18,
+	ChangeRole = 19,
+	SpecialDay = 20,
 }
 
 /// <summary>
@@ -258,24 +258,25 @@ public enum COMMAND_STATE
 }
 
 /// <summary>
-/// Activity kinds: the server's activity "type" and the ActivityType table's ID, and by name
-/// column 8 of that table.
+/// Activity kinds: the server's activity "type" after CSDatabase.OriginalTypeToType (which folds
+/// 400-499, 500-599, 600-699, 1000-1099 into 400, 500, 600, 1000) and the ID of the ActivityType
+/// table; column 8 of that table gives it by name.
 /// </summary>
 public enum ActivityType
 {
 	None = 0,
-	TimeSign = 1,
-	IAP_One = 2,
-	IAP_Acc = 3,
-	IAP_Item = 4,
-	Rank_Acc = 5,
-	Rank_ExchangeOne = 6,
-	Rank_ManyExchangeOne = 7,
-	LotteryChoice = 8,
-	NormalCoinDouble = 9,
-	NormalItemDouble = 10,
-	EliteItemDouble = 11,
-	Assassin = 12,
+	LotteryChoice = 10,
+	IAP_One = 11,
+	IAP_Acc = 12,
+	TimeSign = 13,
+	IAP_Item = 14,
+	EliteItemDouble = 21,
+	NormalCoinDouble = 22,
+	NormalItemDouble = 23,
+	Rank_ExchangeOne = 400,
+	Assassin = 500,
+	Rank_Acc = 600,
+	Rank_ManyExchangeOne = 1000,
 }
 
 /// <summary>

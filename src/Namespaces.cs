@@ -1,5 +1,5 @@
 // Namespaces that some files import: only CSDefine holds anything (the nickname check result);
-// the others are empty so that their using lines resolve.
+// the others are empty so that their using lines resolve (CSDecode and CSUI are in CSNamespaces.cs).
 namespace CSDefine
 {
 	// Result of CSReadNickname.FilterName; CSLoginNickname shows message 1 or 2 for a non-zero result.
@@ -10,8 +10,6 @@ namespace CSDefine
 	}
 }
 
-namespace CSDecode { }
-namespace CSUI { }
 namespace InitScene { }
 namespace CallbackDef { }
 namespace ItemData { }

@@ -7,15 +7,11 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal int m_NameHash;
-		internal int m_TagHash;
-
-		public int nameHash { get { return m_NameHash; } }
-		public int shortNameHash { get { return m_NameHash; } }
-		public int tagHash { get { return m_TagHash; } }
-		public float normalizedTime { get; internal set; }
 
 		public bool IsName(string name) { return Animator.StringToHash(name) == m_NameHash; }
-		public bool IsTag(string tag) { return m_TagHash != 0 && Animator.StringToHash(tag) == m_TagHash; }
+
+		// Tags are set in the controller, an engine asset that is not here: no state carries one.
+		public bool IsTag(string tag) { return false; }
 	}
 
 	public class Animator : Behaviour
@@ -29,7 +25,7 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
-		// The same hash for the same text (a stable string hash; Unity uses CRC32).
+		// The same number for the same name (CRC-32 of its UTF-8 bytes).
 		public static int StringToHash(string name)
 		{
 			if (name == null) return 0;
@@ -43,31 +39,20 @@ namespace UnityEngine
 		}
 
 		public void SetFloat(string name, float value) { m_Floats[StringToHash(name)] = value; }
-		public void SetFloat(int id, float value) { m_Floats[id] = value; }
-		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-		public float GetFloat(int id) { float v; return m_Floats.TryGetValue(id, out v) ? v : 0f; }
+		public float GetFloat(string name) { float v; return m_Floats.TryGetValue(StringToHash(name), out v) ? v : 0f; }
 		public void SetInteger(string name, int value) { m_Ints[StringToHash(name)] = value; }
-		public void SetInteger(int id, int value) { m_Ints[id] = value; }
-		public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
-		public int GetInteger(int id) { int v; return m_Ints.TryGetValue(id, out v) ? v : 0; }
+		public int GetInteger(string name) { int v; return m_Ints.TryGetValue(StringToHash(name), out v) ? v : 0; }
 		public void SetBool(string name, bool value) { m_Bools[StringToHash(name)] = value; }
-		public void SetBool(int id, bool value) { m_Bools[id] = value; }
-		public bool GetBool(string name) { bool v; return m_Bools.TryGetValue(StringToHash(name), out v) && v; }
 		public void SetTrigger(string name) { m_Bools[StringToHash(name)] = true; }
-		public void ResetTrigger(string name) { m_Bools.Remove(StringToHash(name)); }
-
 		public void SetLayerWeight(int layerIndex, float weight) { m_LayerWeights[layerIndex] = weight; }
-		public float GetLayerWeight(int layerIndex) { float v; return m_LayerWeights.TryGetValue(layerIndex, out v) ? v : (layerIndex == 0 ? 1f : 0f); }
 
-		public void Play(string stateName) { Play(StringToHash(stateName), 0); }
-		public void Play(int stateNameHash) { Play(stateNameHash, 0); }
-		public void Play(string stateName, int layer) { Play(StringToHash(stateName), layer); }
-		public void Play(int stateNameHash, int layer) { m_States[layer < 0 ? 0 : layer] = stateNameHash; }
-		public void CrossFade(string stateName, float transitionDuration) { Play(StringToHash(stateName), 0); }
+		public void Play(string stateName) { m_States[0] = StringToHash(stateName); }
+		public void Play(int stateNameHash) { m_States[0] = stateNameHash; }
+		public void CrossFade(string stateName, float transitionDuration) { m_States[0] = StringToHash(stateName); }
 
 		public bool IsInTransition(int layerIndex) { return false; }
 
-		// The state last asked for with Play/CrossFade; without a controller no state carries a tag.
+		// The state last asked for with Play/CrossFade.
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			int hash;
@@ -78,29 +63,10 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		readonly Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
-		bool m_Playing;
-
 		public bool playAutomatically { get; set; } = true;
-		public AnimationClip clip { get; set; }
-		public bool isPlaying { get { return m_Playing; } }
 
-		public bool Play() { m_Playing = clip != null; return m_Playing; }
-
-		public bool Play(string animation)
-		{
-			m_Playing = m_Clips.ContainsKey(animation);
-			return m_Playing;
-		}
-
-		public void Stop() { m_Playing = false; }
-
-		public void AddClip(AnimationClip clip, string newName) { if (clip != null) m_Clips[newName] = clip; }
-
-		public AnimationClip GetClip(string name)
-		{
-			AnimationClip c;
-			return m_Clips.TryGetValue(name, out c) ? c : null;
-		}
+		// The clips are engine assets that are not here: there is none to get or play.
+		public AnimationClip GetClip(string name) { return null; }
+		public bool Play() { return false; }
 	}
 }

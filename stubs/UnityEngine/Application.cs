@@ -30,7 +30,6 @@ namespace UnityEngine
 		internal static int s_LoadedLevel;
 
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
 		// The game's server runs on this machine (loopback), reached as over a local network.
@@ -52,8 +51,6 @@ namespace UnityEngine
 		public static void Quit() { Engine.s_QuitRequested = true; }
 
 		public static string loadedLevelName { get { return s_LoadedLevelName; } }
-
-		public static int loadedLevel { get { return s_LoadedLevel; } }
 
 		public static void LoadLevel(string name) { Engine.RequestSceneLoad(name, -1); }
 

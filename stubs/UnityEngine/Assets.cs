@@ -34,15 +34,13 @@ namespace UnityEngine
 		Color32[] m_Pixels;
 		TextureFormat m_Format;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+		internal Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			m_Format = format;
 			Resize(width, height);
 		}
-
-		public TextureFormat format { get { return m_Format; } }
 
 		void Resize(int w, int h)
 		{
@@ -51,15 +49,7 @@ namespace UnityEngine
 			m_Pixels = new Color32[m_Width * m_Height];
 		}
 
-		public Color GetPixel(int x, int y)
-		{
-			if (m_Width == 0 || m_Height == 0) return Color.clear;
-			x = Mathf.Clamp(x, 0, m_Width - 1);
-			y = Mathf.Clamp(y, 0, m_Height - 1);
-			return m_Pixels[y * m_Width + x];
-		}
-
-		public void SetPixel(int x, int y, Color color)
+		void SetPixel(int x, int y, Color color)
 		{
 			if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
 			m_Pixels[y * m_Width + x] = color;
@@ -222,14 +212,15 @@ namespace UnityEngine
 		Dictionary<string, Texture> m_Textures = new Dictionary<string, Texture>();
 		Dictionary<string, Color> m_Colors = new Dictionary<string, Color>();
 		Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+		Dictionary<string, Vector4> m_Vectors = new Dictionary<string, Vector4>();
 		Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 		Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
 
 		internal Renderer m_Owner;
 
-		public Material(Shader shader) { this.shader = shader; }
+		internal Material(Shader shader) { this.shader = shader; }
 
-		public Material(Material source)
+		internal Material(Material source)
 		{
 			if (source == null) return;
 			name = source.name;
@@ -242,12 +233,12 @@ namespace UnityEngine
 			m_Textures = new Dictionary<string, Texture>(source.m_Textures);
 			m_Colors = new Dictionary<string, Color>(source.m_Colors);
 			m_Floats = new Dictionary<string, float>(source.m_Floats);
+			m_Vectors = new Dictionary<string, Vector4>(source.m_Vectors);
 			m_Offsets = new Dictionary<string, Vector2>(source.m_Offsets);
 			m_Scales = new Dictionary<string, Vector2>(source.m_Scales);
 		}
 
 		public Shader shader { get; set; }
-		public int renderQueue { get; set; } = 2000;
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
@@ -258,12 +249,9 @@ namespace UnityEngine
 		public Color GetColor(string propertyName) { Color c; return m_Colors.TryGetValue(propertyName, out c) ? c : Color.white; }
 		public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
 		public float GetFloat(string propertyName) { float f; return m_Floats.TryGetValue(propertyName, out f) ? f : 0f; }
-		public void SetVector(string propertyName, Vector4 vector) { m_Colors[propertyName] = vector; }
-		public Vector4 GetVector(string propertyName) { Color c; return m_Colors.TryGetValue(propertyName, out c) ? (Vector4)c : Vector4.zero; }
+		public void SetVector(string propertyName, Vector4 vector) { m_Vectors[propertyName] = vector; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Offsets[propertyName] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return m_Offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
 		public void SetTextureScale(string propertyName, Vector2 scale) { m_Scales[propertyName] = scale; }
-		public Vector2 GetTextureScale(string propertyName) { Vector2 v; return m_Scales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
 
 		internal override Object CloneAsset()
 		{
@@ -276,13 +264,13 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
+		Texture2D m_Texture;
+		Rect m_Rect;
+		Vector2 m_Pivot;
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+			return new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = pivot, name = texture != null ? texture.name : "" };
 		}
 	}
 
@@ -337,7 +325,6 @@ namespace UnityEngine
 		internal AssetBundle(byte[] bytes) { }
 
 		public Object LoadAsset(string name, Type type) { return null; }
-		public Object LoadAsset(string name) { return null; }
 		public Object[] LoadAllAssets() { return new Object[0]; }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}

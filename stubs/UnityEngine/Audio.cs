@@ -8,13 +8,10 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public bool ignoreListenerVolume { get; set; }
-		public bool mute { get; set; }
 		public float minDistance { get; set; } = 1f;
-		public float maxDistance { get; set; } = 500f;
 
 		// Playing lasts the clip's length (forever when looping); a paused or stopped source is not playing.
 		public bool isPlaying
@@ -34,12 +31,10 @@ namespace UnityEngine
 
 		public void Stop() { m_Playing = false; }
 		public void Pause() { m_Playing = false; }
-		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public class AudioListener : Behaviour
 	{
 		public static float volume { get; set; } = 1f;
-		public static bool pause { get; set; }
 	}
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
 	{
 		public static GUIContent none = new GUIContent();
 
-		public string text { get; set; } = "";
 	}
 
 	public sealed class GUILayoutOption
@@ -26,15 +25,11 @@ namespace UnityEngine
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 		public static bool enabled { get; set; } = true;
 		public static Color contentColor { get; set; } = Color.white;
-		public static Color color { get; set; } = Color.white;
 		public static int depth { get; set; }
-		public static GUISkin skin { get; set; }
 
 		public static void DrawTexture(Rect position, Texture image) { }
 		public static void Label(Rect position, string text) { }
 		public static void Box(Rect position, GUIContent content) { }
-		public static void Box(Rect position, string text) { }
-		public static bool Button(Rect position, string text) { return false; }
 	}
 
 	public static class GUIUtility
@@ -49,8 +44,6 @@ namespace UnityEngine
 
 	public static class GUILayout
 	{
-		public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
-		public static GUILayoutOption Height(float height) { return new GUILayoutOption("Height", height); }
 		public static GUILayoutOption MinWidth(float minWidth) { return new GUILayoutOption("MinWidth", minWidth); }
 		public static GUILayoutOption MaxWidth(float maxWidth) { return new GUILayoutOption("MaxWidth", maxWidth); }
 		public static GUILayoutOption MinHeight(float minHeight) { return new GUILayoutOption("MinHeight", minHeight); }

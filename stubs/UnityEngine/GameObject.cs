@@ -20,14 +20,10 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 
-		public GameObject(string name) : this(name, (Type[])null) { }
-
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			Init();
-			if (components != null)
-				foreach (Type t in components) AddComponent(t);
 		}
 
 		// A game object made by a copy: no lifecycle calls yet.
@@ -57,7 +53,7 @@ namespace UnityEngine
 			set { m_Tag = string.IsNullOrEmpty(value) ? "Untagged" : value; }
 		}
 
-		public bool CompareTag(string tag) { return m_Tag == tag; }
+		internal bool CompareTag(string tag) { return m_Tag == tag; }
 
 		public bool activeSelf { get { return m_ActiveSelf; } }
 
@@ -225,23 +221,6 @@ namespace UnityEngine
 				if (Engine.PathMatches(go.transform, parts)) return go;
 			}
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.AllGameObjects())
-				if (go.activeInHierarchy && go.m_Tag == tag) return go;
-			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in Engine.AllGameObjects())
-				if (go.activeInHierarchy && go.m_Tag == tag) list.Add(go);
-			return list.ToArray();
 		}
 	}
 }

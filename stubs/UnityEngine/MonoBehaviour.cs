@@ -8,8 +8,6 @@ namespace UnityEngine
 	{
 		internal bool m_Started;
 
-		public bool useGUILayout { get; set; }
-
 		public static void print(object message) { Debug.Log(message); }
 
 		// ---- Invoke ----

@@ -5,11 +5,6 @@ namespace UnityEngine
 	{
 		static System.Random s_Random = new System.Random();
 
-		public static int seed
-		{
-			set { lock (typeof(Random)) s_Random = new System.Random(value); }
-		}
-
 		public static int Range(int min, int max)
 		{
 			if (min >= max) return min;
@@ -21,11 +16,6 @@ namespace UnityEngine
 			float t;
 			lock (typeof(Random)) t = s_Random.Next(0, 16777217) / 16777216f;
 			return min + (max - min) * t;
-		}
-
-		public static float value
-		{
-			get { lock (typeof(Random)) return (float)s_Random.NextDouble(); }
 		}
 	}
 }

@@ -12,10 +12,8 @@ namespace UnityEngine
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public bool castShadows { get; set; }
 		public bool receiveShadows { get; set; }
-		public bool isVisible { get { return false; } }
-		public int sortingOrder { get; set; }
 
-		public Material sharedMaterial
+		internal Material sharedMaterial
 		{
 			get { return m_Materials.Length > 0 ? m_Materials[0] : null; }
 			set
@@ -25,7 +23,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Material[] sharedMaterials
+		internal Material[] sharedMaterials
 		{
 			get { return (Material[])m_Materials.Clone(); }
 			set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; }
@@ -91,19 +89,13 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		bool m_Playing;
-
-		public bool isPlaying { get { return m_Playing; } }
-
-		public void Play() { m_Playing = true; }
-		public void Stop() { m_Playing = false; }
+		public void Play() { }
+		public void Stop() { }
 		public void Clear() { }
 	}
 
 	public class Light : Behaviour
 	{
-		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1f;
 	}
 
 	public class Camera : Behaviour
@@ -112,11 +104,6 @@ namespace UnityEngine
 		public int cullingMask { get; set; } = -1;
 		public RenderTexture targetTexture { get; set; }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5f;
-		public float depth { get; set; }
 
 		// The enabled camera tagged "MainCamera", as in Unity.
 		public static Camera main
@@ -132,18 +119,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static Camera[] allCameras
-		{
-			get
-			{
-				List<Camera> list = new List<Camera>();
-				foreach (Object o in Engine.FindObjects(typeof(Camera), false))
-					if (((Camera)o).enabled) list.Add((Camera)o);
-				return list.ToArray();
-			}
-		}
-
-		public float aspect
+		internal float aspect
 		{
 			get
 			{
@@ -152,17 +128,12 @@ namespace UnityEngine
 			}
 		}
 
-		public float pixelWidth { get { return rect.width * Screen.width; } }
-		public float pixelHeight { get { return rect.height * Screen.height; } }
+		internal float pixelWidth { get { return rect.width * Screen.width; } }
+		internal float pixelHeight { get { return rect.height * Screen.height; } }
 
 		public Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			return new Vector3((position.x - rect.x * Screen.width) / pixelWidth, (position.y - rect.y * Screen.height) / pixelHeight, position.z);
-		}
-
-		public Vector3 ViewportToScreenPoint(Vector3 position)
-		{
-			return new Vector3(position.x * pixelWidth + rect.x * Screen.width, position.y * pixelHeight + rect.y * Screen.height, position.z);
 		}
 
 		// The world point at position.z units in front of the camera under the screen point.
@@ -170,46 +141,17 @@ namespace UnityEngine
 		{
 			Vector3 v = ScreenToViewportPoint(position);
 			float nx = v.x * 2f - 1f, ny = v.y * 2f - 1f, z = position.z;
-			Vector3 local;
-			if (orthographic) local = new Vector3(nx * orthographicSize * aspect, ny * orthographicSize, z);
-			else
-			{
-				float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-				local = new Vector3(nx * tan * aspect * z, ny * tan * z, z);
-			}
+			float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			Vector3 local = new Vector3(nx * tan * aspect * z, ny * tan * z, z);
 			return transform.position + transform.rotation * local;
 		}
 
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-			float nx, ny;
-			if (orthographic)
-			{
-				nx = local.x / (orthographicSize * aspect);
-				ny = local.y / orthographicSize;
-			}
-			else
-			{
-				float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-				float z = local.z == 0f ? 1E-06f : local.z;
-				nx = local.x / (tan * aspect * z);
-				ny = local.y / (tan * z);
-			}
-			return ViewportToScreenPoint(new Vector3((nx + 1f) * 0.5f, (ny + 1f) * 0.5f, local.z));
-		}
-
-		// A ray from the camera through the screen point (perspective or orthographic).
+		// A ray from the camera (a perspective one) through the screen point.
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			Vector3 v = ScreenToViewportPoint(position);
 			float nx = v.x * 2f - 1f, ny = v.y * 2f - 1f;
 			Transform t = transform;
-			if (orthographic)
-			{
-				Vector3 local = new Vector3(nx * orthographicSize * aspect, ny * orthographicSize, nearClipPlane);
-				return new Ray(t.TransformPoint(new Vector3(local.x, local.y, 0f)) + t.forward * nearClipPlane, t.forward);
-			}
 			float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			Vector3 dir = new Vector3(nx * tan * aspect, ny * tan, 1f);
 			return new Ray(t.position, t.rotation * dir);

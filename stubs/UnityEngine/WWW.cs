@@ -21,7 +21,7 @@ namespace UnityEngine
 
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
-		public Dictionary<string, string> headers
+		internal Dictionary<string, string> headers
 		{
 			get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
 		}
@@ -61,8 +61,6 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form) : this(url, form != null ? form.data : null, form != null ? form.headers : null) { }
 
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
-
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_Url = url ?? "";
@@ -92,7 +90,6 @@ namespace UnityEngine
 			return new WWW(url, Path.Combine(dir, key));
 		}
 
-		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Done; } }
 		public float progress { get { return m_Done ? 1f : 0f; } }
 		public string error { get { return m_Done ? m_Error : null; } }

@@ -64,7 +64,7 @@ namespace Holoville.HOTween
 		}
 
 		// Whether the tween is removed once complete (true unless set).
-		public TweenParms AutoKill(bool p_active)
+		public TweenParms AutoKill(bool p_active = true)
 		{
 			autoKill = p_active;
 			return this;

@@ -39,6 +39,13 @@ public class EventDelegate
 		return false;
 	}
 
+	// Forgets the target and method, so the delegate does nothing any more.
+	public void Clear()
+	{
+		mTarget = null;
+		mMethodName = null;
+	}
+
 	public static void Execute(List<EventDelegate> list)
 	{
 		if (list == null) return;
