@@ -94,6 +94,7 @@ namespace UnityEngine
 
 		static void Deliver(string condition, string stackTrace, LogType type)
 		{
+			if (EngineLoop.LogReceived != null) EngineLoop.LogReceived(condition, stackTrace, type);
 			LogCallback cb = s_LogCallback;
 			if (cb != null)
 			{

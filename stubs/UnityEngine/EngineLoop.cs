@@ -51,6 +51,9 @@ namespace UnityEngine
 			return done();
 		}
 
+		// Every log line, whatever the game registers with Application.RegisterLogCallback.
+		public static Application.LogCallback LogReceived;
+
 		// True once Application.Quit was called.
 		public static bool QuitRequested { get { return Engine.s_QuitRequested; } }
 

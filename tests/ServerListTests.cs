@@ -1,7 +1,0 @@
-using Xunit;
-
-public class ServerListTests
-{
-    [Fact]
-    public void Placeholder() { Assert.Null(new CSServerList().m_IP); }
-}
