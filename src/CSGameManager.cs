@@ -5,8 +5,9 @@ using Holoville.HOTween;
 
 public class CSGameManager : MonoBehaviour
 {
-	public enum GAMESTATE { NONE, GAME_IDLE, GAMEREADY, GAMESTART, GAMEING, GAMEPAUSE, GAME_INTERMISSION, GAME_KO, GAME_KOCLIMB, GAMEOVER, GAMELEAVE }
-	public static class GameState { public const GAMESTATE FIGHTING = GAMESTATE.GAMEING; public const GAMESTATE MainField = GAMESTATE.NONE; }
+	// GAMELEAVE first: s_GameState starts out of a fight as it is after one, since the fight screen sets s_InAutoFight before any CSGameManager exists.
+	public enum GAMESTATE { GAMELEAVE, NONE, GAME_IDLE, GAMEREADY, GAMESTART, GAMEING, GAMEPAUSE, GAME_INTERMISSION, GAME_KO, GAME_KOCLIMB, GAMEOVER }
+	public static class GameState { public const GAMESTATE FIGHTING = GAMESTATE.GAMEING; public const GAMESTATE MainField = GAMESTATE.GAMELEAVE; }
 	public enum GAMEOVERRESULT { GAMEOVERLOSELEFT = 2 }	// ReportPvEResultC2S result: 1 win, 0 lose, 2 lose by leaving
 	public static float						s_TimeSpeed						= 1.0f;		// 遊戲速度
 	public static bool						s_IsBrokenModel					= false;	// 改造模式啟用  //

@@ -3,25 +3,17 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Mission screen: one tab for the main (chained) missions and one for the daily missions. A row
-/// of a finished mission claims its reward from the server; the reward is then added to the player
-/// and shown in the mission-complete message.
+/// Mission screen: claims the reward of a finished mission from the server, adds it to the player
+/// and shows it in the mission-complete message; the tab badges show a finished, unclaimed mission.
 /// </summary>
 public class CSInterfaceMission : MonoBehaviour
 {
 	public static CSInterfaceMission s_instance;
 
-	[SerializeField] UIPanel m_Panel;
-	[SerializeField] GameObject m_ItemPrefab;
-	[SerializeField] UIScrollView m_ItemScrollView;
-	[SerializeField] float m_ItemSpace = 110f;
-	[SerializeField] UILabel m_NoMissionText;
 	[SerializeField] GameObject m_NoteMission;	// tab badges: a finished, unclaimed mission
 	[SerializeField] GameObject m_NoteDaily;
 	[SerializeField] CSInterfaceMissionMessage m_MissionMessage;
 
-	private CSDatabase.MissionCycleType m_NowCycle = CSDatabase.MissionCycleType.Mission;
-	private List<CSInterfaceMissionItem> m_ItemList = new List<CSInterfaceMissionItem>();
 	private CSDatabase.MissionInfo m_GetMission;
 
 	void Awake()
@@ -47,97 +39,17 @@ public class CSInterfaceMission : MonoBehaviour
 		ReceiveMissionRewardS2C.onRespond -= GetMissionRewardResult;
 	}
 
-	void Start()
-	{
-		CSInterfaceBasicInfo.s_instance.OnBasicDisplay(BASICINFO.ALL_RETURN);
-		if (m_MissionMessage != null)
-		{
-			m_MissionMessage.gameObject.SetActive(false);
-		}
-		Init();
-	}
-
 	/// <summary>
-	/// Fetches the mission progress again and rebuilds the list with it.
+	/// Fetches the mission progress again and shows it.
 	/// </summary>
 	public void Init()
 	{
-		Show();
 		CSDataCenter.s_instance.GetMissionFromServer(Show);
 	}
 
-	/// <summary>
-	/// Rebuilds the list of the current tab: finished missions first, then those in progress, then
-	/// the claimed ones. A main mission is listed only once the mission before it is claimed.
-	/// </summary>
 	public void Show()
 	{
-		Clear();
-
-		List<CSDatabase.MissionInfo> list = new List<CSDatabase.MissionInfo>();
-		foreach (CSDatabase.MissionInfo info in CSDatabase.instance.GetMissionByCycleType(m_NowCycle))
-		{
-			if (m_NowCycle == CSDatabase.MissionCycleType.Mission)
-			{
-				if (info.m_State == CSDatabase.MissionState.GetFinish)
-				{
-					continue;
-				}
-				CSDatabase.MissionInfo pre = CSDatabase.instance.GetMissionInfoById(info.m_preProcedureID);
-				if (pre != null && pre.m_State != CSDatabase.MissionState.GetFinish)
-				{
-					continue;
-				}
-			}
-			list.Add(info);
-		}
-		list.Sort(CompareMission);
-
-		foreach (CSDatabase.MissionInfo info in list)
-		{
-			GameObject go = (GameObject)Instantiate(m_ItemPrefab, Vector3.zero, Quaternion.identity);
-			go.transform.parent = m_ItemScrollView.transform;
-			go.transform.localScale = Vector3.one;
-			go.transform.localPosition = Vector3.down * m_ItemSpace * m_ItemList.Count;
-			go.SetActive(true);
-
-			CSInterfaceMissionItem item = go.GetComponent<CSInterfaceMissionItem>();
-			item.SetData(this, info);
-			m_ItemList.Add(item);
-		}
-		m_ItemScrollView.ResetPosition();
-
-		if (m_NoMissionText != null)
-		{
-			m_NoMissionText.gameObject.SetActive(list.Count == 0);
-		}
 		UpdateButtonIcon();
-	}
-
-	private static int CompareMission(CSDatabase.MissionInfo A, CSDatabase.MissionInfo B)
-	{
-		int order = StateOrder(A.m_State).CompareTo(StateOrder(B.m_State));
-		if (order != 0)
-		{
-			return order;
-		}
-		return string.CompareOrdinal(A.m_id, B.m_id);
-	}
-
-	private static int StateOrder(CSDatabase.MissionState State)
-	{
-		if (State == CSDatabase.MissionState.Finish) return 0;
-		if (State == CSDatabase.MissionState.Doing) return 1;
-		return 2;
-	}
-
-	private void Clear()
-	{
-		foreach (CSInterfaceMissionItem item in m_ItemList)
-		{
-			Destroy(item.gameObject);
-		}
-		m_ItemList.Clear();
 	}
 
 	/// <summary>
@@ -154,30 +66,6 @@ public class CSInterfaceMission : MonoBehaviour
 			m_NoteDaily.SetActive(CSDatabase.instance.IsMissionFinish(CSDatabase.MissionCycleType.Daily));
 		}
 		CSDataCenter.s_instance.UpdateMissionIcon();
-	}
-
-	public void ClickMission()
-	{
-		ChangeTab(CSDatabase.MissionCycleType.Mission);
-	}
-
-	public void ClickDaily()
-	{
-		if (CSDatabase.instance.GetLockResult(CSDatabase.LockType.MissionDaily, true))
-		{
-			return;
-		}
-		ChangeTab(CSDatabase.MissionCycleType.Daily);
-	}
-
-	private void ChangeTab(CSDatabase.MissionCycleType Cycle)
-	{
-		CSButtonAudioScript.ButtonSound(CSButtonAudioScript.Button_Type.CONFIRM);
-		CSTutorialManager.Instance.Click(float.MaxValue);
-		CSTutorialManager.Instance.DoTutorial(null);
-
-		m_NowCycle = Cycle;
-		Show();
 	}
 
 	/// <summary>
@@ -225,6 +113,9 @@ public class CSInterfaceMission : MonoBehaviour
 		ReceiveMissionRewardC2S.Send(Mission.m_id, pseudo);
 	}
 
+	/// <summary>
+	/// The reply's coins are what the mission gave; lv, exp and ap are the new values.
+	/// </summary>
 	private void GetMissionRewardResult(int Error, CSRespondData.GetMissionItemData Result)
 	{
 		CSMessageWaitServer.s_instance.SetVisible(false);

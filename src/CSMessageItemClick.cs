@@ -83,9 +83,10 @@ public class CSMessageItemClick : MonoBehaviour
 
 	/// <summary>
 	/// Data of 1 item uses the single panel, 2 to 5 the multi panel, and 6 or more the large panel;
-	/// entries past the tenth are not shown.
+	/// entries past the tenth are not shown. Called with the list alone (mail, activities) it only
+	/// shows what the caller has already added.
 	/// </summary>
-	public void ShowItemPanel(ArrayList Data, Action CloseCallback = null, int Depth = 2147483647, bool IsAddItem = true)
+	public void ShowItemPanel(ArrayList Data, Action CloseCallback = null, int Depth = 2147483647, bool IsAddItem = false)
 	{
 		this.m_Note.text = string.Empty;
 		// Empty data returns before the panel is shown, so the close callback is never stored or

@@ -162,12 +162,12 @@ public class CSTryWearing : MonoBehaviour
         Info.BodyFaceId = CSDataCenter.m_PKRoleInfo.BodyFaceId;
         Info.BodySkinId = CSDataCenter.m_PKRoleInfo.BodySkinId;
         Info.BodyBreastId = CSDataCenter.m_PKRoleInfo.BodyBreastId;
-        Info.SetEquipIn((int)CSDatabase.InventoryType.Bikini, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.InventoryType.Bikini]);
-        Info.SetEquipIn((int)CSDatabase.InventoryType.Gloves, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.InventoryType.Gloves]);
-        Info.SetEquipIn((int)CSDatabase.InventoryType.Hair, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.InventoryType.Hair]);
-        Info.SetEquipIn((int)CSDatabase.InventoryType.Shoes, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.InventoryType.Shoes]);
-        Info.SetEquipIn((int)CSDatabase.InventoryType.Waist, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.InventoryType.Waist]);
-        Info.SetEquipIn((int)CSDatabase.InventoryType.Accessory, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.InventoryType.Accessory]);
+        Info.SetEquipIn((int)CSDatabase.EquipOrder.Bikini, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Bikini]);
+        Info.SetEquipIn((int)CSDatabase.EquipOrder.Gloves, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Gloves]);
+        Info.SetEquipIn((int)CSDatabase.EquipOrder.Hair, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Hair]);
+        Info.SetEquipIn((int)CSDatabase.EquipOrder.Shoes, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Shoes]);
+        Info.SetEquipIn((int)CSDatabase.EquipOrder.Waist, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Waist]);
+        Info.SetEquipIn((int)CSDatabase.EquipOrder.Accessory, CSDataCenter.m_PKRoleInfo.EquipIn[(int)CSDatabase.EquipOrder.Accessory]);
 
 
         return Info;

@@ -5,12 +5,12 @@ global using GAMESTATE = CSGameManager.GAMESTATE;
 
 /// <summary>
 /// Fighter side. PLAYER and ENEMY index the two-element fighter arrays; NPC and FIRSTMATCH are older
-/// names of the enemy side.
+/// names of the enemy side. CSCharManager keeps the enemy in slot 0 and the player in slot 1.
 /// </summary>
 public enum ROLE_TYPE
 {
-	PLAYER = 0,
-	ENEMY = 1,
+	ENEMY = 0,
+	PLAYER = 1,
 	NPC = ENEMY,
 	FIRSTMATCH = ENEMY,
 	MAX = 2,
@@ -574,10 +574,14 @@ public enum Editor_Ver
 	NewFace = 1,
 }
 
+/// <summary>
+/// V1 is the first (old) face system: CSEditorUIInfo lists ListActionFace for V1, the list that
+/// CSEditorData.OnGetActionFace searches for Old.
+/// </summary>
 public static class Editor_Version
 {
 	public const Editor_Ver Old = Editor_Ver.Old;
-	public const Editor_Ver V1 = Editor_Ver.NewFace;
+	public const Editor_Ver V1 = Editor_Ver.Old;
 }
 
 /// <summary>

@@ -42,7 +42,7 @@ public class ReceiveMailAnnexS2C : CSCommunication.Receiver
         key = "ecoin";
         if (param.ContainsKey(key))
         {
-            V.pcoin = int.Parse(param[key].ToString());
+            V.ecoin = int.Parse(param[key].ToString());
         }
         key = "reward";
         if (param.ContainsKey(key))

@@ -13,10 +13,18 @@ using Xunit;
 public static class Scene
 {
 	public static GameServer.Server Server;
+	static CSNetwork s_Row;
 	public static readonly System.Text.StringBuilder Log = new System.Text.StringBuilder();
 
 	public static void Load(bool online = true)
 	{
+		// What a fresh process would hold: the statics the last test's scene left behind.
+		CSSceneManager.m_EnableDontDestroy = false;
+		CSDatabase.instance.GetNetworkList(false).Clear();
+		CSDatabase.instance.GetNetworkList(true).Clear();
+		CSDatabase.ResetData();
+		CSDataCenter.m_PKHallRoad = null;
+		CSDataCenter.m_PKRoleInfo = null;
 		EngineLoop.Reset();
 		EngineLoop.RootFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 		if (Directory.Exists(EngineLoop.RootFolder)) Directory.Delete(EngineLoop.RootFolder, true);
@@ -24,20 +32,18 @@ public static class Scene
 		Program.LoadFirstScene();
 		EngineLoop.LogReceived = (text, stack, type) => Log.AppendLine(type + ": " + text + (type == LogType.Exception ? "\n" + string.Join("\n", stack.Split('\n'), 0, Math.Min(6, stack.Split('\n').Length)) : ""));
 		EngineLoop.Step();
-		if (Server == null)
-		{
-			Server = new GameServer.Server();
-			Server.Start(0, 0);
-		}
+		if (Server != null) Server.Stop();
+		Server = new GameServer.Server();
+		Server.Start(0, 0);
 		// What the boot panels' prefabs (CSMessage.InitPanel) hold and the jobs reach by s_instance.
 		Add<CSMessageDisplay>();
 		Add<CSMessageWaitServer>();
 		Add<CSInterfaceBattleLoading>();
 		Add<CSFavoriteManager>();
 		CSDatabase.instance.LoadNetworkInfoData();
-		CSNetwork row = CSDatabase.instance.GetNetworkInfoDataByID(online ? 1 : 2);
-		row.m_IP = "127.0.0.1:" + Server.HttpPort;
-		CSNetworkManager.s_instance.SetNetwork(row);
+		s_Row = CSDatabase.instance.GetNetworkInfoDataByID(online ? 1 : 2);
+		s_Row.m_IP = "127.0.0.1:" + Server.HttpPort;
+		CSNetworkManager.s_instance.SetNetwork(s_Row);
 	}
 
 	// Registers (or verifies) the account over HTTP, connects to the game server, creates the
@@ -47,6 +53,8 @@ public static class Scene
 	{
 		CSInterfaceLogin login = Add<CSInterfaceLogin>();
 		EngineLoop.Step();
+		// The login screen's Start picks the remembered or recommended row: the chosen one again.
+		CSNetworkManager.s_instance.SetNetwork(s_Row);
 		login.Login(account, password, 0, register ? password : "DoubleDoubleCheck");
 		Assert.True(RunUntil(() => !string.IsNullOrEmpty(login.m_TokenRecord)), Log.ToString());
 		int loginResult = -1;

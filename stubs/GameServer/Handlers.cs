@@ -21,17 +21,17 @@ namespace GameServer
 			On("DockingC2S", Docking);
 			On("regularSocketC2S", c => Ok());
 			On("ChangeTeachingFlagC2S", c => { c.P.TeachingFlag = (long)ToDouble(c.Req, "flag"); return new J { ["res"] = 0 }; });
-			On("LogTeachingFlagC2S", c => Ok());
+			On("LogTeachingFlagC2S", c => { c.P.TeachingLog = new[] { c.I("main"), c.I("deputy") }; return Ok(); });
 			On("EntertainIDC2S", Entertain);
 			On("CodeRedemptionC2S", CodeRedemption);
 			On("testC2S", TestCommand);
 
 			// lobby chain
 			On("GetTodayOpenChapterC2S", c => new J { ["res"] = 0, ["list"] = new A(Ids.TodayOpenChapters) });
-			On("GetMailC2S", c => new J { ["res"] = 0, ["size"] = 0, ["list"] = new A(c.P.Mails.Select(m => (object)MailObject(m))) });
+			On("GetMailC2S", c => { c.P.Mails.RemoveAll(m => m.ExpiryTime < Now()); return new J { ["res"] = 0, ["size"] = 0, ["list"] = new A(c.P.Mails.Select(m => (object)MailObject(m))) }; });
 			On("GetSigninC2S", c => new J { ["res"] = 0, ["list"] = IdAmounts(Table(Ids.SignInRewards)), ["expiration"] = new A { MonthStart(), MonthStart(1) } });
 			On("DoSigninC2S", DoSignin);
-			On("GetActivityC2S", c => new J { ["res"] = 0, ["list"] = new A { ActivityObject() } });
+			On("GetActivityC2S", c => new J { ["res"] = 0, ["list"] = new A { ActivityObject(), ExchangeObject() } });
 			On("GetActivityRecordC2S", c => new J { ["res"] = 0, ["size"] = 0, ["list"] = new A { new J { ["id"] = ActivityId, ["type"] = 13, ["progress"] = c.P.ActivityTaken.Contains(ActivityId) ? 1 : 0 } } });
 			On("ReceiveActivityRewardC2S", ReceiveActivityReward);
 			On("GetIapbInfoC2S", c => new J { ["res"] = 0, ["list"] = new A(Ids.IapProducts.Select(r => (object)new J { ["id"] = r[0], ["name"] = r[0], ["note"] = r[2], ["coin"] = int.Parse(r[1]), ["first_coin"] = 2 * int.Parse(r[1]), ["first_percentage"] = 200, ["icon"] = "UI_Money_01", ["vip"] = 0, ["hiden"] = 0, ["preferential"] = 0, ["activity_coin"] = 0, ["price"] = int.Parse(r[2]) })) });
@@ -57,7 +57,7 @@ namespace GameServer
 			On("ConfigurationRolePropC2S", c => Configure(c, c.O("configuration")), "ConfigurationPtS2C");
 			On("addBuffC2S", AddBuff);
 			On("clearBuffC2S", ClearBuff);
-			On("BuyBloodC2S", c => Pay(c.P, 1, Ids.BuyBloodCost) ? new J { ["res"] = 0, ["times"] = ++c.P.BuyBloodTimes, ["need_coin"] = Ids.BuyBloodCost, ["next_coin"] = Ids.BuyBloodCost } : Err(Res.NotEnough));
+			On("BuyBloodC2S", c => { int need = Ids.Tier(Ids.BuyBloodTiers, c.P.BuyBloodTimes); if (!Pay(c.P, 1, need)) return Err(Res.NotEnough); return new J { ["res"] = 0, ["times"] = ++c.P.BuyBloodTimes, ["need_coin"] = need, ["next_coin"] = Ids.Tier(Ids.BuyBloodTiers, c.P.BuyBloodTimes) }; });
 
 			// equipment and items
 			On("SetupEquipC2S", SetupEquip);
@@ -76,15 +76,15 @@ namespace GameServer
 			On("LevelUpSkillC2S", LevelUpSkill);
 			On("EquipSkillC2S", EquipSkill);
 			On("UnloadSkillC2S", c => { Role r = c.P.CurrentRole; if (c.I("index") == 0) r.Skill = string.Empty; else r.Skill2 = string.Empty; return Ok(); });
-			On("EquipPassiveSkillC2S", c => { if (!c.P.Skills.ContainsKey(c.S("id"))) return Err(Res.Invalid); c.P.CurrentRole.PassiveSkill = c.S("id"); return Ok(); });
+			On("EquipPassiveSkillC2S", c => { int lv; if (!Ids.RolePassiveSkills.TryGetValue(c.S("id"), out lv) || c.P.CurrentRole.Lv < lv) return Err(Res.Invalid); c.P.CurrentRole.PassiveSkill = c.S("id"); return Ok(); });
 
 			// store, AP/TP, gold finger
 			On("GetStoreC2S", c => new J { ["res"] = 0, ["commodity_list"] = StoreList(c.P, c.I("store_id")), ["refresh_times"] = StoreRefresh(c.P, c.I("store_id")) });
 			On("RefreshStoreC2S", RefreshStore);
 			On("StoreShoppingC2S", StoreShopping);
-			On("BuyAPC2S", c => { if (!Pay(c.P, 1, Ids.BuyApCost)) return Err(Res.NotEnough); c.P.Ap += Ids.BuyApGain; c.P.ApTime = Now(); return new J { ["res"] = 0, ["coin"] = Ids.BuyApCost, ["next_coin"] = Ids.BuyApCost, ["ap"] = Ids.BuyApGain, ["ap_time"] = c.P.ApTime, ["buy_ap_times"] = ++c.P.BuyApTimes }; });
-			On("BuyTPC2S", c => { if (!Pay(c.P, 1, Ids.BuyTpCost)) return Err(Res.NotEnough); c.P.Tp += Ids.BuyTpGain; c.P.TpTime = Now(); return new J { ["res"] = 0, ["coin"] = Ids.BuyTpCost, ["next_coin"] = Ids.BuyTpCost, ["tp"] = Ids.BuyTpGain, ["tp_time"] = c.P.TpTime, ["buy_tp_times"] = ++c.P.BuyPtTimes }; });
-			On("GoldFingerC2S", c => { if (!Pay(c.P, 1, Ids.GoldFingerCost)) return Err(Res.NotEnough); c.P.Coin[0] += Ids.GoldFingerGain; return new J { ["res"] = 0, ["coin"] = Ids.GoldFingerCost, ["next_coin"] = Ids.GoldFingerCost, ["give"] = Ids.GoldFingerGain, ["actual_give_gcoin"] = Ids.GoldFingerGain, ["magnification"] = 100, ["gold_finger_times"] = ++c.P.GoldFingerTimes }; });
+			On("BuyAPC2S", BuyAp);
+			On("BuyTPC2S", BuyTp);
+			On("GoldFingerC2S", GoldFinger);
 
 			// chapters, elite, assassin
 			On("PlayChapterC2S", PlayChapter);
@@ -97,8 +97,8 @@ namespace GameServer
 			On("GetEliteBattleListC2S", c => new J { ["res"] = 0, ["list"] = new A(Enumerable.Range(0, Ids.EliteBattleStages).Select(i => (object)(int.Parse(Ids.FirstEliteBattle) + i).ToString())) });
 			On("GetEliteBattleRivalC2S", EliteRival);
 			On("ReportEliteBattleC2S", ReportElite);
-			On("ReEliteBattleC2S", c => { if (!Pay(c.P, 1, Ids.EliteResetCost)) return Err(Res.NotEnough); c.P.EliteProgress = 0; foreach (Role r in c.P.Roles.Values) { r.EliteHp = 100; r.EliteAnger = 0; } return new J { ["res"] = 0, ["coin"] = Ids.EliteResetCost, ["next_coin"] = Ids.EliteResetCost, ["times"] = ++c.P.EbReTimes, ["list"] = new A() }; });
-			On("getPlayerAssassinInfoC2S", c => new J { ["rs"] = AssassinDone(c.P) ? 1 : 0, ["chapterId"] = AssassinCurrent(c.P), ["progressRate"] = c.P.AssassinProgress });
+			On("ReEliteBattleC2S", c => { int need = Ids.Tier(Ids.EliteResetCosts, c.P.EbReTimes); if (!Pay(c.P, 1, need)) return Err(Res.NotEnough); c.P.EliteProgress = 0; foreach (Role r in c.P.Roles.Values) { r.EliteHp = 100; r.EliteAnger = 0; } return new J { ["res"] = 0, ["coin"] = need, ["next_coin"] = Ids.Tier(Ids.EliteResetCosts, c.P.EbReTimes + 1), ["times"] = ++c.P.EbReTimes, ["list"] = new A() }; });
+			On("getPlayerAssassinInfoC2S", c => new J { ["rs"] = AssassinDone(c.P) ? 1 : 0, ["chapterId"] = AssassinCurrent(c.P), ["progressRate"] = c.P.AssassinIndex });   // sections passed
 			On("playAssassinC2S", c => { if (AssassinDone(c.P)) return new J { ["rs"] = 1 }; c.P.PlayingChapter = AssassinCurrent(c.P); return new J { ["rs"] = 0 }; });
 			On("reportAssassinChapterC2S", ReportAssassin);
 			On("getAssassinRankDataC2S", c => new J { ["res"] = 0, ["size"] = 0, ["rs"] = AssassinRank() });
@@ -114,8 +114,9 @@ namespace GameServer
 			On("ReportPvPBattleResultsC2S", ReportPvp);
 			On("GetPvPBattleRecordC2S", c => new J { ["res"] = 0, ["list"] = new A(c.P.PvpRecords.Select(r => (object)RecordObject(r))) });
 			On("GetPvPLeaderboardC2S", c => { int s = Math.Max(1, c.I("start")), e = Math.Max(s, c.I("end")); return new J { ["res"] = 0, ["list"] = new A(Ladder().Skip(s - 1).Take(e - s + 1).Select(x => (object)new J { ["auid"] = x.Auid, ["name"] = x.Name, ["rid"] = x.Rid, ["lv"] = x.Lv })) }; });
-			On("BuyPvPTimesC2S", c => { if (!Pay(c.P, 1, Ids.BuyPvpTimesCost)) return Err(Res.NotEnough); c.P.PvpTimes = Math.Max(0, c.P.PvpTimes - 1); return new J { ["res"] = 0, ["coin"] = Ids.BuyPvpTimesCost, ["next_coin"] = Ids.BuyPvpTimesCost, ["buy_pvp_times"] = ++c.P.BuyPvpTimes, ["pvp_times"] = 1 }; });
-			On("RefreshPvPCoolDownC2S", c => { if (!Pay(c.P, 1, Ids.RefreshPvpCost)) return Err(Res.NotEnough); c.P.PvpFlag = Now(); return new J { ["res"] = 0, ["coin"] = Ids.RefreshPvpCost, ["next_coin"] = Ids.RefreshPvpCost, ["refresh_pvp_times"] = ++c.P.RefreshPvpTimes, ["pvp_flag"] = c.P.PvpFlag }; });
+			On("BuyPvPTimesC2S", c => { if (c.P.BuyPvpTimes >= Ids.PvpBuyLimit) return Err(Res.Limit); int need = Ids.Tier(Ids.PvpTimesCosts, c.P.BuyPvpTimes); if (!Pay(c.P, 1, need)) return Err(Res.NotEnough); c.P.PvpTimes = Math.Max(0, c.P.PvpTimes - 1); return new J { ["res"] = 0, ["coin"] = need, ["next_coin"] = Ids.Tier(Ids.PvpTimesCosts, c.P.BuyPvpTimes + 1), ["buy_pvp_times"] = ++c.P.BuyPvpTimes, ["pvp_times"] = 1 }; });
+			// The cooldown runs from pvp_flag (the last fight); clearing it ends the wait.
+			On("RefreshPvPCoolDownC2S", c => { int need = Ids.Tier(Ids.PvpCoolDownCosts, c.P.RefreshPvpTimes); if (!Pay(c.P, 1, need)) return Err(Res.NotEnough); c.P.PvpFlag = 0; return new J { ["res"] = 0, ["coin"] = need, ["next_coin"] = Ids.Tier(Ids.PvpCoolDownCosts, c.P.RefreshPvpTimes + 1), ["refresh_pvp_times"] = ++c.P.RefreshPvpTimes, ["pvp_flag"] = c.P.PvpFlag }; });
 			On("BulletinBattleFailC2S", c => null);
 
 			// friends
@@ -135,14 +136,14 @@ namespace GameServer
 			On("ReceiveMailAnnexC2S", ReceiveMailAnnex);
 
 			// ranks, wish pool
-			On("getRankInfoC2S", c => new J { ["res"] = 0, ["size"] = 0, ["rs"] = new A() });
-			On("getPlayerCountC2S", c => new J { ["res"] = 0, ["total"] = Players.Count });
-			On("getRankListC2S", c => new J { ["res"] = 0, ["size"] = 0, ["rs"] = new A() });
-			On("getRankRewardListC2S", c => new J { ["res"] = 0, ["rs"] = new A() });
-			On("getUserRankDataC2S", c => new J { ["res"] = 0, ["rs"] = new A() });
+			On("getRankInfoC2S", c => new J { ["res"] = 0, ["size"] = 0, ["rs"] = new A { RankEventObject() } });
+			On("getPlayerCountC2S", c => new J { ["res"] = 0, ["total"] = Ranked().Count });
+			On("getRankListC2S", c => { List<Player> all = Ranked(); return new J { ["res"] = 0, ["size"] = 0, ["rs"] = new A(all.Select((x, i) => i + 1).Where(r => r >= c.I("start") && r <= c.I("end")).Select(r => (object)RankRow(all[r - 1], r))) }; });
+			On("getRankRewardListC2S", c => new J { ["res"] = 0, ["rs"] = new A(Ids.RankEventBands.Select((b, i) => (object)new J { ["id"] = i + 1, ["activity_id"] = Ids.RankEventId, ["activity_type"] = Ids.RankEventType, ["startRank"] = b[0], ["endRank"] = b[1], ["reward"] = new J { [b[2]] = int.Parse(b[3]) } })) });
+			On("getUserRankDataC2S", c => { int r = Ranked().IndexOf(c.P) + 1; if (r == 0) return new J { ["res"] = 0, ["rs"] = new A() }; J row = RankRow(c.P, r); string[] b = Band(r); row["reward"] = new J { [b[2]] = int.Parse(b[3]) }; return new J { ["res"] = 0, ["rs"] = new A { row } }; });
 			On("getRoleDetailC2S", c => { Player t = PlayerByAuid(c.S("auid")); Role r; if (t == null || !t.Roles.TryGetValue(c.S("roleId"), out r)) return new J { ["res"] = 0, ["roleInfo"] = new A() }; return new J { ["res"] = 0, ["roleInfo"] = new A(r.EquipIn.Where(e => t.Equips.ContainsKey(e)).Select(e => (object)new J { ["equipId"] = e, ["equipLv"] = t.Equips[e].Lv, ["quality"] = t.Equips[e].Quality })) }; });
-			On("getUserItemActivityRecordC2S", c => new J { ["rs"] = new A() });   // no rank activities are run
-			On("getItemActivityRewardC2S", c => new J { ["rs"] = Res.NotExist, ["rewadList"] = new A() });   // no exchange activities are run
+			On("getUserItemActivityRecordC2S", c => new J { ["rs"] = new A(c.L("activity_id").Select(o => Convert.ToString(o, CultureInfo.InvariantCulture)).Where(id => id == Ids.ExchangeId).Select(id => (object)new J { ["activity_id"] = id, ["activity_type"] = Ids.ExchangeType, ["item_count"] = c.P.ItemCount(Ids.RankEventItem), ["flag"] = new A(Ids.ExchangeRows.Select((row, i) => (object)(c.P.ActivityTaken.Contains(id + ":" + i) ? 1 : 0))) })) });
+			On("getItemActivityRewardC2S", ExchangeItems);
 			On("addItemActivityRecordC2S", c => null, "addItemActivityRecord");
 			On("getWishPoolDataC2S", WishPool);
 			On("startWishPoolGachaC2S", WishPoolGacha);
@@ -238,7 +239,9 @@ namespace GameServer
 			if (c.P.EntertainFlag.Length > 0) return Err(Res.AlreadyExist);
 			c.P.EntertainFlag = inviter.Auid;
 			inviter.EntertainTimes++;
-			GiveAll(inviter, Table(Ids.InviteReward));
+			string[][] rows;
+			if (Ids.InviteReward.TryGetValue(0, out rows)) AddMail(c.P, Ids.MailSender, "Invitation", "A gift for joining a friend.", Table(rows), -1);
+			if (Ids.InviteReward.TryGetValue(inviter.EntertainTimes, out rows)) AddMail(inviter, Ids.MailSender, "Invitation", "A gift for your friends joining.", Table(rows), -1);
 			Push(inviter, "NoticeUpdateEntertainS2C", new J { ["entertain_times"] = inviter.EntertainTimes });
 			return Ok();
 		}
@@ -249,9 +252,9 @@ namespace GameServer
 			string[][] rows;
 			if (!Ids.Codes.TryGetValue(code, out rows)) return Err(Res.NotExist);
 			if (!c.P.CodesUsed.Add(code)) return Err(Res.CodeUsed);
-			List<KV> items = Table(rows);
-			GiveAll(c.P, items);
-			return new J { ["res"] = 0, ["lv"] = c.P.Lv, ["exp"] = c.P.Exp, ["ap"] = c.P.Ap, ["ap_time"] = c.P.ApTime, ["coin"] = Coins(c.P), ["give_exp"] = 0, ["give_ap"] = 0, ["reward"] = Pairs(items.Where(kv => CoinIndex(kv.Key) < 0)) };
+			J r = RewardReply(c.P, Table(rows));   // coins as deltas: the client adds them
+			r["lv"] = c.P.Lv; r["exp"] = c.P.Exp; r["ap"] = c.P.Ap; r["ap_time"] = c.P.ApTime; r["give_exp"] = 0; r["give_ap"] = 0;
+			return r;
 		}
 
 		/// <summary>The debug commands of testC2S (the protocol tester).</summary>
@@ -305,6 +308,64 @@ namespace GameServer
 			};
 		}
 
+		static J ExchangeObject()
+		{
+			return new J
+			{
+				["id"] = Ids.ExchangeId, ["type"] = Ids.ExchangeType, ["title"] = "Lucky Bag Exchange", ["contents"] = "Trade lucky bags, each row once.", ["icon"] = "icon_act_rank", ["note"] = Ids.RankEventItem,
+				["stime"] = Now() - 24L * 3600 * 1000, ["etime"] = Now() + 7L * 24 * 3600 * 1000,
+				["rule"] = new A(Ids.ExchangeRows.Select(r => (object)int.Parse(r[0]))),
+				["reward"] = new A(Ids.ExchangeRows.Select(r => (object)new J { [r[1]] = int.Parse(r[2]) })),
+			};
+		}
+
+		/// <summary>getItemActivityRewardC2S: one exchange row, once, for the items it needs.</summary>
+		J ExchangeItems(Ctx c)
+		{
+			int i = c.I("index");
+			if (c.S("activity_id") != Ids.ExchangeId || i < 0 || i >= Ids.ExchangeRows.Length) return new J { ["rs"] = Res.NotExist };
+			string[] row = Ids.ExchangeRows[i];
+			if (c.P.ActivityTaken.Contains(Ids.ExchangeId + ":" + i)) return new J { ["rs"] = Res.AlreadyExist };
+			if (c.P.ItemCount(Ids.RankEventItem) < int.Parse(row[0])) return new J { ["rs"] = Res.NotEnough };
+			c.P.AddItem(Ids.RankEventItem, -int.Parse(row[0]));
+			c.P.ActivityTaken.Add(Ids.ExchangeId + ":" + i);
+			Give(c.P, row[1], int.Parse(row[2]));
+			return new J { ["rs"] = 0, ["rewadList"] = new A { new J { ["itemID"] = row[1], ["amount"] = int.Parse(row[2]) } } };
+		}
+
+		// ---------------- rank event ----------------
+
+		static J RankEventObject()
+		{
+			return new J
+			{
+				["id"] = Ids.RankEventId, ["type"] = Ids.RankEventType, ["title"] = "Lucky Bag Race", ["content"] = "Collect the most lucky bags.", ["note"] = Ids.RankEventItem, ["rule"] = string.Empty,
+				["stime"] = Now() - 24L * 3600 * 1000, ["etime"] = Now() + 7L * 24 * 3600 * 1000,
+			};
+		}
+
+		/// <summary>The players holding the event item, most first.</summary>
+		List<Player> Ranked()
+		{
+			return Players.Values.Where(p => p.ItemCount(Ids.RankEventItem) > 0).OrderByDescending(p => p.ItemCount(Ids.RankEventItem)).ThenBy(p => p.Auid, StringComparer.Ordinal).ToList();
+		}
+
+		static string[] Band(int rank)
+		{
+			return Ids.RankEventBands.FirstOrDefault(b => rank >= int.Parse(b[0]) && (b[1] == "-1" || rank <= int.Parse(b[1])));
+		}
+
+		static J RankRow(Player p, int rank)
+		{
+			string[] b = Band(rank);
+			return new J
+			{
+				["id"] = rank, ["activity_id"] = Ids.RankEventId, ["activity_type"] = Ids.RankEventType, ["rank"] = rank, ["auid"] = p.Auid, ["role"] = p.LastUse, ["name"] = p.Name, ["lv"] = p.Lv,
+				["itemCount"] = p.ItemCount(Ids.RankEventItem), ["itemId"] = Ids.RankEventItem,
+				["rankRange"] = b == null ? new J() : new J { ["startRank"] = b[0], ["endRank"] = b[1] },
+			};
+		}
+
 		J ReceiveActivityReward(Ctx c)
 		{
 			if (c.I("type") != 13) return Err(Res.NotExist);
@@ -316,7 +377,7 @@ namespace GameServer
 		static J RewardReply(Player p, List<KV> items)
 		{
 			int[] d = new int[4];
-			foreach (KV kv in items) { int ci = CoinIndex(kv.Key); if (ci >= 0) d[ci] += kv.Value; }
+			foreach (KV kv in items) { int ci = CoinIndex(kv.Key); if (ci >= 0) { d[ci] += kv.Value; p.Coin[ci] += kv.Value; } }
 			J r = new J { ["res"] = 0, ["coin"] = new A { d[0], d[1], d[2], d[3] } };
 			r["reward"] = Pairs(items.Where(kv => CoinIndex(kv.Key) < 0));
 			AddChangeReward(p, r, items.Where(kv => CoinIndex(kv.Key) < 0), true);
@@ -354,8 +415,7 @@ namespace GameServer
 			List<KV> items = Table(rows ?? new string[0][]);
 			int exp = items.Where(kv => kv.Key == "exp").Sum(kv => kv.Value);
 			AddExp(ref c.P.Lv, ref c.P.Exp, exp);
-			J r = RewardReply(c.P, items.Where(kv => kv.Key != "exp").ToList());
-			r["coin"] = Coins(c.P);   // absolute here, as the mission reply carries the balances
+			J r = RewardReply(c.P, items.Where(kv => kv.Key != "exp").ToList());   // coins as deltas: the client adds them
 			r["lv"] = c.P.Lv; r["exp"] = c.P.Exp; r["ap"] = c.P.Ap; r["ap_time"] = c.P.ApTime; r["give_exp"] = exp; r["give_ap"] = 0;
 			return r;
 		}
@@ -379,17 +439,17 @@ namespace GameServer
 
 		// ---------------- gacha ----------------
 
+		/// <summary>type 1: the third gacha is the choice one (2 would be cosplay); "info" is its pick list, which DesignateChoiceGachaRewardC2S indexes.</summary>
 		J GachaInfo(Ctx c)
 		{
-			A pool = new A(Ids.GachaNormalPool.Concat(Ids.GachaVirtualPool).Select(id => (object)new J { ["id"] = id, ["amount"] = 1 }));
-			return new J { ["res"] = 0, ["type"] = 1, ["id"] = new A(Ids.GachaEvents), ["coin"] = new A(Ids.GachaCost.Select(a => (object)new A(a.Cast<object>()))), ["info"] = pool };
+			return new J { ["res"] = 0, ["type"] = 1, ["id"] = new A(Ids.GachaEvents), ["coin"] = new A(Ids.GachaCost.Select(a => (object)new A(a.Cast<object>()))), ["info"] = IdAmounts(ChoicePicks()) };
 		}
+
+		static List<KV> ChoicePicks() { return Ids.GachaChoicePicks.Select(id => new KV(id, 1)).ToList(); }
 
 		J ChoiceGachaInfo(Ctx c)
 		{
-			if (c.P.ChoiceGacha.Count == 0)
-				foreach (string id in Ids.GachaChoicePool) c.P.ChoiceGacha.Add(new KV(id, 1));
-			return new J { ["res"] = 0, ["type"] = 3, ["id"] = Ids.GachaEvents[Math.Min(2, Ids.GachaEvents.Length - 1)], ["info"] = IdAmounts(c.P.ChoiceGacha) };
+			return new J { ["res"] = 0, ["type"] = 3, ["id"] = Ids.GachaEvents[Math.Min(2, Ids.GachaEvents.Length - 1)], ["info"] = IdAmounts(ChoicePicks()) };
 		}
 
 		/// <summary>type 1 normal (gcoin), 2 virtual (vcoin; cosplay is sent as 2), 3 choice; count 1 or 10; flag 1 = a free draw.</summary>
@@ -401,9 +461,8 @@ namespace GameServer
 			int cost = 0;
 			if (flag == 1 && count == 1 && (type == 1 || type == 2))
 			{
-				long wait = Ids.GachaFreeWaitSeconds * 1000L;
-				if (type == 1) { if (p.GachaNormalTimes >= Ids.GachaNormalFree || Now() - p.GachaNormalFlag < wait) return Err(Res.Limit); p.GachaNormalTimes++; p.GachaNormalFlag = Now(); }
-				else { if (p.GachaVirtualTimes >= Ids.GachaVirtualFree || Now() - p.GachaVirtualFlag < wait) return Err(Res.Limit); p.GachaVirtualTimes++; p.GachaVirtualFlag = Now(); }
+				if (type == 1) { if (p.GachaNormalTimes >= Ids.GachaNormalFree || Now() - p.GachaNormalFlag < Ids.GachaNormalWaitSeconds * 1000L) return Err(Res.Limit); p.GachaNormalTimes++; p.GachaNormalFlag = Now(); }
+				else { if (p.GachaVirtualTimes >= Ids.GachaVirtualFree || Now() - p.GachaVirtualFlag < Ids.GachaVirtualWaitSeconds * 1000L) return Err(Res.Limit); p.GachaVirtualTimes++; p.GachaVirtualFlag = Now(); }
 			}
 			else
 			{
@@ -423,89 +482,129 @@ namespace GameServer
 			return r;
 		}
 
+		/// <summary>The free pick after enough paid choice draws: index into the pick list; the count starts again.</summary>
 		J DesignateChoice(Ctx c)
 		{
+			List<KV> picks = ChoicePicks();
 			int i = c.I("index");
-			if (i < 0 || i >= c.P.ChoiceGacha.Count) return Err(Res.Invalid);
-			KV kv = c.P.ChoiceGacha[i];
+			if (c.P.GachaChoiceTimes < Ids.GachaChoicePicksNeeded) return Err(Res.NotEnough);
+			if (i < 0 || i >= picks.Count) return Err(Res.Invalid);
+			KV kv = picks[i];
 			J r = new J { ["res"] = 0, ["reward"] = new J { ["id"] = kv.Key, ["amount"] = kv.Value } };
 			AddChangeReward(c.P, r, new[] { kv }, false);
-			c.P.ChoiceGacha.Clear();
+			c.P.GachaChoiceTimes = 0;
 			return r;
 		}
 
 		// ---------------- characters ----------------
 
+		/// <summary>A free role (price 0) not yet owned is taken on as the client shows it usable; its default equipment comes with it.</summary>
 		J ChangeRole(Ctx c)
 		{
 			Role r;
-			if (!c.P.Roles.TryGetValue(c.S("rid"), out r)) return Err(Res.NotExist);
+			string rid = c.S("rid");
+			if (!c.P.Roles.TryGetValue(rid, out r))
+			{
+				if (!Ids.RolePrice.TryGetValue(rid, out int price) || price != 0) return Err(Res.NotExist);
+				r = UnlockRole(c.P, rid);
+			}
 			c.P.LastUse = r.Rid;
 			return new J { ["res"] = 0, ["role"] = RoleObject(c.P, r) };
 		}
 
+		/// <summary>Paid in vcoin, from the player level of role_info UnlockLv (1015 below it).</summary>
 		J BuyRole(Ctx c)
 		{
 			string rid = c.S("rid");
 			int price;
 			if (!Ids.RolePrice.TryGetValue(rid, out price)) return Err(Res.Invalid);
 			if (c.P.Roles.ContainsKey(rid)) return Err(Res.AlreadyExist);
+			if (Ids.RoleUnlockLv.TryGetValue(rid, out int lv) && c.P.Lv < lv) return Err(Res.Limit);
 			if (!Pay(c.P, 1, price)) return Err(Res.NotEnough);
-			Role r = AddRole(c.P, rid);
-			foreach (string s in new[] { r.Skill, r.Skill2 }) if (s.Length > 0 && !c.P.Skills.ContainsKey(s)) c.P.Skills[s] = 1;
-			string[] eq;
-			if (Ids.RoleDefaultEquip.TryGetValue(rid, out eq))
-				for (int i = 0; i < eq.Length && i < 6; i++) if (eq[i] != "0" && eq[i].Length > 0) { Give(c.P, eq[i], 1); r.EquipIn[i] = eq[i]; }
+			UnlockRole(c.P, rid);
 			Progress(c.P, "1");
 			return Ok();
 		}
 
-		/// <summary>Attribute points: {"1": n, ...} are added to the current role, each point costing one TP.</summary>
+		/// <summary>A new role with its free skills and default equipment.</summary>
+		static Role UnlockRole(Player p, string rid)
+		{
+			Role r = AddRole(p, rid);
+			foreach (string s in new[] { r.Skill, r.Skill2 }) if (s.Length > 0 && !p.Skills.ContainsKey(s)) p.Skills[s] = 1;
+			string[] eq;
+			if (Ids.RoleDefaultEquip.TryGetValue(rid, out eq))
+				for (int i = 0; i < eq.Length && i < 6; i++) if (eq[i] != "0" && eq[i].Length > 0) { Give(p, eq[i], 1); r.EquipIn[i] = eq[i]; }
+			return r;
+		}
+
+		/// <summary>
+		/// Attribute points {"1": n, ...} on the current role: each point costs one TP and the gcoin of
+		/// TrainBasePointCost at the level it starts from; no attribute may pass the role's level (1015).
+		/// </summary>
 		J Configure(Ctx c, J conf)
 		{
 			Role r = c.P.CurrentRole;
-			int total = conf.Values.Sum(v => Math.Max(0, ToInt(v)));
+			int total = 0, gold = 0;
+			foreach (KeyValuePair<string, object> kv in conf)
+			{
+				int n = Math.Max(0, ToInt(kv.Value)), from = r.Pt.TryGetValue(kv.Key, out int cur) ? cur : 0;
+				if (from + n > r.Lv) return Err(Res.Limit);
+				for (int i = 0; i < n; i++) gold += Ids.Tier(Ids.TrainBasePointCost, from + i);
+				total += n;
+			}
 			if (total <= 0) return Err(Res.Invalid);
-			if (c.P.Tp < total) return Err(Res.NotEnough);
+			if (c.P.Tp < total || c.P.Coin[0] < gold) return Err(Res.NotEnough);
 			c.P.Tp -= total;
+			c.P.Coin[0] -= gold;
 			foreach (KeyValuePair<string, object> kv in conf) r.Pt[kv.Key] = (r.Pt.TryGetValue(kv.Key, out int n) ? n : 0) + Math.Max(0, ToInt(kv.Value));
 			return Ok();
 		}
 
-		/// <summary>addBuff: an item (buff part) used on an equipment adds +1 to its buff attribute; type 0 pays gcoin, 1 vcoin.</summary>
+		/// <summary>
+		/// addBuff: a buff item used on an owned equipment (1017 when not owned) fills its next buff slot
+		/// (up to EquipBuffLimit, 1015). Type 0 pays the PlusBuffGeneral tier in gcoin and rolls 1-30,
+		/// type 1 the PlusBuffVirtual tier in vcoin and rolls 20-30; one roll per list of the item,
+		/// on a stat picked from it. "buff" holds the totals, "buff_course" this use's rolls, "coin" the balances.
+		/// </summary>
 		J AddBuff(Ctx c)
 		{
 			Equip e;
 			string item = c.S("itemid");
-			if (!c.P.Equips.TryGetValue(c.S("equipid"), out e) || c.P.ItemCount(item) <= 0) return Err(Res.NotExist);
+			int[][] rolls;
+			if (!c.P.Equips.TryGetValue(c.S("equipid"), out e)) return Err(1017);
+			if (!Ids.BuffItems.TryGetValue(item, out rolls)) return Err(Res.Invalid);
+			if (c.P.ItemCount(item) <= 0) return Err(Res.NotExist);
+			if (e.Id.StartsWith("04") || e.BuffItem.Count >= Ids.EquipBuffLimit) return Err(Res.Limit);
 			int ci = c.I("type") == 1 ? 1 : 0;
-			if (!Pay(c.P, ci, Ids.BuffCost)) return Err(Res.NotEnough);
+			if (!Pay(c.P, ci, Ids.Tier(ci == 1 ? Ids.PlusBuffVirtual : Ids.PlusBuffGeneral, e.BuffItem.Count))) return Err(Res.NotEnough);
 			c.P.AddItem(item, -1);
-			string attr = (1 + Rng.Next(3)).ToString();
-			e.Buff[attr] = (e.Buff.TryGetValue(attr, out double v) ? v : 0) + 1;
 			e.BuffItem.Add(item);
-			List<double> course;
-			if (!e.BuffCourse.TryGetValue(attr, out course)) e.BuffCourse[attr] = course = new List<double>();
-			course.Add(1);
-			int[] paid = new int[4];
-			paid[ci] = Ids.BuffCost;
-			return new J
+			J course = new J();
+			foreach (int[] stats in rolls)
 			{
-				["res"] = 0, ["buff"] = e.Buff.ToDictionary(kv => kv.Key, kv => (object)kv.Value),
-				["buff_course"] = e.BuffCourse.ToDictionary(kv => kv.Key, kv => (object)new A(kv.Value.Cast<object>())), ["coin"] = new A { paid[0], paid[1], paid[2], paid[3] },
-			};
+				string attr = stats[Rng.Next(stats.Length)].ToString();
+				int v = ci == 1 ? Rng.Next(20, 31) : Rng.Next(1, 31);
+				e.Buff[attr] = (e.Buff.TryGetValue(attr, out double had) ? had : 0) + v;
+				if (!course.ContainsKey(attr)) course[attr] = new A();
+				((A)course[attr]).Add(v);
+			}
+			return new J { ["res"] = 0, ["buff"] = e.Buff.ToDictionary(kv => kv.Key, kv => (object)kv.Value), ["buff_course"] = course, ["coin"] = Coins(c.P) };
 		}
 
 		J ClearBuff(Ctx c)
 		{
 			Equip e;
 			if (!c.P.Equips.TryGetValue(c.S("equipid"), out e)) return Err(Res.NotExist);
-			e.Buff.Clear(); e.BuffItem.Clear(); e.BuffCourse.Clear();
+			e.Buff.Clear(); e.BuffItem.Clear();
 			return Ok();
 		}
 
 		// ---------------- equipment and items ----------------
 
+		/// <summary>The EquipIn slot of an equipment id: 0101 hair 0, 0102 bikini 1, 0103 gloves 2, 0104 waist 3, 0105 shoes 4, 0106 accessory 5.</summary>
+		static int EquipSlot(string id) { return int.Parse(id.Substring(2, 2)) - 1; }
+
+		/// <summary>An owned equipment into its own slot (an equipment slot must match its kind), on the role rid.</summary>
 		J SetupEquip(Ctx c)
 		{
 			string eid = c.S("eid");
@@ -513,48 +612,64 @@ namespace GameServer
 			Role r;
 			if (!c.P.Roles.TryGetValue(c.S("rid"), out r)) r = c.P.CurrentRole;
 			if (!c.P.Equips.ContainsKey(eid)) return Err(Res.NotExist);
-			string[] slots = eid.StartsWith("04") ? r.Logistics : r.EquipIn;
-			if (index < 0 || index >= slots.Length) return Err(Res.Invalid);
+			bool logistics = eid.StartsWith("04");
+			string[] slots = logistics ? r.Logistics : r.EquipIn;
+			if (index < 0 || index >= slots.Length || (!logistics && EquipSlot(eid) != index)) return Err(Res.Invalid);
 			slots[index] = eid;
 			return Ok();
 		}
 
-		/// <summary>type 0 an equipment slot, 1 a logistics slot.</summary>
+		/// <summary>type 0 an equipment slot (only waist 3 and accessory 5 may be left empty), 1 a logistics slot.</summary>
 		J TakeOffEquip(Ctx c)
 		{
-			string[] slots = c.I("type") == 1 ? c.P.CurrentRole.Logistics : c.P.CurrentRole.EquipIn;
+			bool logistics = c.I("type") == 1;
+			string[] slots = logistics ? c.P.CurrentRole.Logistics : c.P.CurrentRole.EquipIn;
 			int index = c.I("index");
-			if (index < 0 || index >= slots.Length) return Err(Res.Invalid);
+			if (index < 0 || index >= slots.Length || (!logistics && index != 3 && index != 5)) return Err(Res.Invalid);
 			slots[index] = string.Empty;
 			return Ok();
 		}
 
+		/// <summary>Star n to n+1 takes FragmentCond[n] of its fragment and FragmentCost[n] gcoin; up to MaxStar.</summary>
 		J LevelUpEquip(Ctx c)
 		{
 			Equip e;
 			if (!c.P.Equips.TryGetValue(c.S("eid"), out e)) return Err(Res.NotExist);
-			if (e.Lv >= Ids.MaxStar) return Err(Res.Limit);
 			string frag = Ids.FragmentMakes.FirstOrDefault(f => f.Value == e.Id).Key;
-			int need = Ids.FragmentsPerMake * e.Lv;
-			if (frag != null && c.P.ItemCount(frag) < need) return Err(Res.NotEnough);
-			if (!Pay(c.P, 0, Ids.EquipLevelCost * e.Lv)) return Err(Res.NotEnough);
-			if (frag != null) c.P.AddItem(frag, -need);
+			if (frag == null) return Err(Res.Invalid);
+			if (e.Lv >= Ids.MaxStar) return Err(Res.Limit);
+			int need = Ids.Tier(Ids.FragmentCond, e.Lv), cost = Ids.Tier(Ids.FragmentCost, e.Lv);
+			if (c.P.ItemCount(frag) < need || c.P.Coin[0] < cost) return Err(Res.NotEnough);
+			c.P.Coin[0] -= cost;
+			c.P.AddItem(frag, -need);
 			e.Lv++;
 			return Ok();
 		}
 
+		/// <summary>
+		/// Quality up: all six part slots filled, below MaxQuality; pays the EquipQualityUp tier of the
+		/// quality (none past the table). The parts are used up: their attributes, times 1.22, join
+		/// "prop", which comes back whole.
+		/// </summary>
 		J AdvancedEquip(Ctx c)
 		{
 			Equip e;
 			if (!c.P.Equips.TryGetValue(c.S("eid"), out e)) return Err(Res.NotExist);
 			if (e.Quality >= Ids.MaxQuality) return Err(Res.Limit);
-			if (!Pay(c.P, 0, Ids.EquipAdvanceCost)) return Err(Res.NotEnough);
+			if (e.Slot.Any(s => s.Length == 0)) return Err(Res.Invalid);
+			int cost = e.Quality < Ids.EquipQualityUpTiers.Length ? Ids.EquipQualityUpTiers[e.Quality] : 0;
+			if (!Pay(c.P, 0, cost)) return Err(Res.NotEnough);
 			e.Quality++;
-			string attr = (1 + Rng.Next(8)).ToString();
-			e.Prop[attr] = (e.Prop.TryGetValue(attr, out double v) ? v : 0) + 1;
-			return new J { ["res"] = 0, ["coin"] = Ids.EquipAdvanceCost, ["prop"] = new J { [attr] = 1 } };
+			for (int i = 0; i < e.Slot.Length; i++)
+			{
+				KeyValuePair<string, int> kv;
+				if (Ids.PartProps.TryGetValue(e.Slot[i], out kv)) e.Prop[kv.Key] = (e.Prop.TryGetValue(kv.Key, out double v) ? v : 0) + kv.Value * 1.22;
+				e.Slot[i] = string.Empty;
+			}
+			return new J { ["res"] = 0, ["coin"] = cost, ["prop"] = e.Prop.ToDictionary(kv => kv.Key, kv => (object)kv.Value) };
 		}
 
+		/// <summary>Items and fragments sell for their table price each; a worn equipment does not sell. "coin" = gcoin got.</summary>
 		J Sell(Ctx c)
 		{
 			string id = c.S("id");
@@ -571,13 +686,15 @@ namespace GameServer
 				if (c.P.ItemCount(id) < n) return Err(c.P.ItemCount(id) == 0 ? Res.NotExist : Res.NotEnough);
 				c.P.AddItem(id, -n);
 			}
-			c.P.Coin[0] += Ids.SellPrice * n;
-			return new J { ["res"] = 0, ["coin"] = Ids.SellPrice * n };
+			int got = (Ids.SellPrices.TryGetValue(id, out int price) ? price : Ids.SellPrice) * n;
+			c.P.Coin[0] += got;
+			return new J { ["res"] = 0, ["coin"] = got };
 		}
 
 		/// <summary>
-		/// UseItem: the item is spent and its effect mirrored (ItemEffects); a blueprint makes its
-		/// equipment ("reward" = equipment id, "coin" = balances). The reply echoes id and amount.
+		/// UseItem: the item is spent and its effect mirrored (ItemEffects; "role_exp" goes to the role
+		/// rid); a blueprint takes its materials and gcoin and makes its equipment ("reward" =
+		/// equipment id, "coin" = balances). The reply echoes id and amount.
 		/// </summary>
 		J UseItem(Ctx c)
 		{
@@ -589,7 +706,11 @@ namespace GameServer
 			string equip;
 			if (Ids.BlueprintMakes.TryGetValue(id, out equip))
 			{
+				string[] materials;
+				if (!Ids.BlueprintMaterials.TryGetValue(id, out materials)) materials = new string[0];
+				if (materials.GroupBy(m => m).Any(g => p.ItemCount(g.Key) < g.Count())) return Err(Res.NotEnough);
 				if (!Pay(p, 0, Ids.BlueprintCost)) return Err(Res.NotEnough);
+				foreach (string m in materials) p.AddItem(m, -1);
 				p.AddItem(id, -1);
 				J b = new J { ["res"] = 0, ["id"] = id, ["amount"] = 1, ["reward"] = equip };
 				AddChangeReward(p, b, new[] { new KV(equip, 1) }, false);
@@ -605,6 +726,12 @@ namespace GameServer
 				switch (eff.Key)
 				{
 					case "exp": AddExp(ref p.Lv, ref p.Exp, v); r["player_lv"] = p.Lv; r["player_exp"] = p.Exp; break;
+					case "role_exp":
+						Role role;
+						if (!p.Roles.TryGetValue(c.S("rid"), out role)) role = p.CurrentRole;
+						AddExp(ref role.Lv, ref role.Exp, v);
+						r["role_id"] = role.Rid; r["role_lv"] = role.Lv; r["role_exp"] = role.Exp;
+						break;
 					case "ap": p.Ap += v; p.ApTime = Now(); r["ap"] = p.Ap; r["ap_time"] = p.ApTime; break;
 					case "tp": p.Tp += v; r["tp"] = p.Tp; r["tp_time"] = p.TpTime; break;
 					default:
@@ -616,33 +743,39 @@ namespace GameServer
 			return r;
 		}
 
+		/// <summary>A part into an empty slot of an owned equipment; each slot takes its own part (SlotParts).</summary>
 		J InsertParts(Ctx c)
 		{
 			Equip e;
 			int i = c.I("index");
 			string part = c.S("pid");
 			if (!c.P.Equips.TryGetValue(c.S("eid"), out e) || c.P.ItemCount(part) <= 0) return Err(Res.NotExist);
-			if (i < 0 || i >= e.Slot.Length) return Err(Res.Invalid);
+			if (i < 0 || i >= e.Slot.Length || Ids.SlotParts[i] != part) return Err(Res.Invalid);
 			if (e.Slot[i].Length > 0) return Err(Res.AlreadyExist);
 			c.P.AddItem(part, -1);
 			e.Slot[i] = part;
 			return Ok();
 		}
 
-		/// <summary>type 0: the part comes back paying gcoin; type 1: vcoin.</summary>
+		/// <summary>
+		/// type 0: the part comes back paying the SlotRemove tier in gcoin; type 1: in vcoin. "coin" =
+		/// what was paid, g_coin / v_coin = the prices of the next removal.
+		/// </summary>
 		J DetachParts(Ctx c)
 		{
 			Equip e;
 			int i = c.I("index");
 			if (!c.P.Equips.TryGetValue(c.S("id"), out e) || i < 0 || i >= e.Slot.Length || e.Slot[i].Length == 0) return Err(Res.NotExist);
 			int ci = c.I("type") == 1 ? 1 : 0;
-			if (!Pay(c.P, ci, Ids.DetachPartsCost)) return Err(Res.NotEnough);
+			int cost = Ids.Tier(ci == 1 ? Ids.SlotRemoveVcoin : Ids.SlotRemoveGcoin, c.P.DetachPartsTimes);
+			if (!Pay(c.P, ci, cost)) return Err(Res.NotEnough);
 			c.P.AddItem(e.Slot[i], 1);
 			e.Slot[i] = string.Empty;
-			return new J { ["res"] = 0, ["detach_parts_times"] = ++c.P.DetachPartsTimes, ["g_coin"] = ci == 0 ? Ids.DetachPartsCost : 0, ["v_coin"] = ci == 1 ? Ids.DetachPartsCost : 0 };
+			int times = ++c.P.DetachPartsTimes;
+			return new J { ["res"] = 0, ["coin"] = cost, ["detach_parts_times"] = times, ["g_coin"] = Ids.Tier(Ids.SlotRemoveGcoin, times), ["v_coin"] = Ids.Tier(Ids.SlotRemoveVcoin, times) };
 		}
 
-		/// <summary>Make: fragments (id) become what they make, amount times ("id" = what was made).</summary>
+		/// <summary>Make: fragments (id) become what they make, count times, each taking FragmentCond[0] pieces and FragmentCost[0] gcoin ("id" = what was made).</summary>
 		J Make(Ctx c)
 		{
 			string frag = c.S("id");
@@ -651,12 +784,12 @@ namespace GameServer
 			string made;
 			if (!Ids.FragmentMakes.TryGetValue(frag, out made)) return Err(Res.Invalid);
 			if (IsEquip(made)) { if (c.P.Equips.ContainsKey(made)) return Err(Res.AlreadyExist); n = 1; }
-			if (c.P.ItemCount(frag) < Ids.FragmentsPerMake * n) return Err(Res.NotEnough);
-			if (!Pay(c.P, 0, Ids.MakeCost * n)) return Err(Res.NotEnough);
-			c.P.AddItem(frag, -Ids.FragmentsPerMake * n);
+			if (c.P.ItemCount(frag) < Ids.FragmentCond[0] * n) return Err(Res.NotEnough);
+			if (!Pay(c.P, 0, Ids.FragmentCost[0] * n)) return Err(Res.NotEnough);
+			c.P.AddItem(frag, -Ids.FragmentCond[0] * n);
 			Give(c.P, made, n);
 			if (IsEquip(made)) Progress(c.P, "5");
-			return new J { ["res"] = 0, ["id"] = made, ["amount"] = n, ["coin"] = Ids.MakeCost * n };
+			return new J { ["res"] = 0, ["id"] = made, ["amount"] = n, ["coin"] = Ids.FragmentCost[0] * n };
 		}
 
 		J MakeEquip(Ctx c)
@@ -668,43 +801,68 @@ namespace GameServer
 
 		// ---------------- skills ----------------
 
+		/// <summary>
+		/// A skill (03) from player level SkillBuyLv (1019), paying the first step of each levelable
+		/// attribute (1015 when short, as BuySkill answers); the attributes start at level 1.
+		/// </summary>
 		J BuySkill(Ctx c)
 		{
 			string id = c.S("id");
-			if (!id.StartsWith("03")) return Err(Res.Invalid);
+			if (!id.StartsWith("03")) return Err(Res.NotEnough);
 			if (c.P.Skills.ContainsKey(id)) return Err(Res.AlreadyExist);
-			if (!Pay(c.P, 0, Ids.SkillCost)) return Err(Res.NotEnough);
+			if (c.P.Lv < Ids.SkillBuyLv) return Err(1019);
+			if (!Pay(c.P, 0, Ids.SkillModes.Sum(m => Ids.SkillGrowth[m][0][1]))) return Err(Res.Limit);
 			c.P.Skills[id] = 1;
+			c.P.SkillProps[id] = Ids.SkillModes.Select(m => 1).ToList();
 			return Ok();
 		}
 
-		/// <summary>configuration: levels to learn per attribute of the skill; each level costs TP and gcoin.</summary>
+		/// <summary>
+		/// configuration: levels to learn per levelable attribute; level n to n+1 costs the training
+		/// points and gcoin of SkillGrowth[mode][n], and no attribute passes the player level (1015).
+		/// </summary>
 		J LevelUpSkill(Ctx c)
 		{
 			string id = c.S("id");
 			if (!c.P.Skills.ContainsKey(id)) return Err(Res.NotExist);
 			List<int> add = c.L("configuration").Select(ToInt).ToList();
-			int levels = add.Sum();
+			List<int> sp = SkillLevels(c.P, id);
+			int levels = 0, tp = 0, gold = 0;
+			for (int i = 0; i < add.Count && i < sp.Count; i++)
+			{
+				if (add[i] < 0 || sp[i] + add[i] > c.P.Lv) return Err(Res.Limit);
+				for (int l = sp[i]; l < sp[i] + add[i]; l++) { int[] step = Ids.SkillGrowth[Ids.SkillModes[i]][Math.Min(l, 4)]; tp += step[0]; gold += step[1]; }
+				levels += add[i];
+			}
 			if (levels <= 0) return Err(Res.Invalid);
-			if (c.P.Tp < levels) return Err(Res.NotEnough);
-			if (!Pay(c.P, 0, Ids.SkillLevelCost * levels)) return Err(Res.NotEnough);
-			c.P.Tp -= levels;
-			List<int> sp;
-			if (!c.P.SkillProps.TryGetValue(id, out sp)) c.P.SkillProps[id] = sp = new List<int> { 0, 0, 0, 0 };
-			for (int i = 0; i < add.Count; i++) { while (sp.Count <= i) sp.Add(0); sp[i] += add[i]; }
+			if (c.P.Tp < tp || c.P.Coin[0] < gold) return Err(Res.NotEnough);
+			c.P.Tp -= tp;
+			c.P.Coin[0] -= gold;
+			for (int i = 0; i < add.Count && i < sp.Count; i++) sp[i] += add[i];
+			c.P.SkillProps[id] = sp;
 			c.P.Skills[id] += levels;
 			return Ok();
 		}
 
+		/// <summary>The levels of an owned skill's four levelable attributes (1 each when never trained).</summary>
+		static List<int> SkillLevels(Player p, string id)
+		{
+			List<int> sp;
+			return p.SkillProps.TryGetValue(id, out sp) ? new List<int>(sp) : Ids.SkillModes.Select(m => 1).ToList();
+		}
+
+		/// <summary>An owned skill into slot index (0 or 1), not the one in the other slot (1002), from role level SkillEquipLv.</summary>
 		J EquipSkill(Ctx c)
 		{
 			string id = c.S("id");
 			if (!c.P.Skills.ContainsKey(id)) return Err(Res.NotExist);
 			Role r = c.P.CurrentRole;
-			if (c.I("index") == 0) r.Skill = id; else r.Skill2 = id;
+			bool first = c.I("index") == 0;
+			if ((first ? r.Skill2 : r.Skill) == id) return Err(Res.AlreadyExist);
+			if (r.Lv < Ids.SkillEquipLv) return Err(Res.Limit);
+			if (first) r.Skill = id; else r.Skill2 = id;
 			return Ok();
 		}
-
 		// ---------------- store ----------------
 
 		List<StoreGood> Goods(Player p, int store)
@@ -722,29 +880,71 @@ namespace GameServer
 		A StoreList(Player p, int store) { return new A(Goods(p, store).Select(g => (object)new A { g.BuyFlag, g.Id, g.Amount, g.Cost, g.CoinType })); }
 		int StoreRefresh(Player p, int store) { return p.StoreRefreshTimes.TryGetValue(store, out int n) ? n : 0; }
 
+		/// <summary>The coin a store is paid in: the normal store's goods say gcoin (0) or vcoin (1), its refresh costs vcoin; PvP pcoin, elite ecoin.</summary>
+		static int StoreCoin(int store, int costType) { return store == 2 ? 2 : store == 3 ? 3 : costType == 0 ? 0 : 1; }
+
+		/// <summary>A refresh costs the StoreRefresh tier of the times refreshed so far, in the store's coin.</summary>
 		J RefreshStore(Ctx c)
 		{
 			int store = c.I("store_id");
-			if (!Pay(c.P, 1, Ids.RefreshStoreCost)) return Err(Res.NotEnough);
+			int times = StoreRefresh(c.P, store), cost = Ids.Tier(Ids.RefreshStoreCosts, times);
+			if (!Pay(c.P, StoreCoin(store, 1), cost)) return Err(Res.NotEnough);
 			List<StoreGood> goods = Goods(c.P, store);
 			foreach (StoreGood g in goods) g.BuyFlag = 0;
 			goods.Sort((a, b) => Rng.Next(3) - 1);
-			c.P.StoreRefreshTimes[store] = StoreRefresh(c.P, store) + 1;
-			return new J { ["res"] = 0, ["new_commodity_list"] = StoreList(c.P, store), ["coin"] = Ids.RefreshStoreCost, ["next_coin"] = Ids.RefreshStoreCost, ["refresh_times"] = StoreRefresh(c.P, store) };
+			c.P.StoreRefreshTimes[store] = times + 1;
+			return new J { ["res"] = 0, ["new_commodity_list"] = StoreList(c.P, store), ["coin"] = cost, ["next_coin"] = Ids.Tier(Ids.RefreshStoreCosts, times + 1), ["refresh_times"] = times + 1 };
 		}
 
 		J StoreShopping(Ctx c)
 		{
-			List<StoreGood> goods = Goods(c.P, c.I("store_id"));
+			int store = c.I("store_id");
+			List<StoreGood> goods = Goods(c.P, store);
 			int i = c.I("index");
 			if (i < 0 || i >= goods.Count) return Err(Res.Invalid);
 			StoreGood g = goods[i];
 			if (g.BuyFlag != 0) return Err(Res.AlreadyExist);
-			if (!Pay(c.P, Math.Max(0, Math.Min(3, g.CoinType - 1)), g.Cost)) return Err(Res.NotEnough);
+			if (!Pay(c.P, StoreCoin(store, g.CoinType), g.Cost)) return Err(Res.NotEnough);
 			g.BuyFlag = 1;
 			J r = new J { ["res"] = 0, ["reward"] = IdAmounts(new[] { new KV(g.Id, g.Amount) }) };
 			AddChangeReward(c.P, r, new[] { new KV(g.Id, g.Amount) }, true);
 			return r;
+		}
+
+		/// <summary>AP, TP and gold finger: the tier of the times bought today in vcoin, up to the VIP 0 limit; next_coin is the next tier.</summary>
+		J BuyAp(Ctx c)
+		{
+			Player p = c.P;
+			int cost = Ids.Tier(Ids.BuyApCosts, p.BuyApTimes);
+			if (p.BuyApTimes >= Ids.BuyApLimit) return Err(Res.Limit);
+			if (!Pay(p, 1, cost)) return Err(Res.NotEnough);
+			p.Ap += Ids.BuyApGain;
+			p.ApTime = Now();
+			p.BuyApTimes++;
+			return new J { ["res"] = 0, ["coin"] = cost, ["next_coin"] = Ids.Tier(Ids.BuyApCosts, p.BuyApTimes), ["ap"] = Ids.BuyApGain, ["ap_time"] = p.ApTime, ["buy_ap_times"] = p.BuyApTimes };
+		}
+
+		J BuyTp(Ctx c)
+		{
+			Player p = c.P;
+			int cost = Ids.Tier(Ids.BuyTpCosts, p.BuyPtTimes);
+			if (p.BuyPtTimes >= Ids.BuyTpLimit) return Err(Res.Limit);
+			if (!Pay(p, 1, cost)) return Err(Res.NotEnough);
+			p.Tp += Ids.BuyTpGain;
+			p.TpTime = Now();
+			p.BuyPtTimes++;
+			return new J { ["res"] = 0, ["coin"] = cost, ["next_coin"] = Ids.Tier(Ids.BuyTpCosts, p.BuyPtTimes), ["tp"] = Ids.BuyTpGain, ["tp_time"] = p.TpTime, ["buy_tp_times"] = p.BuyPtTimes };
+		}
+
+		J GoldFinger(Ctx c)
+		{
+			Player p = c.P;
+			int cost = Ids.Tier(Ids.GoldFingerCosts, p.GoldFingerTimes);
+			if (p.GoldFingerTimes >= Ids.GoldFingerLimit) return Err(Res.Limit);
+			if (!Pay(p, 1, cost)) return Err(Res.NotEnough);
+			p.Coin[0] += Ids.GoldFingerGain;
+			p.GoldFingerTimes++;
+			return new J { ["res"] = 0, ["coin"] = cost, ["next_coin"] = Ids.Tier(Ids.GoldFingerCosts, p.GoldFingerTimes), ["give"] = Ids.GoldFingerGain, ["actual_give_gcoin"] = Ids.GoldFingerGain, ["magnification"] = 100, ["gold_finger_times"] = p.GoldFingerTimes };
 		}
 
 		// ---------------- chapters ----------------
@@ -767,6 +967,9 @@ namespace GameServer
 			return items.Select(kv => new KV(kv.Key, kv.Value * times)).ToList();
 		}
 
+		/// <summary>The AP a won run costs (chapter_info AP); a lost run costs Ids.ChapterApFail of it.</summary>
+		static int ChapterAp(string ch) { int ap; return Ids.ChapterApCosts.TryGetValue(ch, out ap) ? ap : Ids.EliteChapters.Contains(ch) ? Ids.EliteAp : Ids.ChapterAp; }
+
 		static bool IsLimited(string ch) { return Ids.EliteChapters.Contains(ch) || ch.StartsWith("15") || ch.StartsWith("16"); }
 
 		J PlayChapter(Ctx c)
@@ -777,7 +980,7 @@ namespace GameServer
 			if (idx >= 0 && idx > Array.IndexOf(Ids.NormalChapters, p.ChProgress)) return Err(Res.Invalid);
 			ChapterRecord rec = Record(p, ch);
 			if (IsLimited(ch) && rec.Times >= 3) return Err(Res.TimesUsedUp);
-			if (p.Ap < Ids.ChapterAp) return Err(Res.NotEnough);
+			if (p.Ap < ChapterAp(ch)) return Err(Res.NotEnough);
 			p.Ap -= Ids.ChapterApFail;
 			p.ApTime = Now();
 			p.PlayingChapter = ch;
@@ -805,7 +1008,7 @@ namespace GameServer
 			rec.Times++;
 			if (ch.StartsWith("15")) p.OuterTimes[int.Parse(ch.Substring(2, 2)) % 2]++;
 			if (ch.StartsWith("16")) p.SpecialTimes[int.Parse(ch.Substring(2, 2)) % 4]++;
-			p.Ap = Math.Max(0, p.Ap - (Ids.ChapterAp - Ids.ChapterApFail));
+			p.Ap = Math.Max(0, p.Ap - (ChapterAp(ch) - Ids.ChapterApFail));
 			p.ApTime = Now();
 			AddExp(ref p.Lv, ref p.Exp, Ids.ChapterPlayerExp);
 			Role r = p.CurrentRole;
@@ -828,10 +1031,11 @@ namespace GameServer
 		J RestartChapter(Ctx c)
 		{
 			ChapterRecord rec = Record(c.P, c.S("chapter"));
-			if (!Pay(c.P, 1, Ids.RestartChapterCost)) return Err(Res.NotEnough);
+			int need = Ids.Tier(Ids.RestartChapterCosts, rec.RefreshTimes);
+			if (!Pay(c.P, 1, need)) return Err(Res.NotEnough);
 			rec.Times = 0;
 			rec.RefreshTimes++;
-			return new J { ["res"] = 0, ["coin"] = Ids.RestartChapterCost, ["next_coin"] = Ids.RestartChapterCost, ["refresh_times"] = rec.RefreshTimes };
+			return new J { ["res"] = 0, ["coin"] = need, ["next_coin"] = Ids.Tier(Ids.RestartChapterCosts, rec.RefreshTimes), ["refresh_times"] = rec.RefreshTimes };
 		}
 
 		const string PassTicket = "0201005";
@@ -844,10 +1048,10 @@ namespace GameServer
 			int n = Math.Max(1, c.I("amount"));
 			ChapterRecord rec = Record(p, ch);
 			if (!rec.Score.Any(s => s > 0)) return Err(Res.Invalid);
-			if (p.ItemCount(PassTicket) < n || p.Ap < Ids.ChapterAp * n) return Err(Res.NotEnough);
+			if (p.ItemCount(PassTicket) < n || p.Ap < ChapterAp(ch) * n) return Err(Res.NotEnough);
 			if (IsLimited(ch) && rec.Times + n > 3) return Err(Res.TimesUsedUp);
 			p.AddItem(PassTicket, -n);
-			p.Ap -= Ids.ChapterAp * n;
+			p.Ap -= ChapterAp(ch) * n;
 			p.ApTime = Now();
 			rec.Times += n;
 			int exp = Ids.ChapterPlayerExp * n;
@@ -883,7 +1087,7 @@ namespace GameServer
 				["res"] = 0,
 				["rival"] = new J
 				{
-					["sid"] = (int.Parse(Ids.FirstEliteBattle) + i).ToString(), ["rid"] = npc[1], ["auid"] = "npc" + i, ["lv"] = int.Parse(npc[2]) + i, ["flag"] = 0,
+					["sid"] = (int.Parse(Ids.FirstEliteBattle) + i).ToString(), ["rid"] = npc[1], ["auid"] = "npc" + i, ["lv"] = int.Parse(npc[2]) + i, ["flag"] = 1,   // flag 1: a computer rival
 					["hp"] = 100, ["anger"] = 0, ["name"] = npc[0], ["prop"] = NpcProp(i), ["equip"] = NpcEquip(npc[1]), ["logistics"] = new A(), ["skill"] = NpcSkills(npc[1]), ["passive_skill"] = string.Empty,
 				},
 			};
@@ -957,17 +1161,27 @@ namespace GameServer
 
 		class Rung { public string Auid, Name, Rid; public int Lv; public Player P; public int Npc; }
 
-		/// <summary>The arena ladder: the computer opponents first, then the registered players by rank.</summary>
+		/// <summary>The arena ladder by rank: auids of the computer opponents ("npc" + index) and of the
+		/// registered players; the computer opponents start on top, a new contestant at the bottom.</summary>
+		List<string> m_PvpLadder;
+
 		List<Rung> Ladder()
 		{
-			List<Rung> l = Ids.PvpNpcs.Select((n, i) => new Rung { Auid = "npc" + i, Name = n[0], Rid = n[1], Lv = int.Parse(n[2]), Npc = i }).ToList();
-			foreach (Player x in Players.Values.Where(x => x.PvpRank > 0).OrderBy(x => x.PvpRank))
+			if (m_PvpLadder == null) m_PvpLadder = Ids.PvpNpcs.Select((n, i) => "npc" + i).ToList();
+			List<Rung> l = new List<Rung>();
+			foreach (string auid in m_PvpLadder)
+			{
+				if (auid.StartsWith("npc")) { int i = int.Parse(auid.Substring(3)); string[] n = Ids.PvpNpcs[i]; l.Add(new Rung { Auid = auid, Name = n[0], Rid = n[1], Lv = int.Parse(n[2]), Npc = i }); continue; }
+				Player x = PlayerByAuid(auid);
 				l.Add(new Rung { Auid = x.Auid, Name = x.Name, Rid = x.PvpRole.Length > 0 ? x.PvpRole : x.LastUse, Lv = x.Lv, P = x, Npc = -1 });
+			}
 			return l;
 		}
 
+		/// <summary>Keeps the ladder in the given order and the players' ranks with it.</summary>
 		void Reorder(List<Rung> ladder)
 		{
+			m_PvpLadder = ladder.Select(g => g.Auid).ToList();
 			int rank = 1;
 			foreach (Rung g in ladder) { if (g.P != null) g.P.PvpRank = rank; rank++; }
 		}
@@ -978,8 +1192,9 @@ namespace GameServer
 			if (!c.P.Roles.TryGetValue(c.S("rid"), out r)) return Err(Res.Invalid);
 			c.P.PvpRole = r.Rid;
 			r.PvpAiType = c.S("pvp_ai_type");
-			if (c.P.PvpRank == 0) c.P.PvpRank = int.MaxValue;
-			Reorder(Ladder());
+			List<Rung> ladder = Ladder();
+			if (c.P.PvpRank == 0) ladder.Add(new Rung { Auid = c.P.Auid, P = c.P });
+			Reorder(ladder);
 			return new J { ["res"] = 0, ["rank"] = c.P.PvpRank };
 		}
 
@@ -1049,7 +1264,7 @@ namespace GameServer
 			c.P.PvpTimes++;
 			c.P.PvpFighting = c.P.PvpOpponents[i];
 			c.P.PvpFlag = Now();
-			return new J { ["res"] = 0, ["pvp_times"] = Ids.PvpTimes - c.P.PvpTimes, ["pvp_flag"] = c.P.PvpFlag };
+			return new J { ["res"] = 0, ["pvp_times"] = c.P.PvpTimes, ["pvp_flag"] = c.P.PvpFlag };   // fights used today, as the login's pvp_times
 		}
 
 		static J RecordObject(PvpRecord r)
@@ -1068,11 +1283,11 @@ namespace GameServer
 			Rung foe = ladder[them];
 			p.PvpFighting = null;
 			int before = p.PvpRank;
-			if (win) { p.PvpVictory++; p.Coin[2] += Ids.PvpWinCoin; } else p.PvpFail++;
+			if (win) p.PvpVictory++; else p.PvpFail++;   // the reply carries no coins: arena coins come with the rank rewards
 			if (win && me > them)
 			{
 				ladder[me] = foe;
-				ladder[them] = new Rung { P = p };
+				ladder[them] = new Rung { Auid = p.Auid, P = p };
 				Reorder(ladder);
 			}
 			PvpRecord rec = new PvpRecord { CTime = Now(), OpponentAuid = foe.Auid, OpponentName = foe.Name, OpponentRid = foe.Rid, OpponentLv = foe.Lv, Variation = before - p.PvpRank, Fail = win ? 0 : 1 };
@@ -1096,6 +1311,9 @@ namespace GameServer
 			return new A(auids.Select(PlayerByAuid).Where(x => x != null).Select(x => (object)FriendObject(me, x)));
 		}
 
+		/// <summary>The friend limit the client shows (CSDataCenter.GetFriendMaxValue): 10 + half the level.</summary>
+		static int FriendMax(Player p) { return 10 + p.Lv / 2; }
+
 		J AddFriend(Ctx c)
 		{
 			Player t = PlayerByAuid(c.S("auid"));
@@ -1112,7 +1330,9 @@ namespace GameServer
 		J AnswerFriend(Ctx c)
 		{
 			Player t = PlayerByAuid(c.S("auid"));
-			if (t == null || !c.P.FriendAsks.Remove(t.Auid)) return Err(Res.NotExist);
+			if (t == null || !c.P.FriendAsks.Contains(t.Auid)) return Err(Res.NotExist);
+			if (c.I("type") == 0 && (c.P.Friends.Count >= FriendMax(c.P) || t.Friends.Count >= FriendMax(t))) return Err(Res.Limit);
+			c.P.FriendAsks.Remove(t.Auid);
 			if (c.I("type") == 0)
 			{
 				c.P.Friends.Add(t.Auid);
@@ -1121,6 +1341,9 @@ namespace GameServer
 				J note = FriendObject(t, c.P);
 				note["type"] = 0; note["action"] = 0;
 				Push(t, "NoticeUpdateFriendS2C", note);
+				J mine = FriendObject(c.P, t);   // the accepter's own list gains the friend too
+				mine["type"] = 0; mine["action"] = 0;
+				Push(c.P, "NoticeUpdateFriendS2C", mine);
 			}
 			return Ok();
 		}
@@ -1154,7 +1377,7 @@ namespace GameServer
 			foreach (object o in c.L("list"))
 			{
 				string auid = Convert.ToString(o, CultureInfo.InvariantCulture);
-				if (!c.P.GiftsFrom.Remove(auid)) continue;
+				if (c.P.FriendTimes >= Ids.FriendApTakeMax || !c.P.GiftsFrom.Remove(auid)) continue;
 				c.P.Ap += Ids.FriendApGift;
 				c.P.FriendTimes++;
 				done.Add(auid);
@@ -1176,7 +1399,7 @@ namespace GameServer
 		J ReceiveMailAnnex(Ctx c)
 		{
 			Mail m = c.P.Mails.FirstOrDefault(x => x.Serial == (long)ToDouble(c.Req, "serial"));
-			if (m == null) return Err(Res.NotExist);
+			if (m == null || m.ExpiryTime < Now()) return Err(Res.NotExist);   // expired mail is gone with its annex
 			c.P.Mails.Remove(m);
 			J r = new J { ["res"] = 0 };
 			foreach (KV kv in m.Annex.Where(kv => CoinIndex(kv.Key) >= 0))

@@ -33,8 +33,7 @@ namespace GameServer
 		public string[] Slot = { "", "", "", "", "", "" };                    // parts inserted
 		public Dictionary<string, double> Prop = new Dictionary<string, double>(); // advance bonuses
 		public Dictionary<string, double> Buff = new Dictionary<string, double>(); // addBuff results
-		public List<string> BuffItem = new List<string>();
-		public Dictionary<string, List<double>> BuffCourse = new Dictionary<string, List<double>>();
+		public List<string> BuffItem = new List<string>();                         // the buff slots filled, in order
 	}
 
 	public class Mail
@@ -71,6 +70,7 @@ namespace GameServer
 		public string Auid, Name, Acc;
 		public int Lv = 1, Exp, Ap, Tp, Status = 10, VcoinTal;
 		public long ApTime, TpTime, TeachingFlag;
+		public int[] TeachingLog = new int[2];   // the last tutorial step logged: main (tutorial type), deputy (step)
 		public int[] Coin = new int[4];
 		public string LastUse;
 		public string ChProgress, EchProgress, EbProgress;
@@ -103,7 +103,6 @@ namespace GameServer
 		public int BuyApTimes, GoldFingerTimes, BuyPtTimes, BuyBloodTimes, DetachPartsTimes;
 		public int GachaNormalTimes, GachaVirtualTimes, GachaChoiceTimes, GachaCosplayTimes;
 		public long GachaNormalFlag, GachaVirtualFlag;
-		public List<KeyValuePair<string, int>> ChoiceGacha = new List<KeyValuePair<string, int>>();
 		public int SigninTimes, SigninFlag;
 		public int EntertainTimes;
 		public string EntertainFlag = string.Empty;

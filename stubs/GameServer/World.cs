@@ -315,9 +315,7 @@ namespace GameServer
 		public static J SkillObject(Player p, string id)
 		{
 			if (string.IsNullOrEmpty(id)) return null;
-			List<int> sp;
-			p.SkillProps.TryGetValue(id, out sp);
-			return new J { ["id"] = id, ["lv"] = p.Skills.TryGetValue(id, out int lv) ? lv : 1, ["strengthen_prop"] = new A((sp ?? new List<int> { 0, 0, 0, 0 }).Cast<object>()) };
+			return new J { ["id"] = id, ["lv"] = p.Skills.TryGetValue(id, out int lv) ? lv : 1, ["strengthen_prop"] = new A(SkillLevels(p, id).Cast<object>()) };
 		}
 
 		public static J RoleObject(Role r)
@@ -388,6 +386,8 @@ namespace GameServer
 		{
 			Mail m = new Mail { Serial = p.NextMailSerial++, SendTime = Now(), ExpiryTime = Now() + 30L * 24 * 3600 * 1000, Sender = sender, Title = title, Content = content, Annex = annex, Pvp = pvpRank };
 			p.Mails.Add(m);
+			// A player who is online hears of the new mail at once.
+			Push(p, "NoticeNewMailS2C", new J { ["list"] = new A { MailObject(m) } });
 			return m;
 		}
 

@@ -614,6 +614,7 @@ namespace UnityEngine
 			Application.ResetState();
 			WWW.ResetAll();
 			Resources.ResetState();
+			GUILayout.ResetState();
 		}
 	}
 }

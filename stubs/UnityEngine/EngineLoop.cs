@@ -54,11 +54,15 @@ namespace UnityEngine
 		// Every log line, whatever the game registers with Application.RegisterLogCallback.
 		public static Application.LogCallback LogReceived;
 
+		// A tap on the immediate-mode GUI button with this text: the next GUILayout.Button drawn with it
+		// (in an OnGUI) is pressed.
+		public static void ClickGUIButton(string text) { GUILayout.Tap(text); }
+
 		// True once Application.Quit was called.
 		public static bool QuitRequested { get { return Engine.s_QuitRequested; } }
 
 		// Destroys every object and clears scheduled work, time, the quit flag, the loaded level
-		// name, the log callback and the PlayerPrefs held in memory.
+		// name, the log callback, pending GUI taps and the PlayerPrefs held in memory.
 		public static void Reset() { Engine.Reset(); }
 	}
 }

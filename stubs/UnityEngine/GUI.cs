@@ -1,5 +1,7 @@
-// Stand-in for the Unity engine: the immediate-mode GUI. It holds its values and draws nothing; buttons
-// are never pressed.
+// Stand-in for the Unity engine: the immediate-mode GUI. It holds its values and draws nothing; a button
+// is pressed only by a tap given with EngineLoop.ClickGUIButton.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class GUIContent
@@ -50,7 +52,19 @@ namespace UnityEngine
 		public static GUILayoutOption MaxHeight(float maxHeight) { return new GUILayoutOption("MaxHeight", maxHeight); }
 
 		public static void Label(string text, params GUILayoutOption[] options) { }
-		public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+		static readonly List<string> s_Taps = new List<string>();
+
+		internal static void Tap(string text) { lock (s_Taps) s_Taps.Add(text); }
+
+		internal static void ResetState() { lock (s_Taps) s_Taps.Clear(); }
+
+		// True once for a tapped button; a button drawn disabled takes the tap and stays false.
+		public static bool Button(string text, params GUILayoutOption[] options)
+		{
+			lock (s_Taps)
+				if (!s_Taps.Remove(text)) return false;
+			return GUI.enabled;
+		}
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return value; }
 		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return selected; }
 		public static void Space(float pixels) { }

@@ -23,8 +23,9 @@ public class GoogleIAB
 	/// </summary>
 	public static Func<string[], List<GooglePurchase>> testInventoryAnswer;
 
-	/// <summary>Response code sent with a purchase that the user cancelled.</summary>
-	public const int RESPONSE_USER_CANCELED = 1;
+	/// <summary>Response code sent with a purchase that the user cancelled; its message carries it too, as the
+	/// game's failure handler (CSDataCenter.OnPurchaseFailed) looks for it there.</summary>
+	public const int RESPONSE_USER_CANCELED = -1005;
 
 	/// <summary>Response code sent when the service is not bound (init not called).</summary>
 	public const int RESPONSE_BILLING_UNAVAILABLE = 3;
@@ -88,7 +89,7 @@ public class GoogleIAB
 		GooglePurchase bought = testPurchaseAnswer != null ? testPurchaseAnswer(sku, developerPayload) : null;
 		if (bought == null)
 		{
-			PluginCallbacks.Post(() => GoogleIABManager.RaisePurchaseFailed("User canceled the purchase of " + sku + ".", RESPONSE_USER_CANCELED));
+			PluginCallbacks.Post(() => GoogleIABManager.RaisePurchaseFailed("User canceled the purchase of " + sku + ". (response: " + RESPONSE_USER_CANCELED + ")", RESPONSE_USER_CANCELED));
 			return;
 		}
 

@@ -1,0 +1,132 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// Job 7: characters (change and buy role, attribute points). Buffs and blood: see the report.
+public class RoleTests
+{
+	// Each test starts the program afresh (the process-wide flags and tables Scene.Load does not clear).
+	public RoleTests()
+	{
+		CSSceneManager.m_EnableDontDestroy = false;
+		CSDatabase.ResetData();
+		CSDataCenter.m_PKHallRoad = null;
+		CSDataCenter.m_PKRoleInfo = null;
+	}
+
+	// An account whose character the game server already keeps (made as CreatePlayerC2S makes it,
+	// with role 1100001), set up before the login; log in with Scene.LogIn(account, "secret01", false).
+	internal static GameServer.Player Player(string account, Action<GameServer.Player> setup)
+	{
+		GameServer.World world = Scene.Server.World;
+		lock (world.Lock)
+		{
+			GameServer.Account a = new GameServer.Account { Acc = account, Pwd = "secret01" };
+			world.Accounts[account] = a;
+			GameServer.Player p = world.CreatePlayer(a, "Boxer " + account, "1100001");
+			setup(p);
+			return p;
+		}
+	}
+
+	// What the role selection screen does with BuyRoleS2C: on success the data center takes the role.
+	static int BuyRole(string rid)
+	{
+		int result = -1;
+		Action<int> onBought = error =>
+		{
+			result = error;
+			if (error == 0) CSDataCenter.s_instance.SetDataWithBuyRoleResult(CSDatabase.instance.GetRoleInfoById(rid));
+		};
+		BuyRoleS2C.onRespond += onBought;
+		try
+		{
+			BuyRoleC2S.Send(rid);
+			Assert.True(Scene.RunUntil(() => result >= 0), Scene.Log.ToString());
+		}
+		finally { BuyRoleS2C.onRespond -= onBought; }
+		return result;
+	}
+
+	[Fact]
+	public void RoleIsTrainedChangedAndBought()
+	{
+		Scene.Load();
+		GameServer.Player stored = Player("roleplay01", p => { p.Lv = 5; p.CurrentRole.Lv = 3; });
+		Scene.LogIn("roleplay01", "secret01", false);
+
+		// The training screen's jab row: one point costs a training point and the gcoin of its level.
+		Scene.Add<CSUITrainingContents>();
+		CSUITrainingItem jab = Scene.Add<CSUITrainingItem>();
+		jab.Init(CSDatabase.PropertyCode.Jab);
+		int coins = CSDataCenter.m_PKHallRoad.Coin_General, points = CSDataCenter.m_PKHallRoad.PT_Amount;
+		jab.OnUpgradeClick();
+		Assert.True(Scene.RunUntil(() => CSDataCenter.m_PKRoleInfo.PT.Jab == 2), Scene.Log.ToString());
+		Assert.Equal(2, stored.Roles["1100001"].Pt["1"]);
+		Assert.Equal(coins - 200, CSDataCenter.m_PKHallRoad.Coin_General);
+		Assert.Equal(stored.Coin[0], CSDataCenter.m_PKHallRoad.Coin_General);
+		Assert.Equal(points - 1, CSDataCenter.m_PKHallRoad.PT_Amount);
+		Assert.Equal(stored.Tp, CSDataCenter.m_PKHallRoad.PT_Amount);
+
+		// The free second role, as the selection screen changes to it: it comes with its outfit.
+		CSDataCenter.s_instance.ChangeRole("1100002", role => CSDataCenter.s_instance.SetDataWithChangeRoleResult(role));
+		Assert.True(Scene.RunUntil(() => CSDataCenter.s_instance.GetNowRole() == "1100002"), Scene.Log.ToString());
+		Assert.Equal("1100002", stored.LastUse);
+		Assert.Equal("1100002", CSDataCenter.m_PKRoleInfo.RoleID);
+		Assert.NotNull(CSDatabase.instance.GetInventoryOwn("0101002"));
+
+		// The third role, bought with 100 vcoin from player level 5, with its free skills.
+		int vcoin = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+		Assert.Equal(0, BuyRole("1100003"));
+		Assert.True(CSDataCenter.m_PKHallRoad.m_ownRoles.ContainsKey("1100003"));
+		Assert.Equal(vcoin - 100, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+		Assert.Equal(stored.Coin[1], CSDataCenter.m_PKHallRoad.Coin_Virtual);
+		Assert.Equal(1, CSDatabase.instance.GetSkillInfoById("0301005").skilllv);
+		Assert.DoesNotContain("Parse Exception", Scene.Log.ToString());
+	}
+
+	[Fact]
+	public void RoleRulesRefuseAndChangeNothing()
+	{
+		Scene.Load();
+		GameServer.Player stored = Player("rolerule01", p => p.Coin[1] = 50);
+		Scene.LogIn("rolerule01", "secret01", false);
+
+		// A role below its unlock level (1015), then with too few vcoin (1003): nothing is taken.
+		Assert.Equal(1015, BuyRole("1100003"));
+		lock (Scene.Server.World.Lock) stored.Lv = 5;
+		Assert.Equal(1003, BuyRole("1100003"));
+		Assert.False(stored.Roles.ContainsKey("1100003"));
+		Assert.Equal(50, stored.Coin[1]);
+		Assert.Equal(50, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+		Assert.False(CSDataCenter.m_PKHallRoad.m_ownRoles.ContainsKey("1100003"));
+
+		// A paid role not owned is no change (1005): the callback is not run, the role stays.
+		int changeResult = -1;
+		bool changed = false;
+		Action<int, CSRespondData.Role> onChange = (error, role) => changeResult = error;
+		ChangeRoleS2C.onRespond += onChange;
+		try
+		{
+			CSDataCenter.s_instance.ChangeRole("1100003", role => changed = true);
+			Assert.True(Scene.RunUntil(() => changeResult >= 0), Scene.Log.ToString());
+		}
+		finally { ChangeRoleS2C.onRespond -= onChange; }
+		Assert.Equal(1005, changeResult);
+		Assert.False(changed);
+		Assert.Equal("1100001", CSDataCenter.s_instance.GetNowRole());
+		Assert.Equal("1100001", stored.LastUse);
+
+		// Training: no attribute above the role's level (1): the row refuses before sending anything.
+		Scene.Add<CSUITrainingContents>();
+		CSUITrainingItem jab = Scene.Add<CSUITrainingItem>();
+		jab.Init(CSDatabase.PropertyCode.Jab);
+		int points = CSDataCenter.m_PKHallRoad.PT_Amount;
+		jab.OnUpgradeClick();
+		Scene.RunUntil(() => false, 30);
+		Assert.Equal(1, CSDataCenter.m_PKRoleInfo.PT.Jab);
+		Assert.Equal(1, stored.CurrentRole.Pt["1"]);
+		Assert.Equal(points, stored.Tp);
+		Assert.Equal(points, CSDataCenter.m_PKHallRoad.PT_Amount);
+	}
+}

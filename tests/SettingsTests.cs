@@ -1,0 +1,136 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Job 14: settings - language, volume, account binding, code redemption, invite.
+public class SettingsTests
+{
+	static bool Waiting { get { return CSMessageWaitServer.s_instance.m_Panel.gameObject.activeSelf; } }
+
+	// A player as the server holds it before the client logs in.
+	static GameServer.Player Held(string account, string name)
+	{
+		GameServer.World world = Scene.Server.World;
+		GameServer.Account a = world.Accounts[account] = new GameServer.Account { Acc = account, Pwd = "secret01" };
+		return world.CreatePlayer(a, name, "1100001");
+	}
+
+	// The code field of the exchange screen, as long as the codes it takes (set in its prefab).
+	static UIInput CodeInput(CSInterfaceSettingExchange screen, string code)
+	{
+		UIInput input = screen.GetComponentsInChildren<UIInput>(true).Single();
+		input.characterLimit = 8;
+		input.value = code;
+		return input;
+	}
+
+	[Fact]
+	public void LanguageAndVolumeChosenInSettingsHoldAfterARestart()
+	{
+		Scene.Load();
+		CSSceneManager.s_instance.m_IsSelectLanguage = true;   // a build that offers the language choice
+		Scene.Add<CSNotClickPanel>();   // boot panel: the restart prompt blocks the screen
+		CSInterfaceSetting setting = Scene.Add<CSInterfaceSetting>();
+		Assert.Equal("確定", Localization.Get("OK"));   // the scene's language, TraditionalChinese
+
+		setting.SelectCht();   // the language already in use: nothing to save
+		Assert.False(PlayerPrefs.HasKey("GameLanguage"));
+		setting.SelectEn();
+		setting.UpdateMusic(30);
+		setting.UpdateSound(0);
+		Assert.Equal(0.8f * 0.3f, CSAudioManager.m_AudioManager.m_NowMusicVolume, 3);
+
+		// The player restarts the game: the same folder, a new process.
+		CSSceneManager.m_EnableDontDestroy = false;
+		CSDatabase.ResetData();
+		CSLocalization.instance = null;
+		EngineLoop.Reset();
+		Program.LoadFirstScene().GetComponent<CSSceneManager>().m_IsSelectLanguage = true;
+		EngineLoop.Step();
+		Scene.Add<CSShowLogo>();
+		EngineLoop.Step();
+		Assert.Equal(CSSceneManager.CSLanguage.English, CSSceneManager.s_instance.m_Language);
+		Assert.Equal("OK", Localization.Get("OK"));
+		Assert.Equal(30, CSAudioManager.m_AudioManager.GetMusic());
+		Assert.Equal(0.8f * 0.3f, CSAudioManager.m_AudioManager.m_NowMusicVolume, 3);
+		Assert.Equal(0, CSAudioManager.m_AudioManager.GetSound());
+	}
+
+	[Fact]
+	public void CodeIsRedeemedIntoCoinsAndItems()
+	{
+		Scene.Load();
+		Scene.LogIn("code01", "secret01");
+		GameServer.Player server = Scene.Server.World.Accounts["code01"].Player;
+		Scene.Add<CSMessageItem>();   // boot panel: the item tip the exchange screen hides
+		CSInterfaceSettingExchange screen = Scene.Add<CSInterfaceSettingExchange>();
+		EngineLoop.Step();
+		PacketHallRoad me = CSDataCenter.m_PKHallRoad;
+		int juice = me.Coin_Virtual, drinks = CSDatabase.instance.GetItemAmount("0201001");
+
+		UIInput input = CodeInput(screen, "RINGSIDE");
+		screen.ClickExchange();
+		Assert.True(Waiting);
+		Assert.True(Scene.RunUntil(() => input.value.Length == 0), Scene.Log.ToString());
+		Assert.Equal(juice + 100, me.Coin_Virtual);
+		Assert.Equal(server.Coin[1], me.Coin_Virtual);
+		Assert.Equal(drinks + 2, CSDatabase.instance.GetItemAmount("0201001"));
+		Assert.Contains("RINGSIDE", server.CodesUsed);
+	}
+
+	[Fact]
+	public void CodeUsedUnknownOrOfTheWrongLengthGivesNothing()
+	{
+		Scene.Load();
+		GameServer.Player server = Held("code02", "Boxer");
+		server.CodesUsed.Add("RINGSIDE");   // redeemed before
+		Scene.LogIn("code02", "secret01", false);
+		Scene.Add<CSMessageItem>();   // boot panel: the item tip the exchange screen hides
+		CSInterfaceSettingExchange screen = Scene.Add<CSInterfaceSettingExchange>();
+		EngineLoop.Step();
+		PacketHallRoad me = CSDataCenter.m_PKHallRoad;
+		int juice = me.Coin_Virtual, gold = me.Coin_General;
+
+		CodeInput(screen, "RING");
+		screen.ClickExchange();
+		Assert.False(Waiting);
+		foreach (string code in new[] { "RINGSIDE", "NOSUCHCD" })
+		{
+			CodeInput(screen, code);
+			screen.ClickExchange();
+			Assert.True(Waiting);
+			Assert.True(Scene.RunUntil(() => !Waiting), Scene.Log.ToString());
+			Assert.Equal(code, screen.GetComponentsInChildren<UIInput>(true).Single().value);
+		}
+		Assert.Equal(juice, me.Coin_Virtual);
+		Assert.Equal(gold, me.Coin_General);
+		Assert.Equal(new[] { juice, gold }, new[] { server.Coin[1], server.Coin[0] });
+		Assert.Equal(new[] { "RINGSIDE" }, server.CodesUsed);
+	}
+
+	[Fact]
+	public void FriendsInviteCodeIsTakenOnce()
+	{
+		Scene.Load();
+		GameServer.Player friend = Held("inviter01", "Coach");
+		Scene.LogIn("invite01", "secret01");
+		GameServer.Player server = Scene.Server.World.Accounts["invite01"].Player;
+		Assert.Equal(server.Auid, CSDataCenter.s_instance.m_SelfInviteCode);
+		CSInterfaceSettingInvite screen = Scene.Add<CSInterfaceSettingInvite>();
+		EngineLoop.Step();
+		UIInput input = screen.GetComponentsInChildren<UIInput>(true).Single();
+		input.characterLimit = friend.Auid.Length;
+
+		// one's own code is refused
+		input.value = server.Auid;
+		screen.ClickInvite();
+		Assert.True(Scene.RunUntil(() => !Waiting), Scene.Log.ToString());
+		Assert.Equal(string.Empty, CSDataCenter.s_instance.m_InputInviteCode);
+
+		input.value = friend.Auid;
+		screen.ClickInvite();
+		Assert.True(Scene.RunUntil(() => CSDataCenter.s_instance.m_InputInviteCode == friend.Auid), Scene.Log.ToString());
+		Assert.Equal(friend.Auid, server.EntertainFlag);
+		Assert.Equal(1, friend.EntertainTimes);
+	}
+}

@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Job 9: skills and training (level up in the learn panel). Buy, equip, unload, super skills: see the report.
+public class SkillTests
+{
+	public SkillTests()
+	{
+		CSSceneManager.m_EnableDontDestroy = false;
+		CSDatabase.ResetData();
+		CSDataCenter.m_PKHallRoad = null;
+		CSDataCenter.m_PKRoleInfo = null;
+	}
+
+	static CSDatabase.SkillEffect Attribute(string skill, int index)
+	{
+		CSDatabase.SkillInfo info = CSDatabase.instance.GetSkillInfoById(skill);
+		return CSDatabase.instance.GetCanLevelUpAttribute(skill, info.m_CanLevelUpSkillEffects[index]);
+	}
+
+	static CSUITrainingSuperSkillLearnPanel LearnPanel(string skill)
+	{
+		Scene.Add<CSMessageClick>();
+		CSUITrainingSuperSkillLearnPanel panel = Scene.Add<CSUITrainingSuperSkillLearnPanel>();
+		CSUITrainingSuperSkillLearnPanel.Show(CSDatabase.instance.GetSkillInfoById(skill));
+		EngineLoop.Step();
+		return panel;
+	}
+
+	[Fact]
+	public void SkillAttributeIsTrainedInTheLearnPanel()
+	{
+		Scene.Load();
+		GameServer.Player stored = RoleTests.Player("skillplay01", p => p.Lv = 5);
+		Scene.LogIn("skillplay01", "secret01", false);
+		// An owned skill's attributes start at level 1 (strengthen_prop).
+		CSDatabase.SkillEffect damage = Attribute("0301001", 0);
+		Assert.Equal(1, damage.Lv);
+
+		// Level 1 to 2 of a mode-1 attribute: 2 training points and 200 gcoin.
+		CSUITrainingSuperSkillLearnPanel panel = LearnPanel("0301001");
+		int coins = CSDataCenter.m_PKHallRoad.Coin_General, points = CSDataCenter.m_PKHallRoad.PT_Amount;
+		panel.LearnSkill(0);
+		Assert.True(Scene.RunUntil(() => damage.Lv == 2), Scene.Log.ToString());
+		Assert.Equal(new List<int> { 2, 1, 1, 1 }, stored.SkillProps["0301001"]);
+		Assert.Equal(coins - 200, CSDataCenter.m_PKHallRoad.Coin_General);
+		Assert.Equal(stored.Coin[0], CSDataCenter.m_PKHallRoad.Coin_General);
+		Assert.Equal(points - 2, CSDataCenter.m_PKHallRoad.PT_Amount);
+		Assert.Equal(stored.Tp, CSDataCenter.m_PKHallRoad.PT_Amount);
+	}
+
+	[Fact]
+	public void SkillLevelRulesRefuseAndChangeNothing()
+	{
+		Scene.Load();
+		GameServer.Player stored = RoleTests.Player("skillrule01", p => { p.Lv = 5; p.SkillProps["0301002"] = new List<int> { 5, 1, 1, 1 }; });
+		Scene.LogIn("skillrule01", "secret01", false);
+		int coins = CSDataCenter.m_PKHallRoad.Coin_General;
+
+		// No attribute above the player level (5): refused before anything is sent.
+		CSUITrainingSuperSkillLearnPanel panel = LearnPanel("0301002");
+		panel.LearnSkill(0);
+		Scene.RunUntil(() => false, 30);
+		Assert.Equal(5, Attribute("0301002", 0).Lv);
+		Assert.Equal(new List<int> { 5, 1, 1, 1 }, stored.SkillProps["0301002"]);
+		panel.DropPanel();
+		Assert.True(Scene.RunUntil(() => !CSUITrainingSuperSkillLearnPanel.isShow), Scene.Log.ToString());
+
+		// The server finds the gcoin gone (spent elsewhere): its refusal leaves level and coins.
+		lock (Scene.Server.World.Lock) stored.Coin[0] = 0;
+		int result = -1;
+		System.Action<int> onLevelUp = error => result = error;
+		LevelUpSkillS2C.onRespond += onLevelUp;
+		try
+		{
+			LearnPanel("0301001").LearnSkill(0);
+			Assert.True(Scene.RunUntil(() => result >= 0), Scene.Log.ToString());
+		}
+		finally { LevelUpSkillS2C.onRespond -= onLevelUp; }
+		Assert.Equal(1003, result);
+		Assert.Equal(1, Attribute("0301001", 0).Lv);
+		Assert.False(stored.SkillProps.ContainsKey("0301001"));
+		Assert.Equal(coins, CSDataCenter.m_PKHallRoad.Coin_General);
+	}
+}
