@@ -241,7 +241,7 @@ public class CSProtocolTester : MonoBehaviour
 		if (GUILayout.Button("http(s) - Create"))
 		{
 			m_isWaiting = true;
-			string url = "http://203.0.113.10:8080/BALoginServer/Login/Create?acc=abcdef&pwd=123456&type=0";
+			string url = "http://" + CSNetworkManager.s_NowNetwork.m_IP + "/BALoginServer/Login/Create?acc=abcdef&pwd=123456&type=0";
 			StartCoroutine(WaitCreating(url));
 			Debug.Log("Request to " + url);
 		}
@@ -252,7 +252,7 @@ public class CSProtocolTester : MonoBehaviour
 		if (GUILayout.Button("http(s) - Verify"))
 		{
 			m_isWaiting = true;
-			string url = "http://203.0.113.10:8080/BALoginServer/Login/Verify?acc=abcdef&pwd=123456&type=0";
+			string url = "http://" + CSNetworkManager.s_NowNetwork.m_IP + "/BALoginServer/Login/Verify?acc=abcdef&pwd=123456&type=0";
 			StartCoroutine(WaitServerList(url));
 			Debug.Log("Request to " + url);
 		}

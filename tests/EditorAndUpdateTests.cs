@@ -185,9 +185,12 @@ public class EditorAndUpdateTests
 		Scene.Load();
 		CSProtocolTester tester = Scene.Add<CSProtocolTester>();
 		EngineLoop.Step();
-		// Its own account step calls a fixed address outside this machine: no answer, it stays there.
+		// Its account steps go to the login server of the chosen server row: Create, then Verify.
 		EngineLoop.ClickGUIButton("http(s) - Create");
-		Assert.True(Scene.RunUntil(() => Scene.Log.ToString().Contains("Could not resolve host: 203.0.113.10")), Scene.Log.ToString());
+		Assert.True(Scene.RunUntil(() => Scene.Server.World.Accounts.ContainsKey("abcdef")), Scene.Log.ToString());
+		Scene.RunUntil(() => false, 5);
+		EngineLoop.ClickGUIButton("http(s) - Verify");
+		Assert.True(Scene.RunUntil(() => Scene.Log.ToString().Contains("\"game_list\"")), Scene.Log.ToString());
 		// On the game's connection (it listens to the same socket) it reaches the gameplay buttons.
 		Scene.LogIn("tester01", "secret01");
 		GameServer.Player stored = Scene.Server.World.Accounts["tester01"].Player;

@@ -5,8 +5,8 @@ using Xunit;
 // Job 13: friends - list, add, answer, give and receive, find, random, delete, info.
 public class FriendTests
 {
-	// Another player as the server holds it (the client runs one account at a time).
-	static GameServer.Player Other(string account, string name)
+	// A player as the server holds it (the client runs one account at a time).
+	static GameServer.Player Held(string account, string name)
 	{
 		GameServer.World world = Scene.Server.World;
 		GameServer.Account a = world.Accounts[account] = new GameServer.Account { Acc = account, Pwd = "secret01" };
@@ -51,8 +51,8 @@ public class FriendTests
 	public void PlayerIsFoundAndAskedAndARequestIsAcceptedAndViewed()
 	{
 		Scene.Load();
-		GameServer.Player rival = Other("rival01", "Rival");
-		GameServer.Player fan = Other("fan01", "Fan");
+		GameServer.Player rival = Held("rival01", "Rival");
+		GameServer.Player fan = Held("fan01", "Fan");
 		Scene.LogIn("friend01", "secret01");
 		GameServer.Player me = Me("friend01");
 		me.FriendAsks.Add(fan.Auid);   // the fan asked before this login
@@ -90,7 +90,7 @@ public class FriendTests
 	public void ApIsGivenAndReceivedAndTheFriendDeleted()
 	{
 		Scene.Load();
-		GameServer.Player rival = Other("rival02", "Rival");
+		GameServer.Player rival = Held("rival02", "Rival");
 		Scene.LogIn("friend02", "secret01");
 		GameServer.Player me = Me("friend02");
 		me.Friends.Add(rival.Auid);
@@ -117,7 +117,7 @@ public class FriendTests
 		Assert.Equal(1, CSDataCenter.s_instance.m_GetApVale);
 
 		// random players leave out friends and oneself
-		Other("stranger02", "Stranger");
+		Held("stranger02", "Stranger");
 		screen.ShowInvite();
 		Assert.True(Scene.RunUntil(() => !Waiting), Scene.Log.ToString());
 		Assert.NotNull(Row(screen, Me("stranger02").Auid));
@@ -132,17 +132,17 @@ public class FriendTests
 	public void FullListAndTodaysApCapAndOwnNameAreRefusedWithoutAsking()
 	{
 		Scene.Load();
-		GameServer.Player me = Other("friend03", "Boxer");
+		GameServer.Player me = Held("friend03", "Boxer");
 		me.FriendTimes = CSDataCenter.s_GetApMax;   // today's AP from friends all taken
 		for (int i = 0; i < 10; i++)   // a level 1 player holds 10 + 1 / 2 friends
 		{
-			GameServer.Player f = Other("pal03_" + i, "Pal " + i);
+			GameServer.Player f = Held("pal03_" + i, "Pal " + i);
 			me.Friends.Add(f.Auid);
 			f.Friends.Add(me.Auid);
 		}
 		string gift = me.Friends.First();
 		me.GiftsFrom.Add(gift);
-		GameServer.Player fan = Other("fan03", "Fan");
+		GameServer.Player fan = Held("fan03", "Fan");
 		me.FriendAsks.Add(fan.Auid);
 		Scene.LogIn("friend03", "secret01", false);
 		CSInterfaceFriend screen = Screen();

@@ -32,6 +32,8 @@ public class MailAndMissionTests
 		return p;
 	}
 
+	static bool Waiting { get { return CSMessageWaitServer.s_instance.m_Panel.gameObject.activeSelf; } }
+
 	static void Fetch(System.Action<System.Action> request)
 	{
 		bool back = false;
@@ -55,7 +57,8 @@ public class MailAndMissionTests
 		Assert.True(Scene.RunUntil(() => note.ReadFlag == 1), Scene.Log.ToString());
 		Assert.Equal(CSDataCenter.MailState.Read, mails[note.Serial].m_State);
 
-		foreach (long serial in new[] { 1L, prize.Serial })
+		int drinks = CSDatabase.instance.GetItemAmount("0201001");
+		foreach (long serial in new[] { 1L, prize.Serial })   // the welcome mail: gcoin, vcoin, 3 drinks
 		{
 			bool taken = false;
 			box.GetMailItem(mails[serial], () => taken = true);
@@ -64,10 +67,11 @@ public class MailAndMissionTests
 		}
 		PacketHallRoad me = CSDataCenter.m_PKHallRoad;
 		Assert.Equal(new[] { server.Coin[0], server.Coin[1], server.Coin[2], server.Coin[3] }, new[] { me.Coin_General, me.Coin_Virtual, me.Coin_PVP, me.Coin_Elite });
-		Assert.Equal(8, CSDatabase.instance.GetItemAmount("0201001"));
+		Assert.Equal(drinks + 3, CSDatabase.instance.GetItemAmount("0201001"));
 		Assert.Equal(server.ItemCount("0201004"), CSDatabase.instance.GetItemAmount("0201004"));
 		Assert.Equal(new[] { note.Serial }, server.Mails.Select(m => m.Serial));
 	}
+
 	[Fact]
 	public void AnnexOfMailExpiredOnTheServerIsRefusedAndNothingChanges()
 	{
@@ -89,8 +93,6 @@ public class MailAndMissionTests
 		Assert.Same(welcome, CSDataCenter.s_instance.GetMail(1));
 		Assert.Equal(gold, server.Coin[0]);
 	}
-
-	static bool Waiting { get { return CSMessageWaitServer.s_instance.m_Panel.gameObject.activeSelf; } }
 
 	[Fact]
 	public void FinishedMissionRewardIsClaimedIntoCoinsAndExp()
@@ -225,6 +227,7 @@ public class MailAndMissionTests
 		Assert.Equal(gold, CSDataCenter.m_PKHallRoad.Coin_General);
 		Assert.Equal(gold, server.Coin[0]);
 	}
+
 	[Fact]
 	public void EventItemsAreExchangedForAnAffordableRowNotTakenYet()
 	{
@@ -265,9 +268,9 @@ public class MailAndMissionTests
 		Scene.LogIn("rank01", "secret01", false);
 		// The screen, and the top-three rows its data panel's public fields name, made as Scene.Add
 		// makes a screen; the panels past them need their prefabs, so the chain ends at the own rank.
-		// No lobby bar in this scene (another test's may outlive its scene in the static): the
-		// screen's Start stops at it, and the test runs the loads itself.
-		CSInterfaceBasicInfo.DestroyInstance();
+		// No lobby bar in this scene (another test's outlives its scene in the static, as a fresh
+		// process would not have it): the screen's Start stops there; the test runs the loads.
+		CSInterfaceBasicInfo.s_instance = null;
 		CSInterfaceRank rank = Scene.Add<CSInterfaceRank>();
 		CSInterfaceRankDataPanel panel = rank.m_RankDataPanel = Scene.Add<CSInterfaceRankDataPanel>();
 		panel.m_RankItem = new[] { Scene.Add<CSInterfaceRank_RankItem>(), Scene.Add<CSInterfaceRank_RankItem>(), Scene.Add<CSInterfaceRank_RankItem>() };
