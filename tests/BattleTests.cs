@@ -17,7 +17,6 @@ public class BattleTests
 		if (change != null) change(stored);
 		Scene.LogIn(account, "secret01", false);
 		CharManager();
-		Scene.Add<CSMessageMissionDisplay>();
 		return stored;
 	}
 

@@ -8,21 +8,6 @@ using Xunit;
 // Job 1: start and boot (first scene, language, settings, boot panels, data tables).
 public class BootTests
 {
-	// Each test starts the program afresh: what the process keeps from scene to scene (the scene
-	// manager's keep-the-first-copy flag, the tables with the server rows, the logged-in player) is
-	// cleared as a new start has it (to go once Scene.Load does it). Used by the jobs 1-4 tests.
-	internal static void FreshStart()
-	{
-		CSSceneManager.m_EnableDontDestroy = false;
-		CSDatabase.instance.GetNetworkList(false).Clear();
-		CSDatabase.instance.GetNetworkList(true).Clear();
-		CSDatabase.ResetData();
-		CSDataCenter.m_PKHallRoad = null;
-		CSDataCenter.m_PKRoleInfo = null;
-	}
-
-	public BootTests() { FreshStart(); }
-
 	// The row of a shipped table whose first column is id, by the table's header names.
 	static Func<string, string> Row(string table, string id)
 	{
@@ -69,7 +54,7 @@ public class BootTests
 	public void LoadDataReadsTheShippedTables()
 	{
 		Scene.Load();
-		CSDatabase.ResetData();
+		CSLocalization.Get("OK");   // the screens before the login have read their texts
 		CSDatabase.instance.LoadData();
 
 		Func<string, string> role = Row("role_info", "1100001");

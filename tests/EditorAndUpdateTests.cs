@@ -100,7 +100,6 @@ public class EditorAndUpdateTests
 		AssetLoader.instance.m_databaseListFile = "index.txt";
 		// The boot panels the download screen uses: the ask dialog and the click blocker of its closing fade.
 		CSMessageAskLoading ask = Scene.Add<CSMessageAskLoading>();
-		Scene.Add<CSNotClickPanel>();
 		CSDownload download = Scene.Add<CSDownload>();
 		EngineLoop.Step();
 

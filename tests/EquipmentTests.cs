@@ -5,14 +5,6 @@ using Xunit;
 // level up, advance, sell, parts and making: see the report.
 public class EquipmentTests
 {
-	public EquipmentTests()
-	{
-		CSSceneManager.m_EnableDontDestroy = false;
-		CSDatabase.ResetData();
-		CSDataCenter.m_PKHallRoad = null;
-		CSDataCenter.m_PKRoleInfo = null;
-	}
-
 	[Fact]
 	public void StorehouseItemIsUsedAndAnAccessoryTriedOn()
 	{

@@ -96,7 +96,6 @@ public class FriendTests
 		me.Friends.Add(rival.Auid);
 		rival.Friends.Add(me.Auid);
 		me.GiftsFrom.Add(rival.Auid);   // the rival gave AP before this login
-		Scene.Add<CSMessageClick>();
 		CSInterfaceFriend screen = Screen();
 		Fetch(CSDataCenter.s_instance.GetFriendDataFromServer);
 		CSFriendData friend = CSDataCenter.s_instance.GetFriendByID(rival.Auid);

@@ -65,8 +65,6 @@ public class GachaTests
 			Assert.Equal(1, CSDataCenter.GachaType);
 			// The free-pick list shows the reply's "info"; the pick sends the index of the item chosen.
 			CSInterfaceLotteryChoice choice = Scene.Add<CSInterfaceLotteryChoice>();
-			Scene.Add<CSMessageItem>();
-			Scene.Add<CSMessageItemClick>();
 			CSItemObject item = Scene.Add<CSItemObject>();
 			item.m_Index = 1;
 			string picked = ((CSRespondData.LobbyData)CSDataCenter.s_instance.m_LotteryItemArray[1]).id;

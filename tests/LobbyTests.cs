@@ -4,8 +4,6 @@ using Xunit;
 // Job 4: lobby load (the CSLoadingPlayer chain of 13 requests) and the lobby.
 public class LobbyTests
 {
-	public LobbyTests() { BootTests.FreshStart(); }
-
 	// What the login hands over to: CSLoadingPlayer (its prefab holds it, and the "CharManager"
 	// prefab it loads holds CSCharManager with the enemy's and the player's body) asks the server its
 	// 13 questions in turn, builds the player's body and sets LoginComplete; then the lobby starts.

@@ -8,8 +8,6 @@ using Xunit;
 // login (character creation and nickname check, reconnect, heartbeat, server pushes).
 public class LoginTests
 {
-	public LoginTests() { BootTests.FreshStart(); }
-
 	[Fact]
 	public void NewAccountCreatesItsCharacterAndLogsIn()
 	{

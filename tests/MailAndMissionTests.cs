@@ -150,7 +150,6 @@ public class MailAndMissionTests
 		CSDataCenter data = CSDataCenter.s_instance;
 		Assert.True(data.m_SignInCanGet);
 		int day = data.m_AccSignIn, gold = server.Coin[0];
-		Scene.Add<CSMessageMissionDisplay>();   // the sign-in mission's push announces itself there
 		// the calendar's day cells are prefab content: the screen starts without the month's list
 		CSInterfaceSignInReward screen = Scene.Add<CSInterfaceSignInReward>();
 		EngineLoop.Step();
@@ -191,7 +190,6 @@ public class MailAndMissionTests
 		Fetch(data.GetActivityRecordDataFromServer);
 		CSActivityData gift = data.GetActivityDataByType(ActivityType.TimeSign);
 		Assert.Equal(0, gift.m_Reward[0].m_State);
-		Scene.Add<CSMessageItemClick>();
 		CSInterfaceActivity screen = Scene.Add<CSInterfaceActivity>();
 		screen.m_NowActivityData = gift;   // the row clicked in the list (the rows are prefab content)
 		EngineLoop.Step();
@@ -238,7 +236,6 @@ public class MailAndMissionTests
 		Fetch(data.GetUserItemActivityRecord);
 		CSActivityData exchange = data.GetActivityDataByType(ActivityType.Rank_ExchangeOne);
 		Assert.Equal(new[] { 0, 1 }, exchange.m_Reward.Select(r => r.m_State));
-		Scene.Add<CSMessageItemClick>();
 		CSInterfaceActivity screen = Scene.Add<CSInterfaceActivity>();
 		screen.m_NowActivityData = exchange;
 		EngineLoop.Step();

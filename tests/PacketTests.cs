@@ -9,8 +9,6 @@ using Xunit;
 // mode that feeds pseudo tables straight into the parsers.
 public class PacketTests
 {
-	public PacketTests() { BootTests.FreshStart(); }
-
 	static Hashtable Table(params object[] pairs)
 	{
 		Hashtable ht = new Hashtable();

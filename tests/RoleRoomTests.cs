@@ -83,7 +83,6 @@ public class RoleRoomTests
 		goneOn = false;
 		CSInterfaceStory.Show(1001011, 0, () => goneOn = true);
 		Assert.False(goneOn);
-		Scene.Add<CSNotClickPanel>();   // the boot message panel's click blocker, used by the closing fade
 		Scene.Add<CSInterfaceMapGeneral>();
 		CSInterfaceStory story = Scene.Add<CSInterfaceStory>();
 		// Each portrait's CSTexture draws through the UITexture beside it on its prefab object.

@@ -5,15 +5,6 @@ using Xunit;
 // Job 7: characters (change and buy role, attribute points). Buffs and blood: see the report.
 public class RoleTests
 {
-	// Each test starts the program afresh (the process-wide flags and tables Scene.Load does not clear).
-	public RoleTests()
-	{
-		CSSceneManager.m_EnableDontDestroy = false;
-		CSDatabase.ResetData();
-		CSDataCenter.m_PKHallRoad = null;
-		CSDataCenter.m_PKRoleInfo = null;
-	}
-
 	// An account whose character the game server already keeps (made as CreatePlayerC2S makes it,
 	// with role 1100001), set up before the login; log in with Scene.LogIn(account, "secret01", false).
 	internal static GameServer.Player Player(string account, Action<GameServer.Player> setup)

@@ -16,16 +16,24 @@ public static class Scene
 	static CSNetwork s_Row;
 	public static readonly System.Text.StringBuilder Log = new System.Text.StringBuilder();
 
-	public static void Load(bool online = true)
+	// What a new process holds: clears the statics the last scene left behind and the engine's
+	// objects, PlayerPrefs in memory included (the file under RootFolder stays).
+	public static void NewProcess()
 	{
-		// What a fresh process would hold: the statics the last test's scene left behind.
 		CSSceneManager.m_EnableDontDestroy = false;
 		CSDatabase.instance.GetNetworkList(false).Clear();
 		CSDatabase.instance.GetNetworkList(true).Clear();
 		CSDatabase.ResetData();
 		CSDataCenter.m_PKHallRoad = null;
 		CSDataCenter.m_PKRoleInfo = null;
+		CSLocalization.instance = null;
+		CSInterfaceBasicInfo.s_instance = null;
 		EngineLoop.Reset();
+	}
+
+	public static void Load(bool online = true)
+	{
+		NewProcess();
 		EngineLoop.RootFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 		if (Directory.Exists(EngineLoop.RootFolder)) Directory.Delete(EngineLoop.RootFolder, true);
 		Log.Clear();
@@ -40,6 +48,11 @@ public static class Scene
 		Add<CSMessageWaitServer>();
 		Add<CSInterfaceBattleLoading>();
 		Add<CSFavoriteManager>();
+		Add<CSNotClickPanel>();
+		Add<CSMessageClick>();
+		Add<CSMessageItem>();
+		Add<CSMessageItemClick>();
+		Add<CSMessageMissionDisplay>();
 		CSDatabase.instance.LoadNetworkInfoData();
 		s_Row = CSDatabase.instance.GetNetworkInfoDataByID(online ? 1 : 2);
 		s_Row.m_IP = "127.0.0.1:" + Server.HttpPort;

@@ -29,7 +29,6 @@ public class SettingsTests
 	{
 		Scene.Load();
 		CSSceneManager.s_instance.m_IsSelectLanguage = true;   // a build that offers the language choice
-		Scene.Add<CSNotClickPanel>();   // boot panel: the restart prompt blocks the screen
 		CSInterfaceSetting setting = Scene.Add<CSInterfaceSetting>();
 		Assert.Equal("確定", Localization.Get("OK"));   // the scene's language, TraditionalChinese
 
@@ -41,10 +40,7 @@ public class SettingsTests
 		Assert.Equal(0.8f * 0.3f, CSAudioManager.m_AudioManager.m_NowMusicVolume, 3);
 
 		// The player restarts the game: the same folder, a new process.
-		CSSceneManager.m_EnableDontDestroy = false;
-		CSDatabase.ResetData();
-		CSLocalization.instance = null;
-		EngineLoop.Reset();
+		Scene.NewProcess();
 		Program.LoadFirstScene().GetComponent<CSSceneManager>().m_IsSelectLanguage = true;
 		EngineLoop.Step();
 		Scene.Add<CSShowLogo>();
@@ -62,7 +58,6 @@ public class SettingsTests
 		Scene.Load();
 		Scene.LogIn("code01", "secret01");
 		GameServer.Player server = Scene.Server.World.Accounts["code01"].Player;
-		Scene.Add<CSMessageItem>();   // boot panel: the item tip the exchange screen hides
 		CSInterfaceSettingExchange screen = Scene.Add<CSInterfaceSettingExchange>();
 		EngineLoop.Step();
 		PacketHallRoad me = CSDataCenter.m_PKHallRoad;
@@ -85,7 +80,6 @@ public class SettingsTests
 		GameServer.Player server = Held("code02", "Boxer");
 		server.CodesUsed.Add("RINGSIDE");   // redeemed before
 		Scene.LogIn("code02", "secret01", false);
-		Scene.Add<CSMessageItem>();   // boot panel: the item tip the exchange screen hides
 		CSInterfaceSettingExchange screen = Scene.Add<CSInterfaceSettingExchange>();
 		EngineLoop.Step();
 		PacketHallRoad me = CSDataCenter.m_PKHallRoad;

@@ -5,14 +5,6 @@ using Xunit;
 // Job 9: skills and training (level up in the learn panel). Buy, equip, unload, super skills: see the report.
 public class SkillTests
 {
-	public SkillTests()
-	{
-		CSSceneManager.m_EnableDontDestroy = false;
-		CSDatabase.ResetData();
-		CSDataCenter.m_PKHallRoad = null;
-		CSDataCenter.m_PKRoleInfo = null;
-	}
-
 	static CSDatabase.SkillEffect Attribute(string skill, int index)
 	{
 		CSDatabase.SkillInfo info = CSDatabase.instance.GetSkillInfoById(skill);
@@ -21,7 +13,6 @@ public class SkillTests
 
 	static CSUITrainingSuperSkillLearnPanel LearnPanel(string skill)
 	{
-		Scene.Add<CSMessageClick>();
 		CSUITrainingSuperSkillLearnPanel panel = Scene.Add<CSUITrainingSuperSkillLearnPanel>();
 		CSUITrainingSuperSkillLearnPanel.Show(CSDatabase.instance.GetSkillInfoById(skill));
 		EngineLoop.Step();

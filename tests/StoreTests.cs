@@ -145,7 +145,6 @@ public class StoreTests
 	// kept the good it sells.
 	static int Buy(CSInterfaceStore store, CSStoreData good)
 	{
-		if (CSNotClickPanel.s_instance == null) Scene.Add<CSNotClickPanel>();
 		CSInterfaceStoreInfo info = Scene.Add<CSInterfaceStoreInfo>();
 		try { info.Show(store, good, () => { }); } catch (NullReferenceException) { }
 		return Answer<List<CSRespondData.Reward>>("StoreShoppingC2S", h => StoreShoppingS2C.onRespond += h, h => StoreShoppingS2C.onRespond -= h, info.Click_Buy);
