@@ -351,7 +351,7 @@ public class CSDataManager : MonoBehaviour
 			wWWForm.AddField("binding_acc", this.m_BindingAccount);
 			wWWForm.AddField("binding_pwd", this.m_BindingPassword);
 			wWWForm.AddField("binding_type", this.m_BindingType);
-			string url = "https://login-server.example/BALoginServer/Login/FastAccBinding";
+			string url = "http://" + CSNetworkManager.s_NowNetwork.m_IP + "/BALoginServer/Login/FastAccBinding";
 			base.StartCoroutine(this.POST(url, wWWForm, new Action<string>(this.BindingResult)));
 		}
 	}

@@ -77,10 +77,10 @@ public class LoginTests
 	[Fact]
 	public void FastAccountCanBeBoundToANamedOne()
 	{
-		Scene.Load(online: false);
+		Scene.Load();
 		CSInterfaceLogin login = Scene.Add<CSInterfaceLogin>();
 		EngineLoop.Step();
-		CSNetworkManager.s_instance.SetNetwork(2);
+		CSNetworkManager.s_instance.SetNetwork(1);
 		CSLoginPanel_First first = Scene.Add<CSLoginPanel_First>();
 		first.m_InterfaceLogin = login;
 		first.Click_FastLogin();
@@ -101,7 +101,8 @@ public class LoginTests
 
 		binding.m_Password_R.value = "secret04";
 		binding.ClickBinding();
-		Assert.Equal("named04", CSDataManager.s_instance.GetCurrentAccount());
+		Assert.True(Scene.RunUntil(() => CSDataManager.s_instance.GetCurrentAccount() == "named04"), Scene.Log.ToString());
+		Assert.Equal("secret04", Scene.Server.World.Accounts["named04"].Pwd);
 		Assert.Single(CSDataManager.s_instance.GetAllAccount());
 		Assert.Equal(1, CSDataManager.s_instance.GetCurrentType());
 		Assert.Equal(CSLoginPanelType.Second_NoBinding, login.loginPanelType);
