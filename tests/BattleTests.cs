@@ -11,10 +11,7 @@ public class BattleTests
 	internal static GameServer.Player LogIn(string account, System.Action<GameServer.Player> change = null)
 	{
 		Scene.Load();
-		GameServer.World world = Scene.Server.World;
-		GameServer.Account a = world.Accounts[account] = new GameServer.Account { Acc = account, Pwd = "secret01" };
-		GameServer.Player stored = world.CreatePlayer(a, account, "1100001");
-		if (change != null) change(stored);
+		GameServer.Player stored = Scene.Held(account, change);
 		Scene.LogIn(account, "secret01", false);
 		CharManager();
 		return stored;

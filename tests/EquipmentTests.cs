@@ -9,7 +9,7 @@ public class EquipmentTests
 	public void StorehouseItemIsUsedAndAnAccessoryTriedOn()
 	{
 		Scene.Load();
-		GameServer.Player stored = RoleTests.Player("equipuse01", p => { });
+		GameServer.Player stored = Scene.Held("equipuse01");
 		Scene.LogIn("equipuse01", "secret01", false);
 
 		// The storehouse's item panel: an AP drink (effect 5, 20 AP) used once.
@@ -36,7 +36,7 @@ public class EquipmentTests
 	public void FragmentStarAndQualityRulesFollowTheTables()
 	{
 		Scene.Load();
-		RoleTests.Player("equiprule01", p =>
+		Scene.Held("equiprule01", p =>
 		{
 			p.Items["0503006"] = 10;                                   // 0103006 not owned: making takes 10
 			GameServer.World.Give(p, "0103007", 1);                    // star 1 to 2 takes 20

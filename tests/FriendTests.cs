@@ -6,13 +6,6 @@ using Xunit;
 public class FriendTests
 {
 	// A player as the server holds it (the client runs one account at a time).
-	static GameServer.Player Held(string account, string name)
-	{
-		GameServer.World world = Scene.Server.World;
-		GameServer.Account a = world.Accounts[account] = new GameServer.Account { Acc = account, Pwd = "secret01" };
-		return world.CreatePlayer(a, name, "1100002");
-	}
-
 	static GameServer.Player Me(string account)
 	{
 		return Scene.Server.World.Accounts[account].Player;
@@ -51,8 +44,8 @@ public class FriendTests
 	public void PlayerIsFoundAndAskedAndARequestIsAcceptedAndViewed()
 	{
 		Scene.Load();
-		GameServer.Player rival = Held("rival01", "Rival");
-		GameServer.Player fan = Held("fan01", "Fan");
+		GameServer.Player rival = Scene.Held("rival01", null, "Rival", "1100002");
+		GameServer.Player fan = Scene.Held("fan01", null, "Fan", "1100002");
 		Scene.LogIn("friend01", "secret01");
 		GameServer.Player me = Me("friend01");
 		me.FriendAsks.Add(fan.Auid);   // the fan asked before this login
@@ -90,7 +83,7 @@ public class FriendTests
 	public void ApIsGivenAndReceivedAndTheFriendDeleted()
 	{
 		Scene.Load();
-		GameServer.Player rival = Held("rival02", "Rival");
+		GameServer.Player rival = Scene.Held("rival02", null, "Rival", "1100002");
 		Scene.LogIn("friend02", "secret01");
 		GameServer.Player me = Me("friend02");
 		me.Friends.Add(rival.Auid);
@@ -116,7 +109,7 @@ public class FriendTests
 		Assert.Equal(1, CSDataCenter.s_instance.m_GetApVale);
 
 		// random players leave out friends and oneself
-		Held("stranger02", "Stranger");
+		Scene.Held("stranger02", null, "Stranger", "1100002");
 		screen.ShowInvite();
 		Assert.True(Scene.RunUntil(() => !Waiting), Scene.Log.ToString());
 		Assert.NotNull(Row(screen, Me("stranger02").Auid));
@@ -131,17 +124,17 @@ public class FriendTests
 	public void FullListAndTodaysApCapAndOwnNameAreRefusedWithoutAsking()
 	{
 		Scene.Load();
-		GameServer.Player me = Held("friend03", "Boxer");
+		GameServer.Player me = Scene.Held("friend03", null, "Boxer", "1100002");
 		me.FriendTimes = CSDataCenter.s_GetApMax;   // today's AP from friends all taken
 		for (int i = 0; i < 10; i++)   // a level 1 player holds 10 + 1 / 2 friends
 		{
-			GameServer.Player f = Held("pal03_" + i, "Pal " + i);
+			GameServer.Player f = Scene.Held("pal03_" + i, null, "Pal " + i, "1100002");
 			me.Friends.Add(f.Auid);
 			f.Friends.Add(me.Auid);
 		}
 		string gift = me.Friends.First();
 		me.GiftsFrom.Add(gift);
-		GameServer.Player fan = Held("fan03", "Fan");
+		GameServer.Player fan = Scene.Held("fan03", null, "Fan", "1100002");
 		me.FriendAsks.Add(fan.Auid);
 		Scene.LogIn("friend03", "secret01", false);
 		CSInterfaceFriend screen = Screen();

@@ -14,20 +14,10 @@ public class MailAndMissionTests
 		return Scene.Server.World.Accounts[account].Player;
 	}
 
-	// A player the server holds, in the state the test sets.
-	static GameServer.Player Held(string account, System.Action<GameServer.Player> state)
-	{
-		GameServer.World world = Scene.Server.World;
-		GameServer.Account a = world.Accounts[account] = new GameServer.Account { Acc = account, Pwd = "secret01" };
-		GameServer.Player p = world.CreatePlayer(a, "Player " + account, "1100001");
-		state(p);
-		return p;
-	}
-
 	static GameServer.Player LogIn(string account, System.Action<GameServer.Player> state)
 	{
 		Scene.Load();
-		GameServer.Player p = Held(account, state);
+		GameServer.Player p = Scene.Held(account, state);
 		Scene.LogIn(account, "secret01", false);
 		return p;
 	}
@@ -260,8 +250,8 @@ public class MailAndMissionTests
 	{
 		string bag = GameServer.Ids.RankEventItem;
 		Scene.Load();
-		foreach (int n in new[] { 9, 7, 5, 1 }) Held("racer" + n, p => p.AddItem(bag, n));
-		Held("rank01", p => p.AddItem(bag, 3));   // fourth of five
+		foreach (int n in new[] { 9, 7, 5, 1 }) Scene.Held("racer" + n, p => p.AddItem(bag, n));
+		Scene.Held("rank01", p => p.AddItem(bag, 3));   // fourth of five
 		Scene.LogIn("rank01", "secret01", false);
 		// The screen, and the top-three rows its data panel's public fields name, made as Scene.Add
 		// makes a screen; the panels past them need their prefabs, so the chain ends at the own rank.

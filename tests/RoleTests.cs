@@ -43,7 +43,7 @@ public class RoleTests
 	public void RoleIsTrainedChangedAndBought()
 	{
 		Scene.Load();
-		GameServer.Player stored = Player("roleplay01", p => { p.Lv = 5; p.CurrentRole.Lv = 3; });
+		GameServer.Player stored = Scene.Held("roleplay01", p => { p.Lv = 5; p.CurrentRole.Lv = 3; });
 		Scene.LogIn("roleplay01", "secret01", false);
 
 		// The training screen's jab row: one point costs a training point and the gcoin of its level.
@@ -80,7 +80,7 @@ public class RoleTests
 	public void RoleRulesRefuseAndChangeNothing()
 	{
 		Scene.Load();
-		GameServer.Player stored = Player("rolerule01", p => p.Coin[1] = 50);
+		GameServer.Player stored = Scene.Held("rolerule01", p => p.Coin[1] = 50);
 		Scene.LogIn("rolerule01", "secret01", false);
 
 		// A role below its unlock level (1015), then with too few vcoin (1003): nothing is taken.

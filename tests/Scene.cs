@@ -97,6 +97,20 @@ public static class Scene
 		return login;
 	}
 
+	// A player the game server already keeps, made as CreatePlayerC2S makes it (password "secret01"),
+	// in the state setup gives it; log in with LogIn(account, "secret01", false).
+	public static GameServer.Player Held(string account, Action<GameServer.Player> setup = null, string name = null, string role = "1100001")
+	{
+		GameServer.World world = Server.World;
+		lock (world.Lock)
+		{
+			GameServer.Account a = world.Accounts[account] = new GameServer.Account { Acc = account, Pwd = "secret01" };
+			GameServer.Player p = world.CreatePlayer(a, name ?? "Boxer " + account, role);
+			if (setup != null) setup(p);
+			return p;
+		}
+	}
+
 	// A src component on a plain object. The serialized fields its prefab would fill get the plainest
 	// value: a blank object or widget of the field's type, an empty array.
 	public static T Add<T>(string name = null) where T : MonoBehaviour

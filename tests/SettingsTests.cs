@@ -7,14 +7,6 @@ public class SettingsTests
 {
 	static bool Waiting { get { return CSMessageWaitServer.s_instance.m_Panel.gameObject.activeSelf; } }
 
-	// A player as the server holds it before the client logs in.
-	static GameServer.Player Held(string account, string name)
-	{
-		GameServer.World world = Scene.Server.World;
-		GameServer.Account a = world.Accounts[account] = new GameServer.Account { Acc = account, Pwd = "secret01" };
-		return world.CreatePlayer(a, name, "1100001");
-	}
-
 	// The code field of the exchange screen, as long as the codes it takes (set in its prefab).
 	static UIInput CodeInput(CSInterfaceSettingExchange screen, string code)
 	{
@@ -77,7 +69,7 @@ public class SettingsTests
 	public void CodeUsedUnknownOrOfTheWrongLengthGivesNothing()
 	{
 		Scene.Load();
-		GameServer.Player server = Held("code02", "Boxer");
+		GameServer.Player server = Scene.Held("code02", null, "Boxer");
 		server.CodesUsed.Add("RINGSIDE");   // redeemed before
 		Scene.LogIn("code02", "secret01", false);
 		CSInterfaceSettingExchange screen = Scene.Add<CSInterfaceSettingExchange>();
@@ -106,7 +98,7 @@ public class SettingsTests
 	public void FriendsInviteCodeIsTakenOnce()
 	{
 		Scene.Load();
-		GameServer.Player friend = Held("inviter01", "Coach");
+		GameServer.Player friend = Scene.Held("inviter01", null, "Coach");
 		Scene.LogIn("invite01", "secret01");
 		GameServer.Player server = Scene.Server.World.Accounts["invite01"].Player;
 		Assert.Equal(server.Auid, CSDataCenter.s_instance.m_SelfInviteCode);

@@ -23,7 +23,7 @@ public class SkillTests
 	public void SkillAttributeIsTrainedInTheLearnPanel()
 	{
 		Scene.Load();
-		GameServer.Player stored = RoleTests.Player("skillplay01", p => p.Lv = 5);
+		GameServer.Player stored = Scene.Held("skillplay01", p => p.Lv = 5);
 		Scene.LogIn("skillplay01", "secret01", false);
 		// An owned skill's attributes start at level 1 (strengthen_prop).
 		CSDatabase.SkillEffect damage = Attribute("0301001", 0);
@@ -45,7 +45,7 @@ public class SkillTests
 	public void SkillLevelRulesRefuseAndChangeNothing()
 	{
 		Scene.Load();
-		GameServer.Player stored = RoleTests.Player("skillrule01", p => { p.Lv = 5; p.SkillProps["0301002"] = new List<int> { 5, 1, 1, 1 }; });
+		GameServer.Player stored = Scene.Held("skillrule01", p => { p.Lv = 5; p.SkillProps["0301002"] = new List<int> { 5, 1, 1, 1 }; });
 		Scene.LogIn("skillrule01", "secret01", false);
 		int coins = CSDataCenter.m_PKHallRoad.Coin_General;
 
