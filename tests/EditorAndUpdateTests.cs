@@ -191,8 +191,7 @@ public class EditorAndUpdateTests
 		EngineLoop.ClickGUIButton("http(s) - Verify");
 		Assert.True(Scene.RunUntil(() => Scene.Log.ToString().Contains("\"game_list\"")), Scene.Log.ToString());
 		// On the game's connection (it listens to the same socket) it reaches the gameplay buttons.
-		Scene.LogIn("tester01", "secret01");
-		GameServer.Player stored = Scene.Server.World.Accounts["tester01"].Player;
+		GameServer.Player stored = Scene.LogIn("tester01", "secret01");
 		int[] coins = (int[])stored.Coin.Clone();
 		EngineLoop.ClickGUIButton("AddCoin");
 		Assert.True(Scene.RunUntil(() => stored.Coin[0] == coins[0] + 100 && stored.Coin[1] == coins[1] + 100 && stored.Coin[2] == coins[2] + 100), Scene.Log.ToString());

@@ -12,8 +12,7 @@ public class GachaTests
 	public void DrawIsPaidAtTheRepliedPriceAndATenDrawNeedsTheCoins()
 	{
 		Scene.Load();
-		Scene.LogIn("gacha01", "secret01");
-		GameServer.Player stored = Scene.Server.World.Accounts["gacha01"].Player;
+		GameServer.Player stored = Scene.LogIn("gacha01", "secret01");
 		PacketHallRoad me = CSDataCenter.m_PKHallRoad;
 		// Subscribed before the screen, so that it hears each reply before the screen's own handler, whose
 		// result panel is prefab content.
@@ -49,8 +48,7 @@ public class GachaTests
 	public void ChoicePickNeedsSixPaidChoiceDrawsAndStartsTheCountAgain()
 	{
 		Scene.Load();
-		Scene.LogIn("gacha02", "secret01");
-		GameServer.Player stored = Scene.Server.World.Accounts["gacha02"].Player;
+		GameServer.Player stored = Scene.LogIn("gacha02", "secret01");
 		PacketHallRoad me = CSDataCenter.m_PKHallRoad;
 		// Subscribed before the screens, so that these hear each reply before the screens' own handlers,
 		// whose result panels are prefab content.
@@ -104,8 +102,7 @@ public class GachaTests
 	public void WishPoolGivesGearForTheStarsOfferedAndRefusesMissingParts()
 	{
 		Scene.Load();
-		Scene.LogIn("gacha03", "secret01");
-		GameServer.Player stored = Scene.Server.World.Accounts["gacha03"].Player;
+		GameServer.Player stored = Scene.LogIn("gacha03", "secret01");
 		// What the lobby loading asks for: the pool, its parts (stars each) and the gear of each star count.
 		bool loaded = false;
 		CSDataCenter.s_instance.GetWishPoolDataFromServer(() => loaded = true);

@@ -12,11 +12,10 @@ public class LoginTests
 	public void NewAccountCreatesItsCharacterAndLogsIn()
 	{
 		Scene.Load();
-		Scene.LogIn("boxer01", "secret01");
+		GameServer.Player stored = Scene.LogIn("boxer01", "secret01");
 		PacketHallRoad player = CSDataCenter.m_PKHallRoad;
 		Assert.False(string.IsNullOrEmpty(player.Name));
 		Assert.Equal(1, player.LV);
-		GameServer.Player stored = Scene.Server.World.Accounts["boxer01"].Player;
 		Assert.Equal(stored.Name, player.Name);
 		Assert.Equal(stored.Coin[0], player.Coin_General);
 		Assert.Equal(stored.LastUse, CSDataCenter.m_PKRoleInfo.RoleID);

@@ -10,8 +10,7 @@ public class MailAndMissionTests
 	static GameServer.Player LogIn(string account)
 	{
 		Scene.Load();
-		Scene.LogIn(account, "secret01");
-		return Scene.Server.World.Accounts[account].Player;
+		return Scene.LogIn(account, "secret01");
 	}
 
 	static GameServer.Player LogIn(string account, System.Action<GameServer.Player> state)

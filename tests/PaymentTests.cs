@@ -10,8 +10,7 @@ public class PaymentTests
 	public void PurchaseOnTheIapScreenIsCancelledAndGrantsNothing()
 	{
 		Scene.Load();
-		Scene.LogIn("payer01", "secret01");
-		GameServer.Player stored = Scene.Server.World.Accounts["payer01"].Player;
+		GameServer.Player stored = Scene.LogIn("payer01", "secret01");
 		CSInterfaceIAP iap = Products();
 		int vcoin = CSDataCenter.m_PKHallRoad.Coin_Virtual;
 
@@ -29,8 +28,7 @@ public class PaymentTests
 	public void BoughtPurchaseTheServerCannotVerifyGrantsNothing()
 	{
 		Scene.Load();
-		Scene.LogIn("payer02", "secret01");
-		GameServer.Player stored = Scene.Server.World.Accounts["payer02"].Player;
+		GameServer.Player stored = Scene.LogIn("payer02", "secret01");
 		CSInterfaceIAP iap = Products();
 		int vcoin = CSDataCenter.m_PKHallRoad.Coin_Virtual;
 		int? answer = null;

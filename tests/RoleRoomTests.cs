@@ -110,11 +110,10 @@ public class RoleRoomTests
 	public void FinishedTutorialIsKeptByTheServerAndOpensItsDreamStage()
 	{
 		Scene.Load();
-		Scene.LogIn("pupil01", "secret01");
+		GameServer.Player stored = Scene.LogIn("pupil01", "secret01");
 		// The settings row's ShowTutorial and LockSystem switches.
 		CSSceneManager.s_instance.m_ShowTutorial = true;
 		CSSceneManager.s_instance.m_LockSystem = true;
-		GameServer.Player stored = Scene.Server.World.Accounts["pupil01"].Player;
 		// The dream stages (tutorial fights) stay locked until their tutorial is done.
 		Assert.True(CSDatabase.instance.GetLockResult(CSDatabase.LockType.BattleButton));
 		CSTutorialManager.Instance.SendTutorialStage(TutorialType.BattleButton, 2);
@@ -127,9 +126,7 @@ public class RoleRoomTests
 		// The next login (a new start, the server holding that player) reads the flag back.
 		long flag = stored.TeachingFlag;
 		Scene.Load();
-		GameServer.World world = Scene.Server.World;
-		GameServer.Account account = world.Accounts["pupil01"] = new GameServer.Account { Acc = "pupil01", Pwd = "secret01" };
-		world.CreatePlayer(account, "pupil01", "1100001").TeachingFlag = flag;
+		Scene.Held("pupil01", p => p.TeachingFlag = flag);
 		Scene.LogIn("pupil01", "secret01", register: false);
 		CSSceneManager.s_instance.m_ShowTutorial = true;
 		Assert.True(CSTutorialManager.Instance.CheckIsFinish((int)TutorialType.BattleButton));

@@ -5,21 +5,6 @@ using Xunit;
 // Job 7: characters (change and buy role, attribute points). Buffs and blood: see the report.
 public class RoleTests
 {
-	// An account whose character the game server already keeps (made as CreatePlayerC2S makes it,
-	// with role 1100001), set up before the login; log in with Scene.LogIn(account, "secret01", false).
-	internal static GameServer.Player Player(string account, Action<GameServer.Player> setup)
-	{
-		GameServer.World world = Scene.Server.World;
-		lock (world.Lock)
-		{
-			GameServer.Account a = new GameServer.Account { Acc = account, Pwd = "secret01" };
-			world.Accounts[account] = a;
-			GameServer.Player p = world.CreatePlayer(a, "Boxer " + account, "1100001");
-			setup(p);
-			return p;
-		}
-	}
-
 	// What the role selection screen does with BuyRoleS2C: on success the data center takes the role.
 	static int BuyRole(string rid)
 	{

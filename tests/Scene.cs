@@ -61,8 +61,9 @@ public static class Scene
 
 	// Registers (or verifies) the account over HTTP, connects to the game server, creates the
 	// character with a nickname from the name table when there is none, and logs in, as the login
-	// screens do it; returns once the login has handed over to the lobby loading.
-	public static CSInterfaceLogin LogIn(string account = "tester01", string password = "secret01", bool register = true)
+	// screens do it; returns the server's record of the player once the login has handed over to
+	// the lobby loading.
+	public static GameServer.Player LogIn(string account = "tester01", string password = "secret01", bool register = true)
 	{
 		CSInterfaceLogin login = Add<CSInterfaceLogin>();
 		EngineLoop.Step();
@@ -94,7 +95,7 @@ public static class Scene
 			LoginS2C.onRespond -= onLogin;
 			GetOtherRolesS2C.onRespond -= onRoles;
 		}
-		return login;
+		return Server.World.Accounts[account].Player;
 	}
 
 	// A player the game server already keeps, made as CreatePlayerC2S makes it (password "secret01"),

@@ -48,8 +48,7 @@ public class SettingsTests
 	public void CodeIsRedeemedIntoCoinsAndItems()
 	{
 		Scene.Load();
-		Scene.LogIn("code01", "secret01");
-		GameServer.Player server = Scene.Server.World.Accounts["code01"].Player;
+		GameServer.Player server = Scene.LogIn("code01", "secret01");
 		CSInterfaceSettingExchange screen = Scene.Add<CSInterfaceSettingExchange>();
 		EngineLoop.Step();
 		PacketHallRoad me = CSDataCenter.m_PKHallRoad;
@@ -99,8 +98,7 @@ public class SettingsTests
 	{
 		Scene.Load();
 		GameServer.Player friend = Scene.Held("inviter01", null, "Coach");
-		Scene.LogIn("invite01", "secret01");
-		GameServer.Player server = Scene.Server.World.Accounts["invite01"].Player;
+		GameServer.Player server = Scene.LogIn("invite01", "secret01");
 		Assert.Equal(server.Auid, CSDataCenter.s_instance.m_SelfInviteCode);
 		CSInterfaceSettingInvite screen = Scene.Add<CSInterfaceSettingInvite>();
 		EngineLoop.Step();

@@ -12,8 +12,7 @@ public class StoreTests
 	public void NormalStoreSellsEachGoodForItsOwnCoin()
 	{
 		Scene.Load();
-		Scene.LogIn("store01", "secret01");
-		GameServer.Player stored = Scene.Server.World.Accounts["store01"].Player;
+		GameServer.Player stored = Scene.LogIn("store01", "secret01");
 		PacketHallRoad me = CSDataCenter.m_PKHallRoad;
 		CSInterfaceStore.s_StoreType = StoreType.Normal;
 		CSInterfaceStore store = Scene.Add<CSInterfaceStore>();
@@ -45,8 +44,7 @@ public class StoreTests
 	public void RefreshPriceStepsWithTheRefreshesAndShortCoinsAreRefused()
 	{
 		Scene.Load();
-		Scene.LogIn("store02", "secret01");
-		GameServer.Player stored = Scene.Server.World.Accounts["store02"].Player;
+		GameServer.Player stored = Scene.LogIn("store02", "secret01");
 		PacketHallRoad me = CSDataCenter.m_PKHallRoad;
 		int vcoin = me.Coin_Virtual;
 		// price_info StoreRefresh_Normal: the day's first refresh costs 20 vcoin, the second 40. Each is what
@@ -95,8 +93,7 @@ public class StoreTests
 	public void ApTpAndGoldFingerPricesStepUpToTheDailyLimit()
 	{
 		Scene.Load();
-		Scene.LogIn("store03", "secret01");
-		GameServer.Player stored = Scene.Server.World.Accounts["store03"].Player;
+		GameServer.Player stored = Scene.LogIn("store03", "secret01");
 		PacketHallRoad me = CSDataCenter.m_PKHallRoad;
 		CSMessageChoose choose = Scene.Add<CSMessageChoose>();
 		CSMessageChooseAP ap = Scene.Add<CSMessageChooseAP>();
