@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The cameras that show a fighter's outfit being blown apart in broken mode: one per fighter,
-/// indexed by ROLE_TYPE (PLAYER, ENEMY). At most one is shown at a time.
+/// indexed by ROLE_TYPE (ENEMY, PLAYER). At most one is shown at a time.
 /// </summary>
 public class CSExploderCamera : MonoBehaviour
 {
