@@ -98,7 +98,7 @@ public class reportAssassinChapterS2C : CSCommunication.Receiver
 			Debug.LogWarning ("packet key: " + key + " is not exist!");
 		}
 
-		key = "apTime";
+		key = "ap_time";
 		if (param.ContainsKey (key)) {
 			// Dividing by 1000 turns milliseconds into seconds, so 90500 becomes 90.
 			result.ap_time = long.Parse (param [key].ToString ()) / 1000;

@@ -195,6 +195,7 @@ public class EliteAndPvpTests
 		Assert.Equal(1, CSDataCenter.s_instance.m_NowAsnProgress);
 		Assert.Equal(stored.Coin[0], CSDataCenter.m_PKHallRoad.Coin_General);
 		Assert.Equal(stored.ItemCount("0201004"), CSDatabase.instance.GetItemAmount("0201004"));
+		Assert.Equal(stored.ApTime / 1000, CSDataCenter.m_PKHallRoad.APLastAddTime);
 
 		CSInterfaceAsnHeroRankButton rank = Scene.Add<CSInterfaceAsnHeroRankButton>();
 		EngineLoop.Step();

@@ -1120,7 +1120,7 @@ namespace GameServer
 			p.PlayingChapter = null;
 			p.Ap = Math.Max(0, p.Ap - Ids.ChapterApFail);
 			p.ApTime = Now();
-			if (!pass) return new J { ["rs"] = -1, ["res"] = 0, ["ap"] = p.Ap, ["apTime"] = p.ApTime };
+			if (!pass) return new J { ["rs"] = -1, ["res"] = 0, ["ap"] = p.Ap, ["ap_time"] = p.ApTime };
 			p.AssassinIndex++;
 			p.AssassinProgress = 100 * p.AssassinIndex / Ids.AssassinChapters.Length;
 			p.AssassinBest = Math.Max(p.AssassinBest, p.AssassinProgress);
@@ -1133,7 +1133,7 @@ namespace GameServer
 			{
 				["rs"] = AssassinDone(p) ? 1 : 0, ["res"] = 0, ["reward"] = new A(items.Select(kv => (object)new J { [kv.Key] = kv.Value })),
 				["progress"] = AssassinDone(p) ? string.Empty : AssassinCurrent(p),
-				["ap"] = p.Ap, ["apTime"] = p.ApTime, ["player_lv"] = p.Lv, ["player_exp"] = p.Exp, ["role_lv"] = r.Lv, ["role_exp"] = r.Exp, ["gold"] = new A { Ids.OtherGold },
+				["ap"] = p.Ap, ["ap_time"] = p.ApTime, ["player_lv"] = p.Lv, ["player_exp"] = p.Exp, ["role_lv"] = r.Lv, ["role_exp"] = r.Exp, ["gold"] = new A { Ids.OtherGold },
 			};
 			AddChangeReward(p, reply, items, true);
 			return reply;
