@@ -105,7 +105,7 @@ public class LoginS2C : CSCommunication.Receiver
         {
             foreach (Hashtable ht in param[key] as ArrayList)
             {
-                s_Result.itemList.Add(ParseItem(ht));
+                s_Result.itemList.Add(NoticeUpdateS2C.ParseItem(ht));
             }
         }
 
@@ -114,7 +114,7 @@ public class LoginS2C : CSCommunication.Receiver
         {
             foreach (Hashtable ht in param[key] as ArrayList)
             {
-                s_Result.equipList.Add(ParseEquip(ht));
+                s_Result.equipList.Add(NoticeUpdateS2C.ParseEquip(ht));
             }
         }
 
@@ -548,143 +548,6 @@ public class LoginS2C : CSCommunication.Receiver
             foreach (object lv in (ArrayList)ht[key])
             {
                 data.strengthen_prop.Add(int.Parse(lv.ToString()));
-            }
-        }
-
-        return data;
-    }
-
-    Item ParseItem(Hashtable ht)
-    {
-        Item data = new Item();
-
-        string key = CSPacketKey.key_id;
-        if (ht.ContainsKey(key))
-            data.id = ht[key].ToString();
-        else
-            Debug.LogWarning("packet key: " + key + " is not exist!");
-
-        key = CSPacketKey.key_amount;
-        if (ht.ContainsKey(key))
-            data.amount = int.Parse(ht[key].ToString());
-        else
-            Debug.LogWarning("packet key: " + key + " is not exist!");
-
-        return data;
-    }
-
-    /// <summary>
-    /// One owned equipment as NoticeUpdateS2C reads it: "slot" and "prop" are expected, "buff"
-    /// (attribute number to value) and "buff_item" are optional and may be empty strings.
-    /// </summary>
-    Equip ParseEquip(Hashtable ht)
-    {
-        Equip data = new Equip();
-
-        string key = CSPacketKey.key_id;
-        if (ht.ContainsKey(key))
-            data.id = ht[key].ToString();
-        else
-            Debug.LogWarning("packet key: " + key + " is not exist!");
-
-        key = "lv";
-        if (ht.ContainsKey(key))
-            data.lv = int.Parse(ht[key].ToString());
-        else
-            Debug.LogWarning("packet key: " + key + " is not exist!");
-
-        key = "quality";
-        if (ht.ContainsKey(key))
-            data.quality = int.Parse(ht[key].ToString());
-        else
-            Debug.LogWarning("packet key: " + key + " is not exist!");
-
-        key = "slot";
-        if (ht.ContainsKey(key))
-        {
-            foreach (object itemId in (ArrayList)ht[key])
-            {
-                data.slot.Add(itemId.ToString());
-            }
-        }
-        else
-            Debug.LogWarning("packet key: " + key + " is not exist!");
-
-        key = CSPacketKey.key_prop;
-        if (ht.ContainsKey(key))
-        {
-            foreach (DictionaryEntry ds in (Hashtable)ht[key])
-            {
-                data.prop.Add(ds.Key.ToString(), float.Parse(ds.Value.ToString()));
-            }
-        }
-        else
-            Debug.LogWarning("packet key: " + key + " is not exist!");
-
-        key = "buff";
-        if (ht.ContainsKey(key) && !string.IsNullOrEmpty(ht[key].ToString()))
-        {
-            foreach (DictionaryEntry ds in (Hashtable)ht[key])
-            {
-                int property = -1;
-                int.TryParse(ds.Key.ToString(), out property);
-                switch (property)
-                {
-                    case 1:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.Jab);
-                        break;
-                    case 2:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.Hook);
-                        break;
-                    case 3:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.Upper);
-                        break;
-                    case 4:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.Spirit);
-                        break;
-                    case 5:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.Vigor);
-                        break;
-                    case 6:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.Defense_Jab);
-                        break;
-                    case 7:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.Defense_Hook);
-                        break;
-                    case 8:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.Defense_Upper);
-                        break;
-                    case 11:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.Speed_Jab);
-                        break;
-                    case 12:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.Speed_Hook);
-                        break;
-                    case 13:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.Speed_Upper);
-                        break;
-                    case 21:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.CritLV);
-                        break;
-                    case 22:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.BloodReply);
-                        break;
-                    case 23:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.CritDamage);
-                        break;
-                    case 24:
-                        float.TryParse(ds.Value.ToString(), out data.buffProperty.BloodAddition);
-                        break;
-                }
-            }
-        }
-
-        key = "buff_item";
-        if (ht.ContainsKey(key) && !string.IsNullOrEmpty(ht[key].ToString()))
-        {
-            foreach (object itemId in (ArrayList)ht[key])
-            {
-                data.buffSlot.Add(itemId.ToString());
             }
         }
 

@@ -96,7 +96,7 @@ public class NoticeUpdateS2C : CSCommunication.Receiver
     /// <summary>
     /// Builds an Item from one list entry, logging and keeping defaults for any missing key.
     /// </summary>
-    Item ParseItem(Hashtable ht)
+    public static Item ParseItem(Hashtable ht)
     {
         Item data = new Item();
 
@@ -119,7 +119,7 @@ public class NoticeUpdateS2C : CSCommunication.Receiver
     /// Builds an Equip from one list entry; "slot" and "prop" are expected and logged when absent,
     /// "buff" and "buff_item" are optional.
     /// </summary>
-    Equip ParseEquip(Hashtable ht)
+    public static Equip ParseEquip(Hashtable ht)
     {
         Equip data = new Equip();
 
