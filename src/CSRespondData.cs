@@ -260,26 +260,12 @@ namespace CSRespondData
         public string passive_skill;
     }
 
-    public class EliteEquip
+    public class EliteEquip : Equip
     {
-        public string id;
-        public int lv;
-        public int quality;
-        public List<string> slot = new List<string>();
-        public Dictionary<string, float> prop = new Dictionary<string, float>();
-        public List<string> buffSlot = new List<string>();
-        public CSPropertyValue buffProperty = new CSPropertyValue();
     }
 
-    public class EliteLogistic
+    public class EliteLogistic : Equip
     {
-        public string id;
-        public int lv;
-        public int quality;
-        public List<string> slot = new List<string>();
-        public Dictionary<string, float> prop = new Dictionary<string, float>();
-        public List<string> buffSlot = new List<string>();
-        public CSPropertyValue buffProperty = new CSPropertyValue();
     }
 
     public class EliteSkill
@@ -337,26 +323,12 @@ namespace CSRespondData
         public string passive_skill;
     }
 
-    public class PvpEquip
+    public class PvpEquip : Equip
     {
-        public string id;
-        public int lv;
-        public int quality;
-        public List<string> slot = new List<string>();
-        public Dictionary<string, float> prop = new Dictionary<string, float>();
-        public List<string> buffSlot = new List<string>();
-        public CSPropertyValue buffProperty = new CSPropertyValue();
     }
 
-    public class PvpLogistic
+    public class PvpLogistic : Equip
     {
-        public string id;
-        public int lv;
-        public int quality;
-        public List<string> slot = new List<string>();
-        public Dictionary<string, float> prop = new Dictionary<string, float>();
-        public List<string> buffSlot = new List<string>();
-        public CSPropertyValue buffProperty = new CSPropertyValue();
     }
 
     public class PvpSkill
@@ -442,15 +414,8 @@ namespace CSRespondData
         public string roleIcon;
     }
 
-    public class FriendEquip
+    public class FriendEquip : Equip
     {
-        public string id;
-        public int lv;
-        public int quality;
-        public List<string> slot = new List<string>();
-        public Dictionary<string, float> prop = new Dictionary<string, float>();
-        public List<string> buffSlot = new List<string>();
-        public CSPropertyValue buffProperty = new CSPropertyValue();
     }
 
     public class ReceiveFriendData
