@@ -1,6 +1,5 @@
 // The game's shared enums and named constants. Where the code casts a value to int, indexes with it,
-// compares it with a number, saves it or parses its name, the number is written out; the reasons are
-// listed in tools/enums-notes.md.
+// compares it with a number, saves it or parses its name, the number is written out.
 global using GAMESTATE = CSGameManager.GAMESTATE;
 
 /// <summary>

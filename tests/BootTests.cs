@@ -49,7 +49,7 @@ public class BootTests
 		Assert.Equal(connect("UseIAP") == "1", CSIAPManager.instance.m_IsUseIAP);
 	}
 
-	// Issue 8: the shipped tables come back from CSDatabase.LoadData with the values in the files.
+	// The shipped tables come back from CSDatabase.LoadData with the values in the files.
 	[Fact]
 	public void LoadDataReadsTheShippedTables()
 	{

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Linq;
 using Xunit;
 
-// Issue 7: the enums written this session whose numbers come from a data table or the server, where jobs
-// 12 and 16 rest on them: CSRoleInteractiveType/Loc (role_interactive_info), ActivityType (Local/ActivityType
+// Jobs 12 and 16: the enums whose numbers come from a data table or the server, where those jobs rest
+// on them: CSRoleInteractiveType/Loc (role_interactive_info), ActivityType (Local/ActivityType
 // and the server's activity type), TutorialType (names = TutorialAndLock IDs) and TutorialAndLockType.
 public class EnumTests
 {

@@ -1,8 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 8: equipment and inventory (use item, try-on, the fragment and star rules). Equip, take off,
-// level up, advance, sell, parts and making: see the report.
+// Job 8: equipment and inventory (use item, try-on, the fragment and star rules).
 public class EquipmentTests
 {
 	[Fact]

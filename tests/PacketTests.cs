@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 2-4: the packet rules the login and the lobby rest on (issue 6): dispatch of a reply by
+// Jobs 2-4: the packet rules the login and the lobby rest on: dispatch of a reply by
 // its class name, the wait for replies paged by "size", a reply without "res", and the offline
 // mode that feeds pseudo tables straight into the parsers.
 public class PacketTests

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Job 7: characters (change and buy role, attribute points). Buffs and blood: see the report.
+// Job 7: characters (change and buy role, attribute points).
 public class RoleTests
 {
 	// What the role selection screen does with BuyRoleS2C: on success the data center takes the role.

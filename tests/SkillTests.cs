@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Job 9: skills and training (level up in the learn panel). Buy, equip, unload, super skills: see the report.
+// Job 9: skills and training (level up in the learn panel).
 public class SkillTests
 {
 	static CSDatabase.SkillEffect Attribute(string skill, int index)

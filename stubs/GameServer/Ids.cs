@@ -4,8 +4,8 @@ using System.Collections.Generic;
 namespace GameServer
 {
 	/// <summary>
-	/// Ids the server gives out must exist in the client's tables (src/Resources/Data, listed in
-	/// /work/tools/ids.md). Change them here only. Id kinds follow the client's prefixes:
+	/// Ids the server gives out must exist in the client's tables (src/Resources/Data). Change them
+	/// here only. Id kinds follow the client's prefixes:
 	/// 01 equipment (0101 hair, 0102 bikini, 0103 gloves, 0104 waist, 0105 shoes, 0106 accessory),
 	/// 02 item, 03 skill, 04 logistics, 05 fragment, 10 chapter, 11 role, 50 blueprint;
 	/// "gcoin", "vcoin", "pcoin", "ecoin" are the four coins.
