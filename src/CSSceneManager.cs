@@ -518,7 +518,6 @@ public class CSSceneManager : MonoBehaviour
     public void SetLanguage()
     {
 		Debug.LogError("devuser m_Language.ToString() --> " + m_Language.ToString());
-        Localization.lookup = CSLocalization.Get;
         Localization.language = m_Language.ToString();
     }
 

@@ -33,6 +33,8 @@ public static class Program
 	// CSDataCenter's lists of runs left, which the login writes into by index.
 	public static GameObject LoadFirstScene()
 	{
+		// The NGUI stand-in's Localization reads the game's own string table.
+		Localization.lookup = CSLocalization.Get;
 		GameObject root = new GameObject("SceneManagerMonoAPK");
 		root.SetActive(false);
 		CSSceneManager sceneManager = root.AddComponent<CSSceneManager>();

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 public static class Localization
 {
-	// The game's lookup (key -> text, or the key when the table has no text). The game sets it
-	// where it sets the language (CSSceneManager.SetLanguage hands it CSLocalization.Get).
+	// The game's lookup (key -> text, or the key when the table has no text). The host sets it when
+	// it loads the first scene (start/'s Program.LoadFirstScene hands it CSLocalization.Get).
 	public static Func<string, string> lookup;
 
 	static readonly Dictionary<string, string> sOverrides = new Dictionary<string, string>();
