@@ -8,16 +8,14 @@ namespace UnityEngine
 	{
 		readonly string m_Name;
 
-		internal AndroidJavaObject(string name, bool unused) { m_Name = name; }
-
-		public AndroidJavaObject(string className, params object[] args) { m_Name = className; }
+		internal AndroidJavaObject(string name) { m_Name = name; }
 
 		public override string ToString() { return m_Name; }
 
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
 			if (typeof(AndroidJavaObject).IsAssignableFrom(typeof(FieldType)))
-				return (FieldType)(object)new AndroidJavaObject(m_Name + "." + fieldName, false);
+				return (FieldType)(object)new AndroidJavaObject(m_Name + "." + fieldName);
 			return default(FieldType);
 		}
 
@@ -28,6 +26,6 @@ namespace UnityEngine
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className, false) { }
+		public AndroidJavaClass(string className) : base(className) { }
 	}
 }

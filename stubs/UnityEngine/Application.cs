@@ -52,8 +52,6 @@ namespace UnityEngine
 
 		public static string loadedLevelName { get { return s_LoadedLevelName; } }
 
-		public static void LoadLevel(string name) { Engine.RequestSceneLoad(name, -1); }
-
 		// Scenes by build index: the index stands for the name, there being no build settings.
 		public static void LoadLevel(int index) { Engine.RequestSceneLoad(index.ToString(), index); }
 

@@ -32,13 +32,11 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		Color32[] m_Pixels;
-		TextureFormat m_Format;
 
 		internal Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
-			m_Format = format;
 			Resize(width, height);
 		}
 
@@ -64,8 +62,6 @@ namespace UnityEngine
 				for (int x = 0; x < (int)source.width; x++)
 					SetPixel(destX + x, destY + y, Color.black);
 		}
-
-		public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
 
 		// Takes the size from a PNG or JPEG header; the pixels are not decoded (left blank).
 		public bool LoadImage(byte[] data)
@@ -264,13 +260,9 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		Texture2D m_Texture;
-		Rect m_Rect;
-		Vector2 m_Pivot;
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { m_Texture = texture, m_Rect = rect, m_Pivot = pivot, name = texture != null ? texture.name : "" };
+			return new Sprite { name = texture != null ? texture.name : "" };
 		}
 	}
 
@@ -284,8 +276,6 @@ namespace UnityEngine
 	{
 		readonly byte[] m_Bytes;
 
-		public TextAsset() : this(new byte[0]) { }
-
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
 
 		public string text
@@ -296,8 +286,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
 			}
 		}
-
-		public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
 
 		public override string ToString() { return text; }
 	}

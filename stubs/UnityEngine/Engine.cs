@@ -16,7 +16,6 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
 		static readonly List<SceneLoad> s_SceneLoads = new List<SceneLoad>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
-		internal static readonly object s_Lock = new object();
 		internal static bool s_InFrame;
 		internal static bool s_QuitRequested;
 		static bool s_QuitHandled;
@@ -126,7 +125,7 @@ namespace UnityEngine
 					Behaviour b = c as Behaviour;
 					if (b != null) UpdateEnabledState(b);
 					MonoBehaviour mb = c as MonoBehaviour;
-					if (mb != null) StopCoroutines(mb, null, null, null);
+					if (mb != null) StopCoroutines(mb);
 				}
 			}
 			foreach (Transform child in go.transform.m_Children.ToArray())
@@ -155,8 +154,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static bool HasMethod(Behaviour b, string name) { return FindMethod(b.GetType(), name, 0) != null; }
-
 		static object Call(Object target, MethodInfo m, object[] args)
 		{
 			try
@@ -181,7 +178,7 @@ namespace UnityEngine
 			if (m == null || m.GetParameters().Length != 0) return;
 			object r = Call(b, m, null);
 			IEnumerator routine = r as IEnumerator;
-			if (routine != null && !b.m_Destroyed) StartCoroutine((MonoBehaviour)b, routine, null);
+			if (routine != null && !b.m_Destroyed) StartCoroutine((MonoBehaviour)b, routine);
 		}
 
 		internal static bool InvokeMessage(Component c, string methodName, object value)
@@ -198,7 +195,7 @@ namespace UnityEngine
 			}
 			object r = Call(c, m, args);
 			IEnumerator routine = r as IEnumerator;
-			if (routine != null && c is MonoBehaviour && !c.m_Destroyed) StartCoroutine((MonoBehaviour)c, routine, null);
+			if (routine != null && c is MonoBehaviour && !c.m_Destroyed) StartCoroutine((MonoBehaviour)c, routine);
 			return true;
 		}
 
@@ -217,11 +214,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour target, string method)
 		{
 			s_Invokes.RemoveAll(e => ReferenceEquals(e.target, target) && (method == null || e.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return s_Invokes.Exists(e => ReferenceEquals(e.target, target) && (method == null || e.method == method));
 		}
 
 		static void RunInvokes()
@@ -257,7 +249,7 @@ namespace UnityEngine
 			return Call(target, m, args) as IEnumerator;
 		}
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (owner.m_Destroyed || owner.gameObject == null || !owner.gameObject.activeInHierarchy)
 			{
@@ -266,24 +258,16 @@ namespace UnityEngine
 			}
 			Coroutine c = new Coroutine();
 			c.m_Owner = owner;
-			c.m_Routine = routine;
-			c.m_MethodName = methodName;
 			c.m_Stack.Push(routine);
 			s_Coroutines.Add(c);
 			Advance(c);
 			return c;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine, Coroutine co)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in s_Coroutines.ToArray())
-			{
-				if (!ReferenceEquals(c.m_Owner, owner)) continue;
-				if (methodName != null && c.m_MethodName != methodName) continue;
-				if (routine != null && !ReferenceEquals(c.m_Routine, routine)) continue;
-				if (co != null && !ReferenceEquals(c, co)) continue;
-				Finish(c);
-			}
+				if (ReferenceEquals(c.m_Owner, owner)) Finish(c);
 		}
 
 		static void Finish(Coroutine c)
@@ -442,10 +426,10 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)
 			{
-				StopCoroutines(mb, null, null, null);
+				StopCoroutines(mb);
 				CancelInvoke(mb, null);
 				if (mb.m_Awoken) CallLifecycle(mb, "OnDestroy");
-				StopCoroutines(mb, null, null, null);
+				StopCoroutines(mb);
 				CancelInvoke(mb, null);
 			}
 			c.m_Destroyed = true;

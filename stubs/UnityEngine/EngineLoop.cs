@@ -28,29 +28,6 @@ namespace UnityEngine
 		// end-of-frame coroutines, destroys due, scene loads.
 		public static void Step(float deltaTime = 1f / 30f) { Engine.Frame(deltaTime); }
 
-		// Runs frames until the count or until Application.Quit was called; returns the frames run.
-		public static int Run(int frames)
-		{
-			int n = 0;
-			while (n < frames && !Engine.s_QuitRequested)
-			{
-				Step();
-				n++;
-			}
-			return n;
-		}
-
-		// Runs frames until done() is true (checked before each frame) or maxFrames ran; returns done().
-		public static bool RunUntil(Func<bool> done, int maxFrames)
-		{
-			for (int n = 0; n < maxFrames; n++)
-			{
-				if (done()) return true;
-				Step();
-			}
-			return done();
-		}
-
 		// Every log line, whatever the game registers with Application.RegisterLogCallback.
 		public static Application.LogCallback LogReceived;
 

@@ -20,16 +20,12 @@ namespace UnityEngine
 
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
 
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
 		// ---- coroutines ----
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
-			return Engine.StartCoroutine(this, routine, null);
+			return Engine.StartCoroutine(this, routine);
 		}
 
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -38,15 +34,9 @@ namespace UnityEngine
 		{
 			IEnumerator routine = Engine.CallCoroutineMethod(this, methodName, value);
 			if (routine == null) return null;
-			return Engine.StartCoroutine(this, routine, methodName);
+			return Engine.StartCoroutine(this, routine);
 		}
 
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName, null, null); }
-
-		public void StopCoroutine(IEnumerator routine) { if (routine != null) Engine.StopCoroutines(this, null, routine, null); }
-
-		public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.StopCoroutines(this, null, null, routine); }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null, null); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 }

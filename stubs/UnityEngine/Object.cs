@@ -34,8 +34,6 @@ namespace UnityEngine
 			set { m_Name = value ?? ""; }
 		}
 
-		public int GetInstanceID() { return m_InstanceID; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public override bool Equals(object other)
@@ -72,11 +70,6 @@ namespace UnityEngine
 		}
 
 		// ---- creation and destruction ----
-
-		public static Object Instantiate(Object original)
-		{
-			return Engine.Clone(original, null, false, default(Vector3), default(Quaternion));
-		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{

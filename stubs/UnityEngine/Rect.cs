@@ -18,9 +18,6 @@ namespace UnityEngine
 		public float width { get; set; }
 		public float height { get; set; }
 
-		public static bool operator ==(Rect lhs, Rect rhs) { return lhs.Equals(rhs); }
-		public static bool operator !=(Rect lhs, Rect rhs) { return !lhs.Equals(rhs); }
-
 		public bool Equals(Rect other)
 		{
 			return x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);

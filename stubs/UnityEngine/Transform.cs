@@ -139,8 +139,6 @@ namespace UnityEngine
 
 		public int childCount { get { return m_Children.Count; } }
 
-		public Transform GetChild(int index) { return m_Children[index]; }
-
 		internal bool IsChildOf(Transform parent)
 		{
 			for (Transform t = this; t != null; t = t.m_Parent)

@@ -1,4 +1,4 @@
-// Stands in for the DataEye analytics SDK (DCAgent, DCAccount, DCLevels, DCTask, DCCoin, DCVirtualCurrency, DCEvent and their enums): keeps its settings, reports nothing.
+// Stands in for the DataEye analytics SDK (DCAgent, DCAccount, DCLevels, DCTask, DCCoin, DCVirtualCurrency, DCEvent and their enums): reports nothing.
 
 /// <summary>When reports are made: DC_AFTER_LOGIN holds them until an account logs in.</summary>
 public enum DCReportMode
@@ -16,15 +16,10 @@ public enum DCTaskType
 {
 }
 
-/// <summary>The agent: its settings are kept; nothing is uploaded anywhere.</summary>
+/// <summary>The agent: its settings go nowhere; nothing is uploaded anywhere.</summary>
 public class DCAgent
 {
 	private static readonly DCAgent s_instance = new DCAgent();
-	private static bool s_debugMode;
-	private static DCReportMode s_reportMode;
-	private static string s_version;
-	private string m_appId;
-	private string m_channelId;
 
 	public static DCAgent getInstance()
 	{
@@ -33,23 +28,18 @@ public class DCAgent
 
 	public void initWithAppIdAndChannelId(string appId, string channelId)
 	{
-		m_appId = appId;
-		m_channelId = channelId;
 	}
 
 	public static void setDebugMode(bool debugMode)
 	{
-		s_debugMode = debugMode;
 	}
 
 	public static void setReportMode(DCReportMode mode)
 	{
-		s_reportMode = mode;
 	}
 
 	public static void setVersion(string version)
 	{
-		s_version = version;
 	}
 
 	/// <summary>Reports are not sent anywhere: there is nothing to upload.</summary>
@@ -62,38 +52,27 @@ public class DCAgent
 	}
 }
 
-/// <summary>The account being reported on: kept, not sent.</summary>
+/// <summary>The account being reported on: not sent.</summary>
 public class DCAccount
 {
-	private static string s_accountId;
-	private static string s_gameServer;
-	private static DCAccountType s_accountType;
-	private static int s_level;
-
 	public static void login(string accountId, string gameServer)
 	{
-		s_accountId = accountId;
-		s_gameServer = gameServer;
 	}
 
 	public static void logout()
 	{
-		s_accountId = null;
 	}
 
 	public static void setAccountType(DCAccountType accountType)
 	{
-		s_accountType = accountType;
 	}
 
 	public static void setGameServer(string gameServer)
 	{
-		s_gameServer = gameServer;
 	}
 
 	public static void setLevel(int level)
 	{
-		s_level = level;
 	}
 }
 

@@ -17,12 +17,6 @@ public class GoogleIAB
 	/// </summary>
 	public static Func<string, string, GooglePurchase> testPurchaseAnswer;
 
-	/// <summary>
-	/// Test hook, null in play: nothing in the game or start sets it. A test may set it to answer
-	/// queryInventory itself: it gets the skus asked for and returns the purchases owned.
-	/// </summary>
-	public static Func<string[], List<GooglePurchase>> testInventoryAnswer;
-
 	/// <summary>Response code sent with a purchase that the user cancelled; its message carries it too, as the
 	/// game's failure handler (CSDataCenter.OnPurchaseFailed) looks for it there.</summary>
 	public const int RESPONSE_USER_CANCELED = -1005;
@@ -31,14 +25,12 @@ public class GoogleIAB
 	public const int RESPONSE_BILLING_UNAVAILABLE = 3;
 
 	private static bool s_bound;
-	private static string s_publicKey;
 	// Purchases reported as bought and not yet consumed.
 	private static readonly List<GooglePurchase> s_owned = new List<GooglePurchase>();
 
 	/// <summary>Binds the service; billingSupportedEvent follows.</summary>
 	public static void init(string publicKey)
 	{
-		s_publicKey = publicKey;
 		s_bound = true;
 		PluginCallbacks.Post(GoogleIABManager.RaiseBillingSupported);
 	}
@@ -55,21 +47,6 @@ public class GoogleIAB
 		{
 			PluginCallbacks.Post(() => GoogleIABManager.RaiseQueryInventoryFailed("Billing service is not set up: call init first."));
 			return;
-		}
-
-		if (testInventoryAnswer != null)
-		{
-			List<GooglePurchase> owned = testInventoryAnswer(skus);
-			if (owned != null)
-			{
-				foreach (GooglePurchase purchase in owned)
-				{
-					if (purchase != null && !s_owned.Exists(p => p.productId == purchase.productId))
-					{
-						s_owned.Add(purchase);
-					}
-				}
-			}
 		}
 
 		List<GooglePurchase> purchases = new List<GooglePurchase>(s_owned);

@@ -18,7 +18,6 @@ public class UniWebView : MonoBehaviour
 	private string m_html;
 	private string m_currentUrl = string.Empty;
 	private bool m_loadPending;
-	private bool m_shown;
 
 	/// <summary>The address of the page loaded.</summary>
 	public string currentUrl
@@ -33,16 +32,14 @@ public class UniWebView : MonoBehaviour
 		m_loadPending = true;
 	}
 
-	/// <summary>Marks the view shown; there is no screen to draw it on.</summary>
+	/// <summary>There is no screen to draw the view on.</summary>
 	public void Show()
 	{
-		m_shown = true;
 	}
 
-	/// <summary>Called by the game when it is done with the page: hides the view and drops the page.</summary>
+	/// <summary>Called by the game when it is done with the page: drops the page.</summary>
 	public void WebViewDone(string message)
 	{
-		m_shown = false;
 		m_loadPending = false;
 		m_html = null;
 	}

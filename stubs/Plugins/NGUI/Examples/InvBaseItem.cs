@@ -1,4 +1,4 @@
-// Stands in for NGUI's inventory example InvBaseItem: an item template (id, name, slot it is worn in, level range).
+// Stands in for NGUI's inventory example InvBaseItem: an item template (id, slot it is worn in, level range).
 using UnityEngine;
 
 [System.Serializable]
@@ -18,7 +18,6 @@ public class InvBaseItem
 	}
 
 	public int id16;
-	public string name;
 	public Slot slot = Slot.None;
 	public int minItemLevel = 1;
 	public int maxItemLevel = 50;
