@@ -1,27 +1,32 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // Job 7: characters (change and buy role, attribute points).
 public class RoleTests
 {
-	// What the role selection screen does with BuyRoleS2C: on success the data center takes the role.
-	static int BuyRole(string rid)
+	// The role selection screen (CSUISelectCharacter) as its prefab holds it: a switcher and a picture
+	// offset for each of the three roles, the eight attribute rows, the two skill slots and the
+	// introduction, the role pictures on their textures; and the confirm it raises. It opens from the
+	// lobby, whose character manager takes the body of the role changed to (the avatar models are
+	// engine assets: the code's own naked mode leaves the parts bare).
+	static CSUISelectCharacter SelectionScreen(out CSMessageChoose confirm)
 	{
-		int result = -1;
-		Action<int> onBought = error =>
-		{
-			result = error;
-			if (error == 0) CSDataCenter.s_instance.SetDataWithBuyRoleResult(CSDatabase.instance.GetRoleInfoById(rid));
-		};
-		BuyRoleS2C.onRespond += onBought;
-		try
-		{
-			BuyRoleC2S.Send(rid);
-			Assert.True(Scene.RunUntil(() => result >= 0), Scene.Log.ToString());
-		}
-		finally { BuyRoleS2C.onRespond -= onBought; }
-		return result;
+		CSDataCenter.s_instance.m_BrokenToNaked = true;
+		CSCharManager chars = Scene.Add<CSCharManager>();
+		chars.m_CSCharControl = new[] { Scene.Add<CSCharControl>(), Scene.Add<CSCharControl>() };
+		confirm = Scene.Add<CSMessageChoose>();
+		CSUISelectCharacter screen = Scene.Add<CSUISelectCharacter>();
+		screen.m_Switchers = Enumerable.Range(0, 3).Select(i => Scene.Add<CSUISelectCharacterSwitcherScript>()).ToArray();
+		screen.m_RoleTextureOffsetPos = new Vector3[3];
+		screen.m_AbilityValueItems = Enumerable.Range(0, 8).Select(i => Scene.Add<CSUIAttributeValueItem>()).ToArray();
+		screen.m_UICharacterSkillScripts = new[] { Scene.Add<CSUICharacterSkillScript>(), Scene.Add<CSUICharacterSkillScript>() };
+		screen.m_SelectCharacterIntroduction = Scene.Add<CSUISelectCharacterIntroduction>();
+		foreach (CSTexture picture in screen.m_Switchers.Select(s => s.m_RoleTexture).Append(screen.m_RoleTexture).Append(screen.m_FaceTexture))
+			picture.m_Texture = picture.gameObject.AddComponent<UITexture>();
+		EngineLoop.Step();
+		return screen;
 	}
 
 	[Fact]
@@ -51,12 +56,24 @@ public class RoleTests
 		Assert.Equal("1100002", CSDataCenter.m_PKRoleInfo.RoleID);
 		Assert.NotNull(CSDatabase.instance.GetInventoryOwn("0101002"));
 
-		// The third role, bought with 100 vcoin from player level 5, with its free skills.
+		// The third role, bought on the selection screen with 100 vcoin from player level 5: picked,
+		// picked again for the unlock confirm, whose OK buys it; the screen then changes to it, and
+		// it comes with its free skills.
+		CSUISelectCharacter screen = SelectionScreen(out CSMessageChoose confirm);
 		int vcoin = CSDataCenter.m_PKHallRoad.Coin_Virtual;
-		Assert.Equal(0, BuyRole("1100003"));
+		screen.PickCharacter(2);
+		Assert.Equal(CSUISelectCharacter.RoleStatus.Disabled, screen.GetRoleStatus(2));
+		screen.PickCharacter(2);
+		Assert.Contains(CSDatabase.instance.GetRoleInfoById("1100003").m_name, confirm.m_Message.text);
+		confirm.ClickOK();
+		Assert.True(Scene.RunUntil(() => CSDataCenter.s_instance.GetNowRole() == "1100003"), Scene.Log.ToString());
+		Assert.True(stored.Roles.ContainsKey("1100003"));
 		Assert.True(CSDataCenter.m_PKHallRoad.m_ownRoles.ContainsKey("1100003"));
+		Assert.Equal(CSUISelectCharacter.RoleStatus.Enabled, screen.GetRoleStatus(2));
 		Assert.Equal(vcoin - 100, CSDataCenter.m_PKHallRoad.Coin_Virtual);
 		Assert.Equal(stored.Coin[1], CSDataCenter.m_PKHallRoad.Coin_Virtual);
+		Assert.Equal("1100003", stored.LastUse);
+		Assert.Equal(2, screen.m_LastAction);
 		Assert.Equal(1, CSDatabase.instance.GetSkillInfoById("0301005").skilllv);
 		Assert.DoesNotContain("Parse Exception", Scene.Log.ToString());
 	}
@@ -65,13 +82,17 @@ public class RoleTests
 	public void RoleRulesRefuseAndChangeNothing()
 	{
 		Scene.Load();
-		GameServer.Player stored = Scene.Held("rolerule01", p => p.Coin[1] = 50);
+		GameServer.Player stored = Scene.Held("rolerule01", p => { p.Lv = 5; p.Coin[1] = 50; });
 		Scene.LogIn("rolerule01", "secret01", false);
 
-		// A role below its unlock level (1015), then with too few vcoin (1003): nothing is taken.
-		Assert.Equal(1015, BuyRole("1100003"));
-		lock (Scene.Server.World.Lock) stored.Lv = 5;
-		Assert.Equal(1003, BuyRole("1100003"));
+		// The third role costs 100 vcoin: with 50, its unlock on the selection screen asks to buy
+		// vcoin instead of confirming the role; nothing is sent and nothing is taken.
+		CSUISelectCharacter screen = SelectionScreen(out CSMessageChoose confirm);
+		screen.PickCharacter(2);
+		screen.PickCharacter(2);
+		Assert.Equal(Localization.Get("GoIAP"), confirm.m_Message.text);
+		confirm.ClickCancel();
+		Scene.RunUntil(() => false, 30);
 		Assert.False(stored.Roles.ContainsKey("1100003"));
 		Assert.Equal(50, stored.Coin[1]);
 		Assert.Equal(50, CSDataCenter.m_PKHallRoad.Coin_Virtual);
