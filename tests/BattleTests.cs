@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -89,50 +90,79 @@ public class BattleTests
 		Assert.Null(stored.PlayingChapter);
 	}
 
-	// Sweep and restart: the chapter screen (CSInterfaceMapInfo) that sends them opens a chapter by
-	// building its enemy's body, which needs the avatar models, so their packets are sent here as
-	// its sweep and reset buttons send them. A passed chapter is swept with pass tickets and AP,
-	// refused once the tickets run out; a reset takes the tiered vcoin price.
+	// The chapter screen (CSInterfaceMapInfo) as its prefab holds it: the sweep's reward panel
+	// (CSMapReward, whose item rows are CSItemObjects) and a star sprite for each of the three marks;
+	// and the confirm it raises. The map opens it for a chapter (OnOpenInformation), which builds the
+	// chapter's enemy body: the avatar models are engine assets, and the code's own naked mode leaves
+	// the parts bare instead of retrying a missing model without end.
+	static CSInterfaceMapInfo ChapterScreen(out CSMessageChoose confirm)
+	{
+		CSDataCenter.s_instance.m_BrokenToNaked = true;
+		confirm = Scene.Add<CSMessageChoose>();
+		CSInterfaceMapInfo screen = Scene.Add<CSInterfaceMapInfo>();
+		CSMapReward reward = Scene.Add<CSMapReward>();
+		Serialized(reward, "m_ItemPrefab", Scene.Add<CSItemObject>().gameObject);
+		Serialized(screen, "m_MapReward", reward);
+		Serialized(screen, "m_LevelEvaluate", new[] { Scene.Add<UISprite>(), Scene.Add<UISprite>(), Scene.Add<UISprite>() });
+		EngineLoop.Step();
+		return screen;
+	}
+
+	static void Serialized(object component, string field, object value)
+	{
+		component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, value);
+	}
+
+	// Sweep and restart through the chapter screen's buttons. A passed chapter is swept with pass
+	// tickets and AP, as many runs as both allow; once the tickets run out a sweep is refused before
+	// anything is sent. An elite chapter whose plays of the day are used offers a reset at its begin
+	// button, whose OK takes the first tier's vcoin price and gives the plays back.
 	[Fact]
 	public void SweepTakesTicketsAndApAndRestartItsPrice()
 	{
-		GameServer.Player stored = LogIn("fighter03", p => { p.Chapters["1001010"] = new GameServer.ChapterRecord { Score = new[] { 1, 2, 1 } }; p.Items["0201005"] = 2; });
+		GameServer.Player stored = LogIn("fighter03", p =>
+		{
+			p.Chapters["1001010"] = new GameServer.ChapterRecord { Score = new[] { 1, 2, 1 } };
+			p.Chapters["1001011"] = new GameServer.ChapterRecord { Score = new[] { 1, 2, 1 }, Times = 3 };
+			p.Items["0201005"] = 2;
+		});
 		CSDatabase.ChapterInfo chapter = CSDatabase.instance.GetChapterInfoById(1001010);
 		Assert.Equal(new List<int> { 1, 2, 1 }, chapter.m_Evaluate);
-		int error = -1, ap = CSDataCenter.m_PKHallRoad.AP;
-		CSRespondData.StraightAheadChapterResult swept = null;
-		System.Action<int, CSRespondData.StraightAheadChapterResult> onSweep = (e, r) => { error = e; swept = r; };
-		StraightAheadChapterS2C.onRespond += onSweep;
-		try
-		{
-			StraightAheadChapterC2S.Send("1001010", 1, 2, CSGlobalScript.s_SendPacketRate());
-			Assert.True(Scene.RunUntil(() => error >= 0), Scene.Log.ToString());
-			Assert.Equal(0, error);
-			Assert.Equal(ap - 2 * chapter.m_AP_Need, swept.ap);
-			Assert.Equal(stored.Ap, swept.ap);
-			Assert.Equal(0, stored.ItemCount("0201005"));
-			ap = stored.Ap;
-			error = -1;
-			StraightAheadChapterC2S.Send("1001010", 1, 1, CSGlobalScript.s_SendPacketRate());
-			Assert.True(Scene.RunUntil(() => error >= 0), Scene.Log.ToString());
-			Assert.NotEqual(0, error);
-			Assert.Equal(ap, stored.Ap);
-		}
-		finally { StraightAheadChapterS2C.onRespond -= onSweep; }
+		CSInterfaceMapInfo screen = ChapterScreen(out CSMessageChoose confirm);
+		screen.OnOpenInformation(CSInterfaceMapInfo.InfoType.Normal, chapter);
+		CSDatabase.ItemInfo ticket = CSDatabase.instance.GetPassTicket();
+		int ap = CSDataCenter.m_PKHallRoad.AP, exp = CSDataCenter.m_PKHallRoad.Exp;
+		screen.OnStraightCountClick();
+		Assert.True(Scene.RunUntil(() => ticket.Amount == 0), Scene.Log.ToString());
+		Assert.Equal(0, stored.ItemCount("0201005"));
+		Assert.Equal(ap - 2 * chapter.m_AP_Need, CSDataCenter.m_PKHallRoad.AP);
+		Assert.Equal(stored.Ap, CSDataCenter.m_PKHallRoad.AP);
+		Assert.Equal(exp + 2 * chapter.m_Exp_Hallroad, CSDataCenter.m_PKHallRoad.Exp);
+		Assert.Equal(stored.Exp, CSDataCenter.m_PKHallRoad.Exp);
+		Assert.Equal(stored.Coin[0], CSDataCenter.m_PKHallRoad.Coin_General);
+		Assert.Equal(stored.Items["0201001"], CSDatabase.instance.GetItemAmount("0201001"));
+		Assert.Equal(2, chapter.m_DayAccTimes);
 
-		CSRespondData.RestartChapter reset = null;
-		System.Action<int, CSRespondData.RestartChapter> onReset = (e, r) => reset = r;
-		RestartChapterS2C.onRespond += onReset;
-		try
-		{
-			int vcoin = stored.Coin[1];
-			RestartChapterC2S.Send("1001011");
-			Assert.True(Scene.RunUntil(() => reset != null), Scene.Log.ToString());
-			Assert.Equal(CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.ResetLevel, 0).m_Cost, reset.coin);
-			Assert.Equal(CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.ResetLevel, 1).m_Cost, reset.next_coin);
-			Assert.Equal(vcoin - reset.coin, stored.Coin[1]);
-		}
-		finally { RestartChapterS2C.onRespond -= onReset; }
+		ap = stored.Ap;
+		screen.OnStraightClick();
+		Scene.RunUntil(() => false, 30);
+		Assert.Equal(Localization.Get("Message_NotEnough").Replace("##", ticket.m_name), CSMessageDisplay.s_instance.m_Message.text);
+		Assert.Equal(ap, stored.Ap);
+		Assert.Equal(ap, CSDataCenter.m_PKHallRoad.AP);
+		Assert.Equal(2, chapter.m_DayAccTimes);
+
+		CSDatabase.ChapterInfo elite = CSDatabase.instance.GetChapterInfoById(1001011);
+		Assert.Equal(elite.m_Times, elite.m_DayAccTimes);
+		screen.OnOpenInformation(CSInterfaceMapInfo.InfoType.Normal, elite);
+		int vcoin = CSDataCenter.m_PKHallRoad.Coin_Virtual;
+		screen.OnBeginClick();
+		confirm.ClickOK();
+		Assert.True(Scene.RunUntil(() => elite.m_DayResetTimes == 1), Scene.Log.ToString());
+		Assert.Equal(0, elite.m_DayAccTimes);
+		Assert.Equal(0, stored.Chapters["1001011"].Times);
+		Assert.Equal(1, stored.Chapters["1001011"].RefreshTimes);
+		Assert.Equal(vcoin - CSDatabase.instance.GetCostDataByIndex(CSDatabase.CostType.ResetLevel, 0).m_Cost, CSDataCenter.m_PKHallRoad.Coin_Virtual);
+		Assert.Equal(stored.Coin[1], CSDataCenter.m_PKHallRoad.Coin_Virtual);
 	}
 
 	// The fight itself runs on the fighters' animation events (hit and finish frames of the clips,
