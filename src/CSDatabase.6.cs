@@ -249,10 +249,10 @@ public partial class CSDatabase {
 					}
 				}
 				// The mode code for the i-th attribute that can level up is in column 21 + i. It
-				// is applied only when the player-side attribute of that type exists, and that
-				// depends on the NewAttribute calls above.
+				// goes to this row's own player-side attribute of that type (the row is not in the
+				// table yet), when the NewAttribute calls above made one.
 				for( int i = 0; i < newData.m_CanLevelUpSkillEffects.Count; i++ ) {
-					var temp = GetCanLevelUpAttribute(newData.m_id, newData.m_CanLevelUpSkillEffects[i] );
+					var temp = newData.GetSkillAttribute( ROLE_TYPE.PLAYER, newData.m_CanLevelUpSkillEffects[i] );
 					if( temp != null ) {
 						var _levelUpModeCode = fields[21 + i];
 						temp.m_LevelUpModeCode = _levelUpModeCode.ToString();

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +16,9 @@ public class SkillTests
 	static CSUITrainingSuperSkillLearnPanel LearnPanel(string skill)
 	{
 		CSUITrainingSuperSkillLearnPanel panel = Scene.Add<CSUITrainingSuperSkillLearnPanel>();
+		// A row for each of the four attributes that can level up.
+		typeof(CSUITrainingSuperSkillLearnPanel).GetField("m_UITrainingSuperSkillLearnItems", BindingFlags.Instance | BindingFlags.NonPublic)
+			.SetValue(panel, Enumerable.Range(0, 4).Select(i => Scene.Add<CSUITrainingSuperSkillLearnItem>()).ToArray());
 		CSUITrainingSuperSkillLearnPanel.Show(CSDatabase.instance.GetSkillInfoById(skill));
 		EngineLoop.Step();
 		return panel;
@@ -29,16 +34,21 @@ public class SkillTests
 		CSDatabase.SkillEffect damage = Attribute("0301001", 0);
 		Assert.Equal(1, damage.Lv);
 
-		// Level 1 to 2 of a mode-1 attribute: 2 training points and 200 gcoin.
+		// Level 1 to 2 of a mode-1 attribute: 2 training points and 200 gcoin; then of the third
+		// attribute, of mode 2 (skill_info column 23): 4 training points and 400 gcoin.
 		CSUITrainingSuperSkillLearnPanel panel = LearnPanel("0301001");
 		int coins = CSDataCenter.m_PKHallRoad.Coin_General, points = CSDataCenter.m_PKHallRoad.PT_Amount;
-		panel.LearnSkill(0);
-		Assert.True(Scene.RunUntil(() => damage.Lv == 2), Scene.Log.ToString());
-		Assert.Equal(new List<int> { 2, 1, 1, 1 }, stored.SkillProps["0301001"]);
-		Assert.Equal(coins - 200, CSDataCenter.m_PKHallRoad.Coin_General);
-		Assert.Equal(stored.Coin[0], CSDataCenter.m_PKHallRoad.Coin_General);
-		Assert.Equal(points - 2, CSDataCenter.m_PKHallRoad.PT_Amount);
-		Assert.Equal(stored.Tp, CSDataCenter.m_PKHallRoad.PT_Amount);
+		foreach ((int index, int gold, int tp, int[] levels) in new[] { (0, 200, 2, new[] { 2, 1, 1, 1 }), (2, 600, 6, new[] { 2, 1, 2, 1 }) })
+		{
+			CSDatabase.SkillEffect attribute = Attribute("0301001", index);
+			panel.LearnSkill(index);
+			Assert.True(Scene.RunUntil(() => attribute.Lv == 2), Scene.Log.ToString());
+			Assert.Equal(levels, stored.SkillProps["0301001"]);
+			Assert.Equal(coins - gold, CSDataCenter.m_PKHallRoad.Coin_General);
+			Assert.Equal(stored.Coin[0], CSDataCenter.m_PKHallRoad.Coin_General);
+			Assert.Equal(points - tp, CSDataCenter.m_PKHallRoad.PT_Amount);
+			Assert.Equal(stored.Tp, CSDataCenter.m_PKHallRoad.PT_Amount);
+		}
 	}
 
 	[Fact]
