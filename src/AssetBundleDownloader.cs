@@ -298,15 +298,14 @@ public class AssetBundleDownloader : IDisposable
 	private void SaveBundleVersion(string bundleName, int version)
 	{
 		string values = PlayerPrefs.GetString(KeyBundleVersion, string.Empty);
-		// Matching is by substring, so a name that ends another name (e.g. "bg" inside "xbg@") can
-		// match the wrong entry.
-		int bundleNameIndex = values.IndexOf(bundleName + "@");
+		// Entries are matched whole: the name is searched after the "," that ends the entry before
+		// it (one is put before the list's start), so "bg" does not match inside "xbg@".
+		int bundleNameIndex = ("," + values).IndexOf("," + bundleName + "@");
 		if(bundleNameIndex >= 0)
 		{
 			int endOfSetIndex = values.IndexOf(",", bundleNameIndex);
-			string oldSet = values.Substring(bundleNameIndex, endOfSetIndex - bundleNameIndex);
-			// Replace acts on every occurrence of the old "name@version" text in the string.
-			values = values.Replace(oldSet, bundleName + "@" + version);
+			// Only this entry's "name@version" text is replaced.
+			values = values.Substring(0, bundleNameIndex) + bundleName + "@" + version + values.Substring(endOfSetIndex);
 		}
 		else
 		{
@@ -327,7 +326,7 @@ public class AssetBundleDownloader : IDisposable
 		// Returns -1 when the name was never saved; a value that fails to parse gives 0.
 		int version = -1;
 		string values = PlayerPrefs.GetString(KeyBundleVersion, string.Empty);
-		int bundleVerIndex = values.IndexOf(bundleName + "@");
+		int bundleVerIndex = ("," + values).IndexOf("," + bundleName + "@");
 		if(bundleVerIndex >= 0)
 		{
 			int endOfSetIndex = values.IndexOf(",", bundleVerIndex);

@@ -82,14 +82,18 @@ public class EditorAndUpdateTests
 		Zip(Path.Combine(folder, "setting.zip"),
 			("cover_localization.txt", "Key\tText\nAskLoadingText\tDownload ## MB?\n"),
 			("Android_connect_info.txt", connect));
-		// The bundle index and bundles on the host: the voices of a role whose voice is not kept are left out.
+		// The bundle index and bundles on the host: the voices of a role whose voice is not kept are left out;
+		// the name "fx" ends the name "sfx".
 		Directory.CreateDirectory(Path.Combine(folder, "Android"));
 		File.WriteAllText(Path.Combine(folder, "Android", "index.txt"),
 			"@default_version\t7\n@bundle\tui\t1.5\n@version\t3\n@asset\tPrefab_UIs_InterfaceLogin\n" +
 			"@bundle\tRoleAudio_1100001\t1\n@version\t1\n@asset\tSound_RoleAudio_1100001_Hey\n" +
-			"@bundle\tRoleAudio_1100002\t4\n@version\t1\n@asset\tSound_RoleAudio_1100002_Hey\n");
-		foreach (string bundle in new[] { "ui", "RoleAudio_1100001", "RoleAudio_1100002" })
+			"@bundle\tRoleAudio_1100002\t4\n@version\t1\n@asset\tSound_RoleAudio_1100002_Hey\n" +
+			"@bundle\tsfx\t0.25\n@version\t2\n@asset\tSound_Hit\n@bundle\tfx\t0.25\n@version\t4\n@asset\tPrefab_Hit\n");
+		foreach (string bundle in new[] { "ui", "RoleAudio_1100001", "RoleAudio_1100002", "sfx", "fx" })
 			File.WriteAllBytes(Path.Combine(folder, "Android", bundle + ".ab"), new byte[] { 1, 2, 3 });
+		// An earlier run fetched sfx at version 1.
+		PlayerPrefs.SetString("BundleVersion", "sfx@1,");
 		// The first scene's settings: a setting zip at this URL, server settings and asset bundles in use.
 		CSSceneManager scene = CSSceneManager.s_instance;
 		scene.m_UseSettingZipData = true;
@@ -109,10 +113,10 @@ public class EditorAndUpdateTests
 			Assert.True(scene.m_ShowTutorial);
 			Assert.False(CSZip.IsExit("setting"));
 			Assert.Contains("Download ", ask.m_Content.text);
-			Assert.Contains("2.50", ask.m_Content.text);
+			Assert.Contains("3.00", ask.m_Content.text);
 			ask.SendMessage("Click_OK");
 			Assert.True(Scene.RunUntil(() => download.m_LoadingText.text == "100.00%" && PlayerPrefs.GetInt("VersionAB") == 7), Scene.Log.ToString());
-			Assert.Equal("ui@3,RoleAudio_1100001@1,", PlayerPrefs.GetString("BundleVersion"));
+			Assert.Equal("sfx@2,ui@3,RoleAudio_1100001@1,fx@4,", PlayerPrefs.GetString("BundleVersion"));
 			Assert.Equal(0f, AssetLoader.instance.CheckDownloadFileSize());
 		}
 		finally
