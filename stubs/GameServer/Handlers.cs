@@ -758,8 +758,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// type 0: the part comes back paying the SlotRemove tier in gcoin; type 1: in vcoin. "coin" =
-		/// what was paid, g_coin / v_coin = the prices of the next removal.
+		/// type 0: the part is taken out paying the SlotRemove tier in gcoin; type 1: in vcoin. It does not
+		/// come back to the items, as the client's reply empties the slot only. "coin" = what was paid,
+		/// g_coin / v_coin = the prices of the next removal.
 		/// </summary>
 		J DetachParts(Ctx c)
 		{
@@ -769,7 +770,6 @@ namespace GameServer
 			int ci = c.I("type") == 1 ? 1 : 0;
 			int cost = Ids.Tier(ci == 1 ? Ids.SlotRemoveVcoin : Ids.SlotRemoveGcoin, c.P.DetachPartsTimes);
 			if (!Pay(c.P, ci, cost)) return Err(Res.NotEnough);
-			c.P.AddItem(e.Slot[i], 1);
 			e.Slot[i] = string.Empty;
 			int times = ++c.P.DetachPartsTimes;
 			return new J { ["res"] = 0, ["coin"] = cost, ["detach_parts_times"] = times, ["g_coin"] = Ids.Tier(Ids.SlotRemoveGcoin, times), ["v_coin"] = Ids.Tier(Ids.SlotRemoveVcoin, times) };

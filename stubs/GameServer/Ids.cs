@@ -1,5 +1,7 @@
 // Stands in for the game's server: every id the stand-in hands out, and its flat prices, in one place.
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 namespace GameServer
 {
@@ -182,6 +184,8 @@ namespace GameServer
 		public static int[] FragmentCond = { 10, 20, 30, 40, 50 }, FragmentCost = { 100, 200, 300, 400, 500 };
 		/// <summary>Buff slots of an equipment (equip_info BuffLimit; logistics have none) and the rolls of each buff item (item_info BuffProperty: one roll per list, stat picked from it).</summary>
 		public static int EquipBuffLimit = 2;
+		/// <summary>The quality an equipment starts at: equip_info Quality, read from the client's own table.</summary>
+		public static Dictionary<string, int> EquipQuality = Column("equip_info.txt", "Quality");
 		public static Dictionary<string, int[][]> BuffItems = new Dictionary<string, int[][]> { { "0202001", new[] { new[] { 1, 5 } } }, { "0202002", new[] { new[] { 2, 5 } } } };
 		/// <summary>Parts (item effect 6): the attribute each adds; the part each equipment slot takes at qualities 1..MaxQuality (equip_info SlotAcc).</summary>
 		public static Dictionary<string, KeyValuePair<string, int>> PartProps = new Dictionary<string, KeyValuePair<string, int>> { { "0202001", new KeyValuePair<string, int>("1", 5) }, { "0202002", new KeyValuePair<string, int>("2", 5) } };
@@ -204,6 +208,15 @@ namespace GameServer
 			{ "1", new[] { new[] { 1, 100 }, new[] { 2, 200 }, new[] { 3, 300 }, new[] { 4, 400 }, new[] { 5, 500 } } },
 			{ "2", new[] { new[] { 2, 200 }, new[] { 4, 400 }, new[] { 6, 600 }, new[] { 8, 800 }, new[] { 10, 1000 } } },
 		};
+
+		/// <summary>One column of a table of the client's (tab-separated, a header line, the id first) by id.</summary>
+		static Dictionary<string, int> Column(string table, string column)
+		{
+			string[][] rows = new StreamReader(typeof(Ids).Assembly.GetManifestResourceStream(table)).ReadToEnd()
+				.Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split('\t')).ToArray();
+			int i = System.Array.IndexOf(rows[0], column);
+			return rows.Skip(1).ToDictionary(r => r[0], r => int.Parse(r[i]));
+		}
 
 		/// <summary>A tier of a price_info column: index past the end gives the last.</summary>
 		public static int Tier(int[] tiers, int index) { return tiers[System.Math.Max(0, System.Math.Min(index, tiers.Length - 1))]; }

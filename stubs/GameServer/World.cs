@@ -252,12 +252,12 @@ namespace GameServer
 
 		public static bool IsEquip(string id) { return id.Length == 7 && (id.StartsWith("01") || id.StartsWith("04")); }
 
-		/// <summary>Gives one reward; an equipment already owned is not given twice.</summary>
+		/// <summary>Gives one reward; an equipment already owned is not given twice, a new one starts at its table quality.</summary>
 		public static void Give(Player p, string id, int amount)
 		{
 			int ci = CoinIndex(id);
 			if (ci >= 0) { p.Coin[ci] += amount; return; }
-			if (IsEquip(id)) { if (!p.Equips.ContainsKey(id)) p.Equips[id] = new Equip { Id = id }; return; }
+			if (IsEquip(id)) { if (!p.Equips.ContainsKey(id)) p.Equips[id] = new Equip { Id = id, Quality = Ids.EquipQuality[id] }; return; }
 			if (id.StartsWith("03")) { if (!p.Skills.ContainsKey(id)) p.Skills[id] = 1; return; }
 			if (id.StartsWith("11")) { AddRole(p, id); return; }
 			p.AddItem(id, amount);
