@@ -94,10 +94,10 @@ namespace GameServer
 			On("StraightAheadChapterC2S", StraightAhead);
 			On("ReportPassersC2S", c => { c.P.PassersTimes++; c.P.Ap += Ids.PasserAp; return new J { ["res"] = 0, ["ap"] = Ids.PasserAp, ["passers_times"] = c.P.PassersTimes }; });
 			On("getGeneralChapterC2S", c => new J { ["res"] = 0, ["size"] = 0, ["chapters"] = new A(GeneralChapters(c.P).Select(x => (object)x)) });
-			On("GetEliteBattleListC2S", c => new J { ["res"] = 0, ["list"] = new A(Enumerable.Range(0, Ids.EliteBattleStages).Select(i => (object)(int.Parse(Ids.FirstEliteBattle) + i).ToString())) });
+			On("GetEliteBattleListC2S", c => new J { ["res"] = 0, ["list"] = EliteStages() });
 			On("GetEliteBattleRivalC2S", EliteRival);
 			On("ReportEliteBattleC2S", ReportElite);
-			On("ReEliteBattleC2S", c => { int need = Ids.Tier(Ids.EliteResetCosts, c.P.EbReTimes); if (!Pay(c.P, 1, need)) return Err(Res.NotEnough); c.P.EliteProgress = 0; foreach (Role r in c.P.Roles.Values) { r.EliteHp = 100; r.EliteAnger = 0; } return new J { ["res"] = 0, ["coin"] = need, ["next_coin"] = Ids.Tier(Ids.EliteResetCosts, c.P.EbReTimes + 1), ["times"] = ++c.P.EbReTimes, ["list"] = new A() }; });
+			On("ReEliteBattleC2S", c => { int need = Ids.Tier(Ids.EliteResetCosts, c.P.EbReTimes); if (!Pay(c.P, 1, need)) return Err(Res.NotEnough); c.P.EliteProgress = 0; foreach (Role r in c.P.Roles.Values) { r.EliteHp = 100; r.EliteAnger = 0; } return new J { ["res"] = 0, ["coin"] = need, ["next_coin"] = Ids.Tier(Ids.EliteResetCosts, c.P.EbReTimes + 1), ["times"] = ++c.P.EbReTimes, ["list"] = EliteStages() }; });
 			On("getPlayerAssassinInfoC2S", c => new J { ["rs"] = AssassinDone(c.P) ? 1 : 0, ["chapterId"] = AssassinCurrent(c.P), ["progressRate"] = c.P.AssassinIndex });   // sections passed
 			On("playAssassinC2S", c => { if (AssassinDone(c.P)) return new J { ["rs"] = 1 }; c.P.PlayingChapter = AssassinCurrent(c.P); return new J { ["rs"] = 0 }; });
 			On("reportAssassinChapterC2S", ReportAssassin);
@@ -1070,6 +1070,9 @@ namespace GameServer
 			int cur = Array.IndexOf(Ids.NormalChapters, p.ChProgress);
 			return Ids.NormalChapters.Take(cur + 1).GroupBy(id => id.Substring(0, 6)).Select(g => g.Max(x => int.Parse(x)));
 		}
+
+		/// <summary>The elite stages' ids, as the list reply and the reset reply give them.</summary>
+		static A EliteStages() { return new A(Enumerable.Range(0, Ids.EliteBattleStages).Select(i => (object)(int.Parse(Ids.FirstEliteBattle) + i).ToString())); }
 
 		J EliteRival(Ctx c)
 		{
