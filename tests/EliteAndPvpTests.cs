@@ -135,42 +135,60 @@ public class EliteAndPvpTests
 		Assert.Equal(type, role.PVP_AIType);
 	}
 
-	// The elite stages are listed, a rival is fought through the fight screen and the report moves
-	// the progress on with the coins won; a reset costs vcoin and is refused without enough.
-	// No screen of the program sends the list, rival and reset requests (the elite screen is not
-	// in the code); they are sent here through their packet classes.
+	// The elite screen lists the stages and shows the rival of the stage reached; its fight button
+	// hands the rival to the fight, whose won report moves the progress on; reopened, the screen
+	// shows the next stage's rival. Its reset takes the vcoin price, client and server alike, and
+	// shows the first stage again; without enough vcoin nothing is sent.
 	[Fact]
 	public void EliteRivalIsFoughtReportedAndTheStagesReset()
 	{
 		GameServer.Player stored = LogIn("boxer64", p => p.Coin[1] = 40);
-		int error;
-		ArrayList stages = Reply<ArrayList>(a => GetEliteBattleListS2C.onRespond += a, a => GetEliteBattleListS2C.onRespond -= a, () => GetEliteBattleListC2S.Send(), out error);
 		CSDatabase.ChapterInfo first = CSDatabase.instance.GetFirstEliteBattleChapterData();
-		Assert.Equal(first.m_ID.ToString(), stages[0]);
-		CSRespondData.EliteData rival = Reply<CSRespondData.EliteData>(a => GetEliteBattleRivalS2C.onRespond += a, a => GetEliteBattleRivalS2C.onRespond -= a, () => GetEliteBattleRivalC2S.Send(0), out error);
-
-		// What the elite screen hands the fight: the stage and the rival as a fighter.
-		CSElite_PlayerData foe = CSElite_NPC.ParseOpponentData(rival.rival);
-		Assert.True(foe.m_IsNPC);
-		first.m_ElitePlayerInfo = foe;
-		first.m_EliteNpcInfo = CSElite_NPC.ParseNpcData(foe);
-		CSGameManager.s_ChapterData = first;
+		CSInterfaceElite elite = OpenElite();
+		Assert.True(Scene.RunUntil(() => elite.m_Rival != null), Scene.Log.ToString());
+		Assert.True(elite.m_Rival.m_IsNPC);
+		CSElite_PlayerData rival = elite.m_Rival;
+		// The avatar models are engine assets: the code's own naked mode leaves the rival's parts bare.
+		CSDataCenter.s_instance.m_BrokenToNaked = true;
+		elite.ClickFight();
+		Assert.True(Scene.RunUntil(() => CSUIsManager.s_FrontList.Contains("InterfaceElite")), Scene.Log.ToString());
+		Assert.Same(first, CSGameManager.s_ChapterData);
+		Assert.Same(rival, first.m_ElitePlayerInfo);
+		Assert.Same(first.m_EliteNpcInfo, CSGameManager.s_FightingNpcInfo);
 		Fight();
-		int coins = CSDataCenter.m_PKHallRoad.Coin_General;
 		// The won fight's report, as CSGameManager.SendReportEliteChapter sends it.
 		ReportEliteBattleC2S.Send(first.m_AttachID - 1, CSDataCenter.m_PKRoleInfo.RoleID, 80, 30, 0, 40);
 		Assert.True(Scene.RunUntil(() => CSDataCenter.m_PKHallRoad.ChapterLevel_EliteBattle == first.m_ID + 1), Scene.Log.ToString());
 		Assert.Equal(stored.Coin[0], CSDataCenter.m_PKHallRoad.Coin_General);
-		Assert.True(CSDataCenter.m_PKHallRoad.Coin_General > coins);
-		Assert.Equal(80, CSDataCenter.m_PKRoleInfo.EliteHP);
 
-		CSRespondData.RestartEliteBattle reset = Reply<CSRespondData.RestartEliteBattle>(a => ReEliteBattleS2C.onRespond += a, a => ReEliteBattleS2C.onRespond -= a, () => ReEliteBattleC2S.Send(), out error);
-		Assert.Equal(0, error);
-		Assert.Equal(CSDatabase.instance.GetCostData(CSDatabase.CostType.EliteBattleReset).m_Cost, reset.coin);
+		elite = OpenElite();
+		Assert.True(Scene.RunUntil(() => elite.m_Rival != null), Scene.Log.ToString());
+		Assert.NotEqual(rival.m_RoleName, elite.m_Rival.m_RoleName);
+		elite.ClickReset();
+		CSMessageChoose.s_instance.ClickOK();
+		Assert.True(Scene.RunUntil(() => elite.m_Rival != null && elite.m_Rival.m_RoleName == rival.m_RoleName), Scene.Log.ToString());
 		Assert.Equal(0, stored.EliteProgress);
-		Reply<CSRespondData.RestartEliteBattle>(a => ReEliteBattleS2C.onRespond += a, a => ReEliteBattleS2C.onRespond -= a, () => ReEliteBattleC2S.Send(), out error);
-		Assert.NotEqual(0, error);
+		Assert.Equal(first.m_ID, CSDataCenter.m_PKHallRoad.ChapterLevel_EliteBattle);
 		Assert.Equal(10, stored.Coin[1]);
+		Assert.Equal(stored.Coin[1], CSDataCenter.m_PKHallRoad.Coin_Virtual);
+		Assert.Equal(stored.EbReTimes, CSDatabase.instance.GetCost(CSDatabase.CostType.EliteBattleReset).m_Times);
+		Assert.Equal(stored.CurrentRole.EliteHp, CSDataCenter.m_PKRoleInfo.EliteHP);
+
+		elite.ClickReset();
+		Scene.RunUntil(() => false, 30);
+		Assert.Equal(1, stored.EbReTimes);
+		Assert.Equal(10, stored.Coin[1]);
+	}
+
+	// The elite screen as the lobby's elite button loads it, with the basic info bar and the
+	// confirm panel beside it.
+	static CSInterfaceElite OpenElite()
+	{
+		Scene.Add<CSInterfaceBasicInfo>();
+		Scene.Add<CSMessageChoose>();
+		CSInterfaceElite elite = Scene.Add<CSInterfaceElite>();
+		EngineLoop.Step();
+		return elite;
 	}
 
 	// The assassin run: its section is read, played from the fight screen, the won report moves
