@@ -3,17 +3,23 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Mission screen: claims the reward of a finished mission from the server, adds it to the player
-/// and shows it in the mission-complete message; the tab badges show a finished, unclaimed mission.
+/// Mission screen: one tab for the main missions and one for the daily missions, a row for each
+/// mission of the tab shown. A row of a finished mission claims its reward from the server; the
+/// reward is then added to the player and shown in the mission-complete message. The tab badges
+/// show a finished, unclaimed mission.
 /// </summary>
 public class CSInterfaceMission : MonoBehaviour
 {
 	public static CSInterfaceMission s_instance;
 
+	[SerializeField] GameObject m_ItemPrefab;
+	[SerializeField] UIScrollView m_ItemScrollView;
 	[SerializeField] GameObject m_NoteMission;	// tab badges: a finished, unclaimed mission
 	[SerializeField] GameObject m_NoteDaily;
 	[SerializeField] CSInterfaceMissionMessage m_MissionMessage;
 
+	private CSDatabase.MissionCycleType m_NowCycle = CSDatabase.MissionCycleType.Mission;
+	private List<CSInterfaceMissionItem> m_ItemList = new List<CSInterfaceMissionItem>();
 	private CSDatabase.MissionInfo m_GetMission;
 
 	void Awake()
@@ -39,6 +45,11 @@ public class CSInterfaceMission : MonoBehaviour
 		ReceiveMissionRewardS2C.onRespond -= GetMissionRewardResult;
 	}
 
+	void Start()
+	{
+		Init();
+	}
+
 	/// <summary>
 	/// Fetches the mission progress again and shows it.
 	/// </summary>
@@ -47,9 +58,51 @@ public class CSInterfaceMission : MonoBehaviour
 		CSDataCenter.s_instance.GetMissionFromServer(Show);
 	}
 
+	/// <summary>
+	/// Rebuilds the rows of the tab shown, one for each of its missions in the table's order.
+	/// </summary>
 	public void Show()
 	{
+		foreach (CSInterfaceMissionItem item in m_ItemList)
+		{
+			Destroy(item.gameObject);
+		}
+		m_ItemList.Clear();
+
+		foreach (CSDatabase.MissionInfo info in CSDatabase.instance.GetMissionByCycleType(m_NowCycle))
+		{
+			GameObject go = (GameObject)Instantiate(m_ItemPrefab, Vector3.zero, Quaternion.identity);
+			go.transform.parent = m_ItemScrollView.transform;
+			go.transform.localScale = Vector3.one;
+			go.transform.localPosition = new Vector3(0, -110 * m_ItemList.Count, 0);
+
+			CSInterfaceMissionItem item = go.GetComponent<CSInterfaceMissionItem>();
+			item.SetData(this, info);
+			m_ItemList.Add(item);
+		}
+
 		UpdateButtonIcon();
+	}
+
+	public void ClickMission()
+	{
+		ChangeTab(CSDatabase.MissionCycleType.Mission);
+	}
+
+	public void ClickDaily()
+	{
+		if (CSDatabase.instance.GetLockResult(CSDatabase.LockType.MissionDaily, true))
+		{
+			return;
+		}
+		ChangeTab(CSDatabase.MissionCycleType.Daily);
+	}
+
+	private void ChangeTab(CSDatabase.MissionCycleType Cycle)
+	{
+		CSButtonAudioScript.ButtonSound(CSButtonAudioScript.Button_Type.CONFIRM);
+		m_NowCycle = Cycle;
+		Show();
 	}
 
 	/// <summary>
