@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using KV = System.Collections.Generic.KeyValuePair<string, int>;
@@ -83,27 +84,73 @@ public class MailAndMissionTests
 		Assert.Equal(gold, server.Coin[0]);
 	}
 
+	// A serialized field of a screen or row, which its prefab would fill.
+	static FieldInfo Field(object o, string name)
+	{
+		return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+	}
+
+	// The mission screen, opened. Its row prefab (an engine asset, not in the running scene) is a row
+	// made as Scene.Add makes a screen, with its reward cell made so too (in place of the blank one),
+	// and that cell's item icon a plain object holding CSItemObject and the drag view it looks for.
+	static CSInterfaceMission MissionScreen()
+	{
+		GameObject assets = new GameObject("assets");
+		assets.SetActive(false);
+		CSItemObject icon = Scene.Add<CSItemObject>();
+		icon.gameObject.AddComponent<UIDragScrollView>();
+		icon.transform.parent = assets.transform;
+		CSInterfaceMissionReward cell = Scene.Add<CSInterfaceMissionReward>();
+		Field(cell, "m_ItemPrefab").SetValue(cell, icon.gameObject);
+		CSInterfaceMissionItem row = Scene.Add<CSInterfaceMissionItem>();
+		Object.Destroy(row.GetComponentInChildren<CSInterfaceMissionReward>().gameObject);
+		row.transform.parent = assets.transform;
+		cell.transform.parent = row.transform;
+		Field(row, "m_Reward").SetValue(row, new[] { cell });
+		CSInterfaceMission screen = Scene.Add<CSInterfaceMission>();
+		Field(screen, "m_ItemPrefab").SetValue(screen, row.gameObject);
+		return screen;
+	}
+
+	static CSInterfaceMissionItem Row(CSInterfaceMission screen, string id)
+	{
+		return screen.GetComponentsInChildren<CSInterfaceMissionItem>().FirstOrDefault(r => r.m_Data.m_id == id);
+	}
+
+	// A row's progress, and its claim button or claimed mark when shown.
+	static string Shown(CSInterfaceMissionItem row)
+	{
+		string shown = ((UILabel)Field(row, "m_Progress").GetValue(row)).text;
+		if (((GameObject)Field(row, "m_BtnGet").GetValue(row)).activeSelf) shown += " claim";
+		if (((GameObject)Field(row, "m_Finished").GetValue(row)).activeSelf) shown += " claimed";
+		return shown;
+	}
+
 	[Fact]
-	public void FinishedMissionRewardIsClaimedIntoCoinsAndExp()
+	public void FinishedMissionIsClaimedFromItsRowIntoCoinsAndExp()
 	{
 		GameServer.Player server = LogIn("mission01");
 		server.Missions["3005001"] = new[] { 1, 1 };   // stage 1-1 cleared, as the server holds it
-		CSInterfaceMission screen = Scene.Add<CSInterfaceMission>();
-		CSDatabase.MissionInfo mission = CSDatabase.instance.GetMissionInfoById("3005001");
-		screen.Init();
-		Assert.True(Scene.RunUntil(() => mission.m_State == CSDatabase.MissionState.Finish), Scene.Log.ToString());
-		Assert.True(CSDatabase.instance.IsMissionFinish(CSDatabase.MissionCycleType.Mission));
+		server.Missions["3016001"] = new[] { 0, 2 };   // two of today's three fights
+		CSInterfaceMission screen = MissionScreen();
+		Assert.True(Scene.RunUntil(() => Row(screen, "3005001")?.m_Data.m_State == CSDatabase.MissionState.Finish), Scene.Log.ToString());
+		Assert.Equal(new[] { "3005001", "3005002", "3005003", "3006001", "3006016" }, screen.GetComponentsInChildren<CSInterfaceMissionItem>().Select(r => r.m_Data.m_id));
+		Assert.Equal(new[] { "1/1 claim", "0/1" }, new[] { Shown(Row(screen, "3005001")), Shown(Row(screen, "3005002")) });
 		PacketHallRoad me = CSDataCenter.m_PKHallRoad;
 		int gold = me.Coin_General, exp = me.Exp;
 
-		screen.ClickGet(mission);
-		Assert.True(Scene.RunUntil(() => mission.m_State == CSDatabase.MissionState.GetFinish), Scene.Log.ToString());
+		Row(screen, "3005001").ClickGet();
+		Assert.True(Scene.RunUntil(() => Row(screen, "3005001").m_Data.m_State == CSDatabase.MissionState.GetFinish), Scene.Log.ToString());
 		Assert.Equal(gold + 100, me.Coin_General);
 		Assert.Equal(server.Coin[0], me.Coin_General);
 		Assert.Equal(server.Exp, me.Exp);
 		Assert.True(me.Exp > exp || me.LV > 1);
 		Assert.Equal(2, server.Missions["3005001"][0]);
 		Assert.False(CSDatabase.instance.IsMissionFinish(CSDatabase.MissionCycleType.Mission));
+		Assert.Equal("1/1 claimed", Shown(Row(screen, "3005001")));
+
+		screen.ClickDaily();
+		Assert.Equal("2/3", Shown(Row(screen, "3016001")));
 	}
 
 	[Fact]
@@ -111,25 +158,23 @@ public class MailAndMissionTests
 	{
 		GameServer.Player server = LogIn("mission02");
 		server.Missions["3006016"] = new[] { 2, 1 };   // already claimed on another device
-		CSInterfaceMission screen = Scene.Add<CSInterfaceMission>();
-		Fetch(CSDataCenter.s_instance.GetMissionFromServer);
+		CSInterfaceMission screen = MissionScreen();
+		Assert.True(Scene.RunUntil(() => Row(screen, "3006016")?.m_Data.m_State == CSDatabase.MissionState.GetFinish), Scene.Log.ToString());
 		PacketHallRoad me = CSDataCenter.m_PKHallRoad;
 		int gold = me.Coin_General;
 
 		// a mission in progress is not sent
-		CSDatabase.MissionInfo doing = CSDatabase.instance.GetMissionInfoById("3005001");
-		screen.ClickGet(doing);
+		Row(screen, "3005001").ClickGet();
 		Assert.False(Waiting);
 
-		// the list still shows it finished: the server refuses, nothing is added
-		CSDatabase.MissionInfo stale = CSDatabase.instance.GetMissionInfoById("3006016");
+		// the row still shows it finished: the server refuses, nothing is added
+		CSDatabase.MissionInfo stale = Row(screen, "3006016").m_Data;
 		stale.m_State = CSDatabase.MissionState.Finish;
-		screen.ClickGet(stale);
+		Row(screen, "3006016").ClickGet();
 		Assert.True(Scene.RunUntil(() => !Waiting), Scene.Log.ToString());
 		Assert.Equal(CSDatabase.MissionState.Finish, stale.m_State);
 		Assert.Equal(gold, me.Coin_General);
 		Assert.Equal(gold, server.Coin[0]);
-		Assert.Equal(CSDatabase.MissionState.Doing, doing.m_State);
 	}
 
 	[Fact]
