@@ -105,4 +105,60 @@ public class RoleTests
 		Assert.Equal(points, stored.Tp);
 		Assert.Equal(points, CSDataCenter.m_PKHallRoad.PT_Amount);
 	}
+
+	// Issue 14: the equipment buff screen, through its own buttons: a buff item is picked from its
+	// list, the gcoin button asks for the price, and the confirm's OK buys the buff.
+	[Fact]
+	public void BuffIsBoughtThroughThePlusBuffPanel()
+	{
+		Scene.Load();
+		GameServer.Player stored = Scene.Held("buffbuy01", p => p.Items["0202001"] = 1);
+		Scene.LogIn("buffbuy01", "secret01", false);
+		CSPlusBuffPanel panel = Scene.Add<CSPlusBuffPanel>();
+		// Its eight stat rows; its item list and result rows are copies of these two prefabs.
+		CSUIAttributeValueItem[] stats = new CSUIAttributeValueItem[8];
+		for (int i = 0; i < stats.Length; i++) stats[i] = Scene.Add<CSUIAttributeValueItem>();
+		Set(panel, "m_parameter", stats);
+		Set(panel, "m_perfabItem", Scene.Add<CSItemObject>().gameObject);
+		CSPlusBuffResultItem result = Scene.Add<CSPlusBuffResultItem>();
+		result.transform.parent = panel.transform;
+		Set(panel, "m_perfabResultItem", result.gameObject);
+		CSDatabase.InventoryInfo gloves = CSDatabase.instance.GetInventoryOwn("0103001");
+		panel.BringPanel(gloves);
+		EngineLoop.Step();
+
+		CSItemObject row = Get<GameObject>(panel, "m_scrollGrid").GetComponentInChildren<CSItemObject>();
+		Assert.Equal("0202001", row.m_Info.m_id);
+		row.SendMessage("OnClick");
+		int coins = CSDataCenter.m_PKHallRoad.Coin_General;
+		panel.SendMessage("OnCoinGeneralClick");
+		// The confirm with the price of the first slot (10 gcoin).
+		Assert.True(Get<UIPanel>(panel, "m_panelCheckCost").gameObject.activeSelf, Scene.Log.ToString());
+		Assert.Contains("10", Get<UILabel>(panel, "m_contentCheck2").text);
+		panel.SendMessage("OnCheckClick");
+		Assert.True(Scene.RunUntil(() => gloves.m_BuffSlot.Count == 1), Scene.Log.ToString());
+
+		Assert.Equal(new[] { "0202001" }, stored.Equips["0103001"].BuffItem);
+		Assert.Equal(coins - 10, CSDataCenter.m_PKHallRoad.Coin_General);
+		Assert.Equal(stored.Coin[0], CSDataCenter.m_PKHallRoad.Coin_General);
+		Assert.Equal(0, CSDatabase.instance.GetItemAmount("0202001"));
+		Assert.Equal(0, stored.ItemCount("0202001"));
+		Assert.Equal(System.Linq.Enumerable.Sum(stored.Equips["0103001"].Buff.Values), gloves.m_BuffProperty.Jab + gloves.m_BuffProperty.Vigor);
+		Assert.True(gloves.m_BuffProperty.Jab + gloves.m_BuffProperty.Vigor >= 1);
+		// The buy has dropped the pick (the redraw of the screens behind the panel, prefab content,
+		// stops there): the gcoin button now says so in the table's words.
+		panel.SendMessage("OnCoinGeneralClick");
+		Assert.Equal(Localization.Get("PlusBuff_SelectNull"), CSMessageDisplay.s_instance.m_Message.text);
+		Assert.NotEqual("PlusBuff_SelectNull", CSMessageDisplay.s_instance.m_Message.text);
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+	}
+
+	static T Get<T>(object target, string field)
+	{
+		return (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+	}
 }

@@ -86,6 +86,9 @@ public class SettingsTests
 			Assert.True(Waiting);
 			Assert.True(Scene.RunUntil(() => !Waiting), Scene.Log.ToString());
 			Assert.Equal(code, screen.GetComponentsInChildren<UIInput>(true).Single().value);
+			// The refusal in words (used, 1026; unknown, 1005), not its key.
+			Assert.Equal(Localization.Get(code == "RINGSIDE" ? "CodeRedemption_1026" : "CodeRedemption_1005"), CSMessageDisplay.s_instance.m_Message.text);
+			Assert.DoesNotContain("CodeRedemption_", CSMessageDisplay.s_instance.m_Message.text);
 		}
 		Assert.Equal(juice, me.Coin_Virtual);
 		Assert.Equal(gold, me.Coin_General);
