@@ -114,7 +114,7 @@ public class MailAndMissionTests
 
 	static CSInterfaceMissionItem Row(CSInterfaceMission screen, string id)
 	{
-		return screen.GetComponentsInChildren<CSInterfaceMissionItem>().FirstOrDefault(r => r.m_Data.m_id == id);
+		return screen.gameObject.GetComponentsInChildren<CSInterfaceMissionItem>().FirstOrDefault(r => r.m_Data.m_id == id);
 	}
 
 	// A row's progress, and its claim button or claimed mark when shown.
@@ -134,7 +134,7 @@ public class MailAndMissionTests
 		server.Missions["3016001"] = new[] { 0, 2 };   // two of today's three fights
 		CSInterfaceMission screen = MissionScreen();
 		Assert.True(Scene.RunUntil(() => Row(screen, "3005001")?.m_Data.m_State == CSDatabase.MissionState.Finish), Scene.Log.ToString());
-		Assert.Equal(new[] { "3005001", "3005002", "3005003", "3006001", "3006016" }, screen.GetComponentsInChildren<CSInterfaceMissionItem>().Select(r => r.m_Data.m_id));
+		Assert.Equal(new[] { "3005001", "3005002", "3005003", "3006001", "3006016" }, screen.gameObject.GetComponentsInChildren<CSInterfaceMissionItem>().Select(r => r.m_Data.m_id));
 		Assert.Equal(new[] { "1/1 claim", "0/1" }, new[] { Shown(Row(screen, "3005001")), Shown(Row(screen, "3005002")) });
 		PacketHallRoad me = CSDataCenter.m_PKHallRoad;
 		int gold = me.Coin_General, exp = me.Exp;
