@@ -1,7 +1,7 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -99,33 +99,81 @@ public class GachaTests
 	}
 
 	[Fact]
-	public void WishPoolGivesGearForTheStarsOfferedAndRefusesMissingParts()
+	public void WishPoolGivesGearForThePartsOfferedOnItsScreenAndRefusesPartsGoneMeanwhile()
 	{
 		Scene.Load();
-		GameServer.Player stored = Scene.LogIn("gacha03", "secret01");
+		GameServer.Player stored = Scene.Held("gacha03", p => p.AddItem("0202002", 1));
+		Scene.LogIn("gacha03", "secret01", false);
 		// What the lobby loading asks for: the pool, its parts (stars each) and the gear of each star count.
 		bool loaded = false;
 		CSDataCenter.s_instance.GetWishPoolDataFromServer(() => loaded = true);
 		Assert.True(Scene.RunUntil(() => loaded), Scene.Log.ToString());
 		CSDataCenter.CSWishPoolData pool = Assert.Single(CSDataCenter.s_instance.GetWishPoolDataList());
-		Assert.Equal(31, pool.m_Type);
 		Assert.Equal(GameServer.Ids.WishPoolConsume, pool.m_Consumables);
 		Assert.Equal(new[] { 1, 3, 5 }, pool.m_StarInterval.Keys.OrderBy(k => k));
-		Assert.True(pool.m_StartTime < pool.m_EndTime);
 
-		// What the screen's exchange button sends (its parts grid is prefab content): the pool's type and the
-		// parts offered. Two parts of one star each reach the one-star gear.
-		Assert.Equal(2, CSDatabase.instance.GetItemAmount("0202001"));
-		CSRespondData.StartWishPoolGacha got = null;
-		Assert.Equal(0, Wish(pool.m_Type, new Hashtable { { "0202001", 2 } }, r => got = r));
-		CSRespondData.Reward gear = Assert.Single(got.reward);
-		Assert.Contains(gear.id, pool.m_StarInterval[1]);
+		CSInterfaceWish screen = WishScreen();
+		GameObject exchange = (GameObject)Field(screen, "m_BtnExchange").GetValue(screen);
+		Assert.False(exchange.activeSelf);
+		// The two-star part is spent elsewhere while the screen shows it: the server refuses the offer
+		// and nothing is taken.
+		lock (Scene.Server.World.Lock) stored.AddItem("0202002", -1);
+		Part(screen, "0202002").EvantClick_Addition();
+		Part(screen, "0202001").EvantClick_Addition();
+		Part(screen, "0202001").EvantClick_Addition();
+		Assert.True(exchange.activeSelf);
+		screen.SendMessage("Click_Exchange");
+		string refused = Localization.Get("startWishPoolGacha_" + GameServer.Res.NotEnough);
+		Assert.True(Scene.RunUntil(() => CSMessageDisplay.s_instance.m_Message.text == refused), Scene.Log.ToString());
+		Assert.Equal(new[] { 2, 1 }, new[] { CSDatabase.instance.GetItemAmount("0202001"), CSDatabase.instance.GetItemAmount("0202002") });
+		Assert.Equal(2, stored.ItemCount("0202001"));
+		Settle();
+
+		// Two one-star parts alone reach the one-star gear.
+		HashSet<string> equips = new HashSet<string>(stored.Equips.Keys);
+		Part(screen, "0202002").EvantClick_Subtract();
+		screen.SendMessage("Click_Exchange");
+		Assert.True(Scene.RunUntil(() => CSDatabase.instance.GetItemAmount("0202001") == 0), Scene.Log.ToString());
 		Assert.Equal(0, stored.ItemCount("0202001"));
-		Assert.True(stored.Equips.ContainsKey(gear.id));
+		string gear = Assert.Single(stored.Equips.Keys.Except(equips));
+		Assert.Contains(gear, pool.m_StarInterval[1]);
+		Assert.NotNull(CSDatabase.instance.GetInventoryOwn(gear));
+	}
 
-		// Parts not owned are refused and nothing is taken.
-		Assert.Equal(GameServer.Res.NotEnough, Wish(pool.m_Type, new Hashtable { { "0503006", 1 }, { "0202002", 1 } }, r => { }));
-		Assert.Equal(3, stored.ItemCount("0503006"));
+	// A serialized field of a screen, which its prefab would fill.
+	static FieldInfo Field(object o, string name)
+	{
+		return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+	}
+
+	// The wish pool screen, opened. Its parts grid is the grid's component made as Scene.Add makes a
+	// screen (in place of the blank one), its cell prefab (an engine asset, not in the running scene) a
+	// CSItemCount made so too, and the "+n" mark the screen copies holds the CSPlayEffect it plays.
+	static CSInterfaceWish WishScreen()
+	{
+		GameObject assets = new GameObject("assets");
+		assets.SetActive(false);
+		CSItemCount cell = Scene.Add<CSItemCount>();
+		cell.transform.parent = assets.transform;
+		CSWishConsumablesController grid = Scene.Add<CSWishConsumablesController>();
+		Field(grid, "m_ExampleItem").SetValue(grid, cell.gameObject);
+		CSInterfaceWish screen = Scene.Add<CSInterfaceWish>();
+		GameObject blank = screen.GetComponentInChildren<CSWishConsumablesController>().gameObject;
+		blank.SetActive(false);
+		UnityEngine.Object.Destroy(blank);
+		grid.transform.parent = screen.transform;
+		Field(screen, "m_ConsumablesController").SetValue(screen, grid);
+		CSPlayEffect mark = Scene.Add<CSPlayEffect>();
+		mark.transform.parent = screen.transform;
+		Field(screen, "m_EffectAddition").SetValue(screen, mark.gameObject);
+		EngineLoop.Step();
+		return screen;
+	}
+
+	// The cell of a part in the screen's grid.
+	static CSItemCount Part(CSInterfaceWish screen, string id)
+	{
+		return screen.GetComponentsInChildren<CSItemCount>(false).Single(c => c.m_Info.m_id == id);
 	}
 
 	// The lottery screen and the gacha data its Init asks for while it has none.
@@ -156,20 +204,6 @@ public class GachaTests
 		choice.Select(item);
 		Assert.True(Scene.RunUntil(() => picks.Count > before), Scene.Log.ToString());
 		Settle();
-	}
-
-	static int Wish(int type, Hashtable parts, Action<CSRespondData.StartWishPoolGacha> done)
-	{
-		int code = -1;
-		Action<int, CSRespondData.StartWishPoolGacha> h = (error, result) => { code = error; done(result); };
-		startWishPoolGachaS2C.onRespond += h;
-		try
-		{
-			startWishPoolGachaC2S.Send(type, parts);
-			Assert.True(Scene.RunUntil(() => code >= 0), Scene.Log.ToString());
-		}
-		finally { startWishPoolGachaS2C.onRespond -= h; }
-		return code;
 	}
 
 	static void Settle()
