@@ -151,12 +151,17 @@ public class LoginTests
 	}
 
 	// Job 3: when the socket drops with a session open, the client reconnects after its delay and
-	// docks with the session key; the server takes the socket back as that player and gives a new key.
+	// docks with the session key; the server takes the socket back as that player and gives a new key,
+	// and the screens' requests are answered for that player again.
 	[Fact]
 	public void DroppedConnectionDocksWithItsSession()
 	{
 		Scene.Load();
-		Scene.LogIn("boxer06", "secret06");
+		GameServer.Player stored = Scene.LogIn("boxer06", "secret06");
+		// The mail the lobby loading fetches.
+		bool fetched = false;
+		CSDataCenter.s_instance.GetMailFromServer(() => fetched = true);
+		Assert.True(Scene.RunUntil(() => fetched), Scene.Log.ToString());
 		string key = CSDataCenter.s_instance.m_sessionKey;
 		Assert.False(string.IsNullOrEmpty(key));
 		// After a battle is left (the state in which a drop reconnects at once).
@@ -166,15 +171,14 @@ public class LoginTests
 		Scene.Server.Start(http, tcp);
 		Assert.True(Scene.RunUntil(() => CSDataCenter.s_instance.m_sessionKey != key, 900), Scene.Log.ToString());
 		Assert.False(string.IsNullOrEmpty(CSDataCenter.s_instance.m_sessionKey));
-		bool rolesBack = false;
-		Action<int, List<CSRespondData.Role>> onRoles = (error, roles) => rolesBack = error == 0;
-		GetOtherRolesS2C.onRespond += onRoles;
-		try
-		{
-			GetOtherRolesC2S.Send(null);
-			Assert.True(Scene.RunUntil(() => rolesBack), Scene.Log.ToString());
-		}
-		finally { GetOtherRolesS2C.onRespond -= onRoles; }
+
+		// The mailbox takes the welcome mail's annex into the coins.
+		CSInterfaceMailbox box = Scene.Add<CSInterfaceMailbox>();
+		bool taken = false;
+		box.GetMailItem(CSDataCenter.s_instance.GetMail(1), () => taken = true);
+		Assert.True(Scene.RunUntil(() => taken), Scene.Log.ToString());
+		Assert.Equal(stored.Coin[0], CSDataCenter.m_PKHallRoad.Coin_General);
+		Assert.Empty(stored.Mails);
 	}
 
 	// Job 3: the heartbeat goes out every 40 s and is answered without holding the wait for
