@@ -30,7 +30,8 @@ public static class Program
 	// The scene, as its objects stand before the first frame. The objects are made inactive first,
 	// so that the serialized fields of CSSceneManager that the boot and the login read and no prefab
 	// sets (m_UIRoot, m_LogConsole) hold their objects before Awake runs, as a scene load does; so do
-	// CSDataCenter's lists of runs left, which the login writes into by index.
+	// CSDataCenter's lists of runs left, which the login writes into by index, and CSAudioManager's
+	// names of the role voices, which the fight loads.
 	public static GameObject LoadFirstScene()
 	{
 		// The NGUI stand-in's Localization reads the game's own string table.
@@ -42,7 +43,8 @@ public static class Program
 		sceneManager.m_LogConsole = root.AddComponent<LogConsole>();
 		Child(root, "UIsManager").AddComponent<CSUIsManager>();
 		Child(root, "Message").AddComponent<CSMessage>();
-		Child(root, "AudioManager").AddComponent<CSAudioManager>();
+		// The role voices' names: an empty list, the plainest value.
+		Child(root, "AudioManager").AddComponent<CSAudioManager>().m_RoleSoundName = new string[0];
 		Child(root, "DataManager").AddComponent<CSDataManager>();
 		Child(root, "NetworkManager").AddComponent<CSNetworkManager>();
 		CSDataCenter dataCenter = Child(root, "DataCenter").AddComponent<CSDataCenter>();

@@ -29,12 +29,13 @@ namespace UnityEngine
 			set { m_Materials = value != null ? (Material[])value.Clone() : new Material[0]; }
 		}
 
-		// As in Unity, reading material gives this renderer its own copy of the shared material.
+		// As in Unity, reading material gives this renderer its own copy of the shared material (with
+		// none, a default material of the Standard shader).
 		public Material material
 		{
 			get
 			{
-				if (m_Materials.Length == 0) m_Materials = new Material[] { new Material((Shader)null) { name = "Default-Material" } };
+				if (m_Materials.Length == 0) m_Materials = new Material[] { new Material(Shader.Find("Standard")) { name = "Default-Material" } };
 				else if (m_Materials[0] != null && !ReferenceEquals(m_Materials[0].m_Owner, this)) m_Materials[0] = Own(m_Materials[0]);
 				return m_Materials[0];
 			}
