@@ -1,85 +1,195 @@
-using System.Collections;
-using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 // Job 6: elite battle, PvP (opponents, battle, records, leaderboard, times, cooldown, role AI), assassin mode.
 public class EliteAndPvpTests
 {
-	// Waits for the reply a packet class reports and hands it back.
-	static T Reply<T>(System.Action<System.Action<int, T>> subscribe, System.Action<System.Action<int, T>> unsubscribe, System.Action send, out int error)
-	{
-		T got = default(T);
-		int code = int.MinValue;
-		System.Action<int, T> on = (e, r) => { code = e; got = r; };
-		subscribe(on);
-		try
-		{
-			send();
-			Assert.True(Scene.RunUntil(() => code != int.MinValue), Scene.Log.ToString());
-		}
-		finally { unsubscribe(on); }
-		error = code;
-		return got;
-	}
-
+	// Logs in (BattleTests.LogIn) and completes the two fighters of the "CharManager" prefab as the
+	// fight reads them: each state manager's Animator beside it (Awake takes it from its own object,
+	// and so do the state scripts its Start adds), the fighter's own CSCharControl, its AI command's
+	// type as a prefab holds a string (empty, never null), and its side and opponent. Their Start
+	// sets the last two after it loads the dizzy effect, a prefab that is not here: its callback,
+	// handed null, stops that Start.
 	static GameServer.Player LogIn(string account, System.Action<GameServer.Player> change = null)
 	{
-		return BattleTests.LogIn(account, change);
+		GameServer.Player stored = BattleTests.LogIn(account, change);
+		CSCharManager chars = CSCharManager.instance;
+		for (int i = 0; i < 2; i++)
+		{
+			CSRoleStateManager side = chars.m_StateManager[i];
+			side.m_Animator = side.gameObject.AddComponent<Animator>();
+			side.m_CSCharControl = chars.m_CSCharControl[i];
+			side.m_AICommand.m_NPCType = string.Empty;
+			side.m_OpponentRole = chars.m_StateManager[1 - i];
+		}
+		chars.m_StateManager[0].m_RoleType = ROLE_TYPE.ENEMY;
+		return stored;
 	}
 
-	// The fight screen's fight button; returns once the Game scene is loaded.
-	static void Fight()
+	// A serialized field of a screen or row, which its prefab would fill.
+	static FieldInfo Field(object o, string name)
+	{
+		return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+	}
+
+	// A prefab (an engine asset): the object kept out of the running scene.
+	static GameObject Asset(GameObject prefab)
+	{
+		GameObject assets = new GameObject("assets");
+		assets.SetActive(false);
+		prefab.transform.parent = assets.transform;
+		return prefab;
+	}
+
+	// A part of a screen or row that it reaches into, made as Scene.Add makes a screen.
+	static T Part<T>(Component owner) where T : MonoBehaviour
+	{
+		T part = Scene.Add<T>();
+		part.transform.parent = owner.transform;
+		return part;
+	}
+
+	// A row prefab that a list is built from: the row's component made as Scene.Add makes a screen.
+	static T Row<T>() where T : MonoBehaviour
+	{
+		return Asset(Scene.Add<T>().gameObject).GetComponent<T>();
+	}
+
+	// The fight screen's fight button, then the Game scene: its manager (whose Start sets the
+	// fighters up and starts the fight) beside the fight-info panel of the boot's FavoriteManager
+	// prefab, and the fight's screen (InterfaceGame) with a KO count and heart per side and its
+	// banner texts, whose end sends the report.
+	static CSGameManager Fight()
 	{
 		CSInterfaceFighting fighting = Scene.Add<CSInterfaceFighting>();
 		EngineLoop.Step();
 		fighting.ClickFightManual();
 		Assert.True(Scene.RunUntil(() => CSUIsManager.s_CurrentScene == "Game"), Scene.Log.ToString());
-		Scene.Add<CSGameManager>();
+		Scene.Add<CSFavorite_FightInfo>();
+		CSGameManager game = Scene.Add<CSGameManager>();
 		EngineLoop.Step();
+		Assert.Equal(CSGameManager.GAMESTATE.GAMESTART, CSGameManager.s_GameState);
+		CSInterfaceGame screen = Scene.Add<CSInterfaceGame>();
+		Field(screen, "m_KOCount").SetValue(screen, new[] { Part<UILabel>(screen), Part<UILabel>(screen) });
+		Field(screen, "m_KOHeart").SetValue(screen, new[] { Part<UISprite>(screen), Part<UISprite>(screen) });
+		Field(screen, "m_GameText").SetValue(screen, Part<CSInterfaceGameText>(screen));
+		EngineLoop.Step();
+		return game;
 	}
 
-	// The contestant registers, beats the top opponent offered, takes its rank, and the fight
-	// shows in the records and on the leaderboard. The PvP screen, its log and its leaderboard list
-	// their rows from item prefabs before they send or after they store, so their packets are sent
-	// and read here as those screens do; the fight runs through the fight screen and the Game
-	// scene's manager.
+	// The fight's end as its last knockdown brings it: the enemy, down as often as its KO count
+	// allows (the count the hit frames raise), loses and the player wins; the win state's TKO banner
+	// ends in the manager's report of the fight.
+	static void Win(CSGameManager game)
+	{
+		game.m_RoleEnemy.m_RoleData.IndexTKO = (int)game.m_RoleEnemy.m_RoleData.Skill_KOCount;
+		game.m_RoleEnemy.ChangeState(ROLE_STATE.LOSE);
+		game.m_RolePlayer.ChangeState(ROLE_STATE.WIN);
+	}
+
+	// The PvP screen as its prefab holds it: three opponent cards, each pointing back at the screen
+	// (the blank screen Scene.Add gives a card goes first), and the reward row the rank's rewards are
+	// listed from, whose item icon is a CSItemObject made the same way. Until a contestant is set the
+	// screens mark the role button with the prompt effect of the first scene's CSPromptManager, a
+	// prefab: a blank object. Returns the cards.
+	static CSInterfacePVP_OpponentItem[] PvpScreen()
+	{
+		CSPromptManager prompts = Object.FindObjectOfType<CSPromptManager>();
+		Field(prompts, "m_Effect").SetValue(prompts, Asset(new GameObject("PromptEffect")));
+		CSInterfacePVP_OpponentItem[] cards = { Scene.Add<CSInterfacePVP_OpponentItem>(), Scene.Add<CSInterfacePVP_OpponentItem>(), Scene.Add<CSInterfacePVP_OpponentItem>() };
+		foreach (CSInterfacePVP_OpponentItem card in cards)
+		{
+			GameObject blank = card.GetComponentInChildren<CSInterfacePVP>().gameObject;
+			blank.SetActive(false);
+			Object.Destroy(blank);
+		}
+		EngineLoop.Step();
+		CSInterfacePVP pvp = Scene.Add<CSInterfacePVP>();
+		foreach (CSInterfacePVP_OpponentItem card in cards) Field(card, "m_InterfacePVP").SetValue(card, pvp);
+		Field(pvp, "m_OpponentItem").SetValue(pvp, cards);
+		CSInterfacePVP_RewardItem reward = Row<CSInterfacePVP_RewardItem>();
+		Field(reward, "m_ItemPrefab").SetValue(reward, Row<CSItemObject>().gameObject);
+		Field(pvp, "m_ItemPrefab").SetValue(pvp, reward.gameObject);
+		return cards;
+	}
+
+	// The role setting screen; its row (one per role) shows the role's two skills and six worn
+	// pieces, each piece a CSItemObject.
+	static CSInterfacePVP_SettingRole SettingRoleScreen()
+	{
+		CSInterfacePVP_SettingRoleItem row = Row<CSInterfacePVP_SettingRoleItem>();
+		Field(row, "m_SkillIcon").SetValue(row, new[] { Part<UISprite>(row), Part<UISprite>(row) });
+		Field(row, "m_ItemObject").SetValue(row, Enumerable.Range(0, 6).Select(i => Part<CSItemObject>(row)).ToArray());
+		CSInterfacePVP_SettingRole screen = Scene.Add<CSInterfacePVP_SettingRole>();
+		Field(screen, "m_ItemPrefab").SetValue(screen, row.gameObject);
+		return screen;
+	}
+
+	// The rows a list screen has built in its scroll view.
+	static T[] Rows<T>(Component screen) where T : Component
+	{
+		return ((UIScrollView)Field(screen, "m_ItemScrollView").GetValue(screen)).gameObject.GetComponentsInChildren<T>();
+	}
+
+	static CSPVP_PlayerData Data(Component row)
+	{
+		return (CSPVP_PlayerData)Field(row, "m_Data").GetValue(row);
+	}
+
+	// The contestant is chosen on the role setting screen, which registers it; the PvP screen then
+	// shows the opponents the server offers. The top one's battle button hands it to the fight, whose
+	// win the Game scene's manager reports: the contestant takes its rank. The log screen lists the
+	// fight and the leaderboard screen puts the contestant first, as the server keeps them.
 	[Fact]
 	public void PvpContestantBeatsAnOpponentAndTakesItsRank()
 	{
 		GameServer.Player stored = LogIn("boxer61");
-		int error;
-		int rank = Reply<int>(a => RegisterPvPContestantS2C.onRespond += a, a => RegisterPvPContestantS2C.onRespond -= a,
-			() => RegisterPvPContestantC2S.Send(CSDataCenter.m_PKRoleInfo.RoleID, CSDataCenter.m_PKRoleInfo.PVP_AIType), out error);
-		Assert.Equal(0, error);
-		Assert.Equal(CSDataCenter.m_PKRoleInfo.RoleID, stored.PvpRole);
-		Assert.Equal(stored.PvpRank, rank);
-		List<CSRespondData.PvpOpponent> offered = Reply<List<CSRespondData.PvpOpponent>>(a => GetPvPOpponentS2C.onRespond += a, a => GetPvPOpponentS2C.onRespond -= a,
-			() => GetPvPOpponentC2S.Send(), out error);
-		Assert.Equal(3, offered.Count);
+		Scene.Add<CSInterfaceBasicInfo>();
+		CSInterfacePVP_OpponentItem[] cards = PvpScreen();
+		CSInterfacePVP_SettingRole setting = SettingRoleScreen();
+		EngineLoop.Step();
+		string role = CSDataCenter.m_PKRoleInfo.RoleID;
+		Rows<CSInterfacePVP_SettingRoleItem>(setting).Single(r => ((PacketRoleInfo)Field(r, "m_Data").GetValue(r)).RoleID == role).ClickItem();
+		Assert.True(Scene.RunUntil(() => cards.All(c => Data(c) != null)), Scene.Log.ToString());
+		Assert.Equal(role, stored.PvpRole);
+		Assert.Equal(role, CSDataCenter.s_instance.m_PVP_Role);
+		Assert.Equal(stored.PvpRank, CSDataCenter.s_instance.m_PVP_Rank);
+		Assert.Equal(stored.PvpOpponents, cards.Select(c => Data(c).m_RoleUID));
+		int rank = stored.PvpRank;
 
-		// What the opponent card's battle click sets up before the fight screen (the opponent's body
-		// needs the avatar models).
-		CSPVP_PlayerData foe = CSPVP_NPC.ParseOpponentData(0, offered[0]);
-		CSGameManager.s_ChapterData = CSDatabase.instance.GetChapterInfoByNpcId(foe.m_RoleID, CSDatabase.CSChapterType.PVP);
-		CSGameManager.s_PVP_Opponent = foe;
-		Fight();
+		CSPVP_PlayerData foe = Data(cards[0]);
+		// The avatar models are engine assets: the code's own naked mode leaves the opponent's parts bare.
+		CSDataCenter.s_instance.m_BrokenToNaked = true;
+		cards[0].ClickBattle();
+		Assert.True(Scene.RunUntil(() => CSUIsManager.s_FrontList.Contains("InterfacePVP")), Scene.Log.ToString());
+		Assert.Same(foe, CSGameManager.s_PVP_Opponent);
+		CSGameManager game = Fight();
 		Assert.Equal(CSDataCenter.s_PVP_TimesMax - 1, CSDataCenter.s_instance.m_PVP_Times);
 		Assert.Equal(1, stored.PvpTimes);
-
-		// The won fight's report, as CSGameManager.SendReportPvpChapter sends it at the fight's end.
-		ReportPvPBattleResultsC2S.Send(1);
+		Win(game);
 		Assert.True(Scene.RunUntil(() => CSDataCenter.s_instance.m_PVP_Win == 1), Scene.Log.ToString());
+		Assert.Equal(stored.PvpVictory, CSDataCenter.s_instance.m_PVP_Win);
 		Assert.Equal(foe.m_RoleRank, CSDataCenter.s_instance.m_PVP_Rank);
 		Assert.Equal(stored.PvpRank, CSDataCenter.s_instance.m_PVP_Rank);
 
-		ArrayList records = Reply<ArrayList>(a => GetPvPBattleRecordS2C.onRespond += a, a => GetPvPBattleRecordS2C.onRespond -= a, () => GetPvPBattleRecordC2S.Send(), out error);
-		Assert.True(records.Count == 1, Scene.Log.ToString());
-		CSRespondData.PvpBattleRecord record = (CSRespondData.PvpBattleRecord)records[0];
-		Assert.Equal(foe.m_RoleName, record.opponent_name);
-		Assert.Equal(rank - foe.m_RoleRank, record.variation);
-		ArrayList board = Reply<ArrayList>(a => GetPvPLeaderboardS2C.onRespond += a, a => GetPvPLeaderboardS2C.onRespond -= a, () => GetPvPLeaderboardC2S.Send(1, 10), out error);
-		Assert.Equal(stored.Auid, ((CSRespondData.PvpRank)board[0]).auid);
+		CSInterfacePVP_Log log = Scene.Add<CSInterfacePVP_Log>();
+		Field(log, "m_ItemPrefab").SetValue(log, Row<CSInterfacePVP_LogItem>().gameObject);
+		Assert.True(Scene.RunUntil(() => Rows<CSInterfacePVP_LogItem>(log).Length > 0), Scene.Log.ToString());
+		CSPVP_PlayerData record = Data(Rows<CSInterfacePVP_LogItem>(log).Single());
+		Assert.Equal(foe.m_RoleUID, record.m_RoleUID);
+		Assert.Equal(stored.PvpRecords.Single().OpponentAuid, record.m_RoleUID);
+		Assert.Equal(rank - foe.m_RoleRank, record.m_Change);
+		Assert.Equal(stored.PvpRecords.Single().Variation, record.m_Change);
+
+		CSInterfacePVP_Rank board = Scene.Add<CSInterfacePVP_Rank>();
+		CSInterfacePVP_RankItem self = Part<CSInterfacePVP_RankItem>(board);
+		Field(board, "m_SelfRank").SetValue(board, self);
+		Field(board, "m_ItemPrefab").SetValue(board, Row<CSInterfacePVP_RankItem>().gameObject);
+		Assert.True(Scene.RunUntil(() => Rows<CSInterfacePVP_RankItem>(board).Length > 0), Scene.Log.ToString());
+		Assert.Equal(stored.Auid, Data(Rows<CSInterfacePVP_RankItem>(board)[0]).m_RoleUID);
+		Assert.Equal(stored.PvpRank, Data(self).m_RoleRank);
 	}
 
 	// With no fights left the PvP screen's battle click offers to buy one, and once bought the
@@ -136,9 +246,10 @@ public class EliteAndPvpTests
 	}
 
 	// The elite screen lists the stages and shows the rival of the stage reached; its fight button
-	// hands the rival to the fight, whose won report moves the progress on; reopened, the screen
-	// shows the next stage's rival. Its reset takes the vcoin price, client and server alike, and
-	// shows the first stage again; without enough vcoin nothing is sent.
+	// hands the rival to the fight, whose win the Game scene's manager reports: the progress moves on
+	// and the player's health is kept as the server keeps it. Reopened, the screen shows the next
+	// stage's rival. Its reset takes the vcoin price, client and server alike, and shows the first
+	// stage again; without enough vcoin nothing is sent.
 	[Fact]
 	public void EliteRivalIsFoughtReportedAndTheStagesReset()
 	{
@@ -155,11 +266,11 @@ public class EliteAndPvpTests
 		Assert.Same(first, CSGameManager.s_ChapterData);
 		Assert.Same(rival, first.m_ElitePlayerInfo);
 		Assert.Same(first.m_EliteNpcInfo, CSGameManager.s_FightingNpcInfo);
-		Fight();
-		// The won fight's report, as CSGameManager.SendReportEliteChapter sends it.
-		ReportEliteBattleC2S.Send(first.m_AttachID - 1, CSDataCenter.m_PKRoleInfo.RoleID, 80, 30, 0, 40);
+		Win(Fight());
 		Assert.True(Scene.RunUntil(() => CSDataCenter.m_PKHallRoad.ChapterLevel_EliteBattle == first.m_ID + 1), Scene.Log.ToString());
+		Assert.Equal(1, stored.EliteProgress);
 		Assert.Equal(stored.Coin[0], CSDataCenter.m_PKHallRoad.Coin_General);
+		Assert.Equal(stored.CurrentRole.EliteHp, CSDataCenter.m_PKRoleInfo.EliteHP);
 
 		elite = OpenElite();
 		Assert.True(Scene.RunUntil(() => elite.m_Rival != null), Scene.Log.ToString());
@@ -191,8 +302,9 @@ public class EliteAndPvpTests
 		return elite;
 	}
 
-	// The assassin run: its section is read, played from the fight screen, the won report moves
-	// on to the next section with its rewards, and the rank list holds the player.
+	// The assassin run: its section is read and handed to the fight by the battle button; the Game
+	// scene's manager reports the won fight, which moves on to the next section with its rewards,
+	// and the rank list holds the player.
 	[Fact]
 	public void AssassinSectionIsPlayedReportedAndRanked()
 	{
@@ -202,13 +314,14 @@ public class EliteAndPvpTests
 		Assert.True(Scene.RunUntil(() => loaded), Scene.Log.ToString());
 		Assert.Equal(8001010, CSDataCenter.s_instance.m_NowAsnChapter);
 
-		// What the assassin screen's battle button (CSInterfaceAsnBattleBtn.LoadBody) hands the fight.
-		CSGameManager.s_ChapterData = CSDatabase.instance.GetChapterInfoById(CSDataCenter.s_instance.m_NowAsnChapter);
-		Fight();
+		// The assassin screen's battle button hands the section's chapter and rival to the fight.
+		CSDataCenter.s_instance.m_BrokenToNaked = true;
+		Scene.Add<CSInterfaceAsnBattleBtn>().ShowStoryEnd();
+		Assert.True(Scene.RunUntil(() => CSUIsManager.s_FrontList.Contains("InterfaceAssassin")), Scene.Log.ToString());
+		Assert.Equal(8001010, CSGameManager.s_ChapterData.m_ID);
+		CSGameManager game = Fight();
 		Assert.Equal("8001010", stored.PlayingChapter);
-		int coins = CSDataCenter.m_PKHallRoad.Coin_General;
-		// The won fight's report, as CSGameManager.SendReportAssassinChapter sends it.
-		reportAssassinChapterC2S.Send(new ArrayList { 1, 1, 1 }, CSGlobalScript.s_SendPacketRate(), true, 0, 0, 0, 0, 0, 0, 3, 0, 0, 0);
+		Win(game);
 		Assert.True(Scene.RunUntil(() => CSDataCenter.s_instance.m_NowAsnChapter == 8001020), Scene.Log.ToString());
 		Assert.Equal(1, CSDataCenter.s_instance.m_NowAsnProgress);
 		Assert.Equal(stored.Coin[0], CSDataCenter.m_PKHallRoad.Coin_General);
