@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 7: characters (change and buy role, attribute points).
+// Job 7: characters (change and buy role, attribute points, buffs).
 public class RoleTests
 {
 	// The role selection screen (CSUISelectCharacter) as its prefab holds it: a switcher and a picture
@@ -127,7 +127,7 @@ public class RoleTests
 		Assert.Equal(points, CSDataCenter.m_PKHallRoad.PT_Amount);
 	}
 
-	// Issue 14: the equipment buff screen, through its own buttons: a buff item is picked from its
+	// The equipment buff screen, through its own buttons: a buff item is picked from its
 	// list, the gcoin button asks for the price, and the confirm's OK buys the buff.
 	[Fact]
 	public void BuffIsBoughtThroughThePlusBuffPanel()
