@@ -43,8 +43,10 @@ public static class Program
 		sceneManager.m_LogConsole = root.AddComponent<LogConsole>();
 		Child(root, "UIsManager").AddComponent<CSUIsManager>();
 		Child(root, "Message").AddComponent<CSMessage>();
-		// The role voices' names: an empty list, the plainest value.
-		Child(root, "AudioManager").AddComponent<CSAudioManager>().m_RoleSoundName = new string[0];
+		// The role voices' names and the clips a voice falls back to: empty lists, the plainest value.
+		CSAudioManager audio = Child(root, "AudioManager").AddComponent<CSAudioManager>();
+		audio.m_RoleSoundName = new string[0];
+		audio.m_SoundList = new AudioClip[0];
 		Child(root, "DataManager").AddComponent<CSDataManager>();
 		Child(root, "NetworkManager").AddComponent<CSNetworkManager>();
 		CSDataCenter dataCenter = Child(root, "DataCenter").AddComponent<CSDataCenter>();

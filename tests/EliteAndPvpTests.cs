@@ -66,7 +66,7 @@ public class EliteAndPvpTests
 		CSInterfaceFighting fighting = Scene.Add<CSInterfaceFighting>();
 		EngineLoop.Step();
 		fighting.ClickFightManual();
-		Assert.True(Scene.RunUntil(() => CSUIsManager.s_CurrentScene == "Game"), Scene.Log.ToString());
+		Assert.True(Scene.RunUntil(() => fighting == null && CSUIsManager.s_CurrentScene == "Game"), Scene.Log.ToString());
 		Scene.Add<CSFavorite_FightInfo>();
 		CSGameManager game = Scene.Add<CSGameManager>();
 		EngineLoop.Step();
@@ -87,6 +87,14 @@ public class EliteAndPvpTests
 		game.m_RoleEnemy.m_RoleData.IndexTKO = (int)game.m_RoleEnemy.m_RoleData.Skill_KOCount;
 		game.m_RoleEnemy.ChangeState(ROLE_STATE.LOSE);
 		game.m_RolePlayer.ChangeState(ROLE_STATE.WIN);
+	}
+
+	// The same end with the player's side down: the player loses and the enemy wins.
+	static void Lose(CSGameManager game)
+	{
+		game.m_RolePlayer.m_RoleData.IndexTKO = (int)game.m_RolePlayer.m_RoleData.Skill_KOCount;
+		game.m_RolePlayer.ChangeState(ROLE_STATE.LOSE);
+		game.m_RoleEnemy.ChangeState(ROLE_STATE.WIN);
 	}
 
 	// The PvP screen as its prefab holds it: three opponent cards, each pointing back at the screen
@@ -248,7 +256,7 @@ public class EliteAndPvpTests
 	// The elite screen lists the stages and shows the rival of the stage reached; its fight button
 	// hands the rival to the fight, whose win the Game scene's manager reports: the progress moves on
 	// and the player's health is kept as the server keeps it. Reopened, the screen shows the next
-	// stage's rival. Its reset takes the vcoin price, client and server alike, and shows the first
+	// stage's rival; that fight lost, the progress stays and the player's health is 0. Its reset takes the vcoin price, client and server alike, and shows the first
 	// stage again; without enough vcoin nothing is sent.
 	[Fact]
 	public void EliteRivalIsFoughtReportedAndTheStagesReset()
@@ -275,6 +283,14 @@ public class EliteAndPvpTests
 		elite = OpenElite();
 		Assert.True(Scene.RunUntil(() => elite.m_Rival != null), Scene.Log.ToString());
 		Assert.NotEqual(rival.m_RoleName, elite.m_Rival.m_RoleName);
+		elite.ClickFight();
+		Lose(Fight());
+		Assert.True(Scene.RunUntil(() => CSDataCenter.m_PKRoleInfo.EliteHP == 0), Scene.Log.ToString());
+		Assert.Equal(stored.CurrentRole.EliteHp, CSDataCenter.m_PKRoleInfo.EliteHP);
+		Assert.Equal(1, stored.EliteProgress);
+		Assert.Equal(first.m_ID + 1, CSDataCenter.m_PKHallRoad.ChapterLevel_EliteBattle);
+
+		elite = OpenElite();
 		elite.ClickReset();
 		CSMessageChoose.s_instance.ClickOK();
 		Assert.True(Scene.RunUntil(() => elite.m_Rival != null && elite.m_Rival.m_RoleName == rival.m_RoleName), Scene.Log.ToString());
