@@ -284,7 +284,9 @@ public class EliteAndPvpTests
 		Assert.True(Scene.RunUntil(() => elite.m_Rival != null), Scene.Log.ToString());
 		Assert.NotEqual(rival.m_RoleName, elite.m_Rival.m_RoleName);
 		elite.ClickFight();
-		Lose(Fight());
+		CSGameManager game = Fight();
+		Assert.Equal(first.m_ID + 1, CSGameManager.s_ChapterData.m_ID);
+		Lose(game);
 		Assert.True(Scene.RunUntil(() => CSDataCenter.m_PKRoleInfo.EliteHP == 0), Scene.Log.ToString());
 		Assert.Equal(stored.CurrentRole.EliteHp, CSDataCenter.m_PKRoleInfo.EliteHP);
 		Assert.Equal(1, stored.EliteProgress);
