@@ -256,8 +256,9 @@ public class EliteAndPvpTests
 	// The elite screen lists the stages and shows the rival of the stage reached; its fight button
 	// hands the rival to the fight, whose win the Game scene's manager reports: the progress moves on
 	// and the player's health is kept as the server keeps it. Reopened, the screen shows the next
-	// stage's rival; that fight lost, the progress stays and the player's health is 0. Its reset takes the vcoin price, client and server alike, and shows the first
-	// stage again; without enough vcoin nothing is sent.
+	// stage's rival; that fight lost, the progress stays and the player's health is 0. Its reset
+	// takes the vcoin price, client and server alike, and shows the first stage again; without
+	// enough vcoin nothing is sent.
 	[Fact]
 	public void EliteRivalIsFoughtReportedAndTheStagesReset()
 	{
