@@ -53,7 +53,10 @@ public class AssetBundleDownloader : IDisposable
 		foreach (KeyValuePair<string, WWW> item in m_downloading) 
 		{
 			WWW www = item.Value;
-			www.assetBundle.Unload(false);
+			if (www.isDone && string.IsNullOrEmpty(www.error) && www.assetBundle != null)
+			{
+				www.assetBundle.Unload(false);
+			}
 			www.Dispose();
 		}
 
@@ -176,6 +179,16 @@ public class AssetBundleDownloader : IDisposable
 			// end.
 			yield return m_downloading[bundleURL];
 
+			if (!m_downloading.ContainsKey(bundleURL))
+			{
+				if(onLoaded != null)
+				{
+					onLoaded(false);
+				}
+
+				yield break;
+			}
+
 			if (m_downloading[bundleURL].error != null)
 			{
 				if(m_debug) Debug.LogWarning(m_downloading[bundleURL].error + " " + bundleURL);
@@ -245,6 +258,16 @@ public class AssetBundleDownloader : IDisposable
 			// 由cache或指定網址中載入
 			m_downloading[bundleURL] = WWW.LoadFromCacheOrDownload(bundleURL, version);
 			yield return m_downloading[bundleURL];
+
+			if (!m_downloading.ContainsKey(bundleURL))
+			{
+				if(onLoaded != null)
+				{
+					onLoaded(null);
+				}
+
+				yield break;
+			}
 
 			if (m_downloading[bundleURL].error != null)
 			{
