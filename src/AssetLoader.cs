@@ -601,7 +601,7 @@ public class AssetLoader : MonoBehaviour
 
 					if (tabSplitDatas.Length > 2)
 					{
-						size = float.Parse(tabSplitDatas[2]);
+						size = float.Parse(tabSplitDatas[2], System.Globalization.CultureInfo.InvariantCulture);
 					}
 
                     if (s_Language != null && bName == s_languageAB)
