@@ -410,12 +410,12 @@ public class CSAudioManager : MonoBehaviour
             return int.MaxValue;
         }
 
-        if (index < 0 || index >= m_SoundList.Length)
+        if (index < 0 || index >= (PlayEnable ? m_SoundList.Length : m_AudioObject.Length))
         {
             return int.MaxValue;
         }
 
-        if (m_SoundList[index] == null)
+        if (PlayEnable && m_SoundList[index] == null)
             return int.MaxValue;
 
         if (PlayEnable)
@@ -485,7 +485,7 @@ public class CSAudioManager : MonoBehaviour
 
     public int PlaySound(bool PlayEnable, int index, bool LoopEnable = false)
     {
-        if (!m_EnableSound)
+        if (!m_EnableSound && PlayEnable)
         {
             return int.MaxValue;
         }
