@@ -230,9 +230,9 @@ public class CSBattleSkill
             _StateSkill.DoBuff(DamageTargetStateManager, m_BuffReduceDamage, m_BuffCantUseUpper, m_BuffJabInvincible, m_BuffCantUseHook, m_BuffCantUseJab);
         }
 
-        // The healing block sits outside the target null check, so it dereferences the target even
-        // when m_target is neither 1 nor 2.
-        if (!_StateSkill.m_SkillBuffDamageInvalid)
+        // The healing block sits outside the target null check, so it checks the target itself
+        // and skips healing when m_target is neither 1 nor 2.
+        if (DamageTargetStateManager != null && !_StateSkill.m_SkillBuffDamageInvalid)
         {
             DamageTargetStateManager.Durable += m_AccReplyDurable;
 
