@@ -139,14 +139,17 @@ public class CSBuffState
 
             if (type != null)
             {
-                m_IsUse = true;
-
                 if(CSInterfaceGame.s_Instance != null)
                 {
                     // If there is no game interface, the controller from an earlier use is kept,
                     // and it is null on first use.
                     m_UIBuffController = CSInterfaceGame.s_Instance.m_Buff[(int)m_RoleType];
                 }
+
+                if (m_UIBuffController == null)
+                    return;
+
+                m_IsUse = true;
 
                 m_UIBuffIndex = m_UIBuffController.Use(type.m_Icon, needTime);
 
