@@ -26,7 +26,7 @@ public class CSButtonSoftScript : MonoBehaviour
     private void Init()
     {
         m_IsInit = true;
-        m_Button = null;
+        m_Button = GetComponent<UIButton>();
         m_InitialScale = transform.localScale;
     }
 
@@ -60,10 +60,10 @@ public class CSButtonSoftScript : MonoBehaviour
         }
         else if (!m_Button.isEnabled && m_IsSoft)
         {
-            // m_IsSoft is not cleared here, so this branch runs again every frame while the button
-            // stays disabled.
+            // m_IsSoft is cleared here, so the pulse restarts once the button is enabled again.
             HOTween.Kill(transform);
             transform.localScale = m_InitialScale;
+            m_IsSoft = false;
         }
     }
 
