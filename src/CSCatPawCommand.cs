@@ -118,6 +118,10 @@ public class CSCatPawCommand : MonoBehaviour {
                 m_ButtonControl[(int)ButtonDirection.right].PressButtonEffect(AttackDirection.M);
                 CSCommandManager.OnSendChangeState((int)CSRoleStateManager.STATE_TYPE.BLOCK, null);
             }
+            m_ButtonControl[(int)ButtonDirection.left].CancelInvoke("ConfirmPress");
+            m_ButtonControl[(int)ButtonDirection.right].CancelInvoke("ConfirmPress");
+            m_ButtonControl[(int)ButtonDirection.left].m_AttackDirection = AttackDirection.N;
+            m_ButtonControl[(int)ButtonDirection.right].m_AttackDirection = AttackDirection.N;
         }
         else
         {
