@@ -130,6 +130,11 @@ public class CSCombinationPunchNew : MonoBehaviour
             return;
         }
 
+        if (m_IsInSuccess)
+        {
+            return;
+        }
+
         m_CurrentInput = Type;
         if (m_CurrentIndex == 0)
         {
@@ -153,6 +158,7 @@ public class CSCombinationPunchNew : MonoBehaviour
                     }
                 }
                 m_InterfaceGameCombine.ShowError(m_CurrentIndex);
+                m_IsInSuccess = true;
                 Invoke("ClearCommand", 0.8f);
             }
         }
