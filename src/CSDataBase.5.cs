@@ -316,12 +316,11 @@ public partial class CSDatabase
 
     /// <summary>
     /// Returns the entry with the largest m_Order and removes it from tempList. Ties keep the
-    /// earliest entry. If every m_Order is 0 or less, the placeholder is returned and Remove finds
-    /// nothing, so the caller's loop never shrinks the list.
+    /// earliest entry. A placeholder is returned only when tempList is empty.
     /// </summary>
     CSNetwork GetNowMax(List<CSNetwork> tempList)
     {
-        CSNetwork max = new CSNetwork();
+        CSNetwork max = tempList.Count > 0 ? tempList[0] : new CSNetwork();
         for (int i = 0; i < tempList.Count; ++i)
         {
             if (max.m_Order < tempList[i].m_Order)
