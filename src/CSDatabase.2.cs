@@ -985,7 +985,7 @@ public partial class CSDatabase
             //如果進階卡片的等級超過了最大星等就扣回來
             FragmentInfo fromCard = GetFragmentInfoById(LocalInventory.m_CombineFrom);
             // The level from the server is capped at the star maximum of the source fragment. When
-            // add is true, line 933 then overwrites the capped value with equip.lv.
+            // add is true, the runtime level below keeps that cap.
             if (fromCard != null && LocalInventory.m_lv > fromCard.m_starMaxLv)
                 LocalInventory.m_lv = fromCard.m_starMaxLv;
             
@@ -996,7 +996,8 @@ public partial class CSDatabase
                 LocalInventory.m_currentOwn = true;
 
                 //更新runtime卡片資料
-                LocalInventory.m_lv = equip.lv;
+                if (fromCard == null || equip.lv <= fromCard.m_starMaxLv)
+                    LocalInventory.m_lv = equip.lv;
                 if (!m_InventoryOwn.ContainsKey(LocalInventory.m_id))
                 {
                     m_InventoryOwn.Add(LocalInventory.m_id, LocalInventory);
