@@ -314,7 +314,7 @@ public partial class CSDatabase
 		}
 		if( canUp )
 		{
-			canUp = CheckQualityIsMax( inventoryInfo );
+			canUp = !CheckQualityIsMax( inventoryInfo );
 		}
 		return canUp;
 	}
