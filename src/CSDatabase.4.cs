@@ -631,9 +631,9 @@ public partial class CSDatabase
     {
         string inStr = LoadTextData("message_info", "UrlFile", true);
         UnityEngine.Debug.LogWarning("message_info DATA " + inStr);
-        // The first download is cached in PlayerPrefs key "b". After that, the cached copy is
-        // always parsed and freshly loaded text is ignored.
-        if (!PlayerPrefs.HasKey("b"))
+        // Freshly loaded text is cached in PlayerPrefs key "b". The cached copy is parsed only
+        // when the freshly loaded text is empty.
+        if (!string.IsNullOrEmpty(inStr) || !PlayerPrefs.HasKey("b"))
         {
             PlayerPrefs.SetString("b", inStr);
         }
