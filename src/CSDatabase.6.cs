@@ -108,10 +108,9 @@ public partial class CSDatabase {
 
 		ParseTextData( strData, fields =>
 		{
-			// Only 12 fields are checked, but the parse below reads columns 12 through 20
-			// directly. A row with 12 to 20 fields gets past this check and then fails on those
-			// reads.
-			if (fields.Length < 12) {
+			// The parse below reads columns 12 through 20 directly, so a row needs at least 21
+			// fields.
+			if (fields.Length < 21) {
 				Debug.Log("There are not enough fields in skill_info");
 				return;
 			}
