@@ -140,19 +140,21 @@ public class CSEditorAvatar : MonoBehaviour
             SkinnedMeshRenderer tempSMR = go.GetComponentInChildren<SkinnedMeshRenderer>();
 
             List<Transform> bones = new List<Transform>();
-            // Each source bone is matched by name against this skeleton. A name with no match is
-            // left out of the list.
+            // Each source bone is matched by name against this skeleton. A name with no match
+            // keeps its slot as null, so the mesh's bone indices stay aligned.
             foreach (var bone in tempSMR.bones)
             {
+                Transform match = null;
                 // If the skeleton repeats a name, the first transform with that name is used.
                 foreach (var item in m_targetBones)
                 {
                     if (item.name == bone.name)
                     {
-                        bones.Add(item);
+                        match = item;
                         break;
                     }
                 }
+                bones.Add(match);
             }
 
             m_targetRenderers[m_ChangePart].enabled = true;
@@ -264,7 +266,8 @@ public class CSEditorAvatar : MonoBehaviour
             {
                 if (m_AttachPart == EDITOR_PART.FACE)
                 {
-                    GameObject old_face = go.transform.Find("CH00F001_BASE").gameObject;
+                    Transform old_face_tr = go.transform.Find("CH00F001_BASE");
+                    GameObject old_face = old_face_tr != null ? old_face_tr.gameObject : null;
 
                     if (old_face != null)
                     {

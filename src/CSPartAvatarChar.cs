@@ -124,18 +124,20 @@ public class CSPartAvatarChar : MonoBehaviour {
             SkinnedMeshRenderer tmpClothRenderer = go.GetComponentInChildren<SkinnedMeshRenderer>();
 
             List<Transform> bones = new List<Transform>();
-            // Bones are matched by name in the loaded renderer's order; a bone with no match is
-            // skipped, which shifts every later index.
+            // Bones are matched by name in the loaded renderer's order; a bone with no match keeps
+            // its slot as null, so the mesh's bone indices stay aligned.
             foreach (Transform bone in tmpClothRenderer.bones)
             {
+                Transform match = null;
                 foreach (Transform t in m_targetBones)
                 {
                     if (t.name == bone.name)
                     {
-                        bones.Add(t);
+                        match = t;
                         break;
                     }
                 }
+                bones.Add(match);
             }
 
             m_targetRenderers[m_ChangePart].enabled = true;
@@ -375,14 +377,16 @@ public class CSPartAvatarChar : MonoBehaviour {
             List<Transform> bones = new List<Transform>();
             foreach (Transform bone in BikiniSkinnedMesh.bones)
             {
+                Transform match = null;
                 foreach (Transform t in m_targetBones)
                 {
                     if (t.name == bone.name)
                     {
-                        bones.Add(t);
+                        match = t;
                         break;
                     }
                 }
+                bones.Add(match);
             }
             BikiniSkinnedMesh.bones = bones.ToArray();
         }

@@ -95,12 +95,14 @@ public class PartAvatar : MonoBehaviour {
 		SkinnedMeshRenderer sourceRenderer = sourceObj.GetComponentInChildren<SkinnedMeshRenderer>();
 		List<Transform> bones = new List<Transform>();
 		foreach (Transform sourceBone in sourceRenderer.bones) {
+			Transform match = null;
 			foreach (Transform targetBone in m_targetBones) {
 				if (targetBone.name == sourceBone.name) {
-					bones.Add(targetBone);
+					match = targetBone;
 					break;
 				}
 			}
+			bones.Add(match);
 		}
 		
 		m_targetRenderers[part].bones = bones.ToArray();
