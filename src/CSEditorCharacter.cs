@@ -48,6 +48,7 @@ public class CSEditorCharacter : MonoBehaviour
     //--------------------------------------------------
     public void OnChange_Avatar()
     {
+        OnChange_Equip(EDITOR_PART.HEADGEAR, m_CSEditorData.m_NpcInfo.m_EquipHeadgear);
         OnChange_Equip(EDITOR_PART.HAIR, m_CSEditorData.m_NpcInfo.m_EquipHair);
         OnChange_Equip(EDITOR_PART.BIKINI, m_CSEditorData.m_NpcInfo.m_EquipBikini);
         OnChange_Equip(EDITOR_PART.GLOVE, m_CSEditorData.m_NpcInfo.m_EquipGlove);
