@@ -56,7 +56,8 @@ public class CSEditorUIInfo : MonoBehaviour {
         m_CSEditorCharacter = CSEditorCharacter.s_instance;
         m_CSEditorCamera = CSEditorCamera.s_instance;
         m_PopupListActionFace.m_items.Clear();
-        m_PopupListEmoticons.m_items.Clear();
+        if (m_PopupListEmoticons != null)
+            m_PopupListEmoticons.m_items.Clear();
         m_PopupListActionBody.m_items.Clear();
 
         m_PopupListHair.m_items.Clear();
@@ -83,13 +84,12 @@ public class CSEditorUIInfo : MonoBehaviour {
             }
             m_PopupListActionFace.SortItemList();
             foreach (CSEditorData_Action Emoticon in m_CSEditorData.ListEmoticons) {
-                // Stops all of init, not just this loop, when the emoticon list is unassigned. The
-                // later lists and the current values are then never filled, but only when
-                // ListEmoticons has at least one entry.
-                if (m_PopupListEmoticons == null) return;
+                // An unassigned emoticon list is skipped; the later lists are still filled.
+                if (m_PopupListEmoticons == null) break;
                 m_PopupListEmoticons.m_items.Add(Emoticon.m_Id);
             }
-            m_PopupListEmoticons.SortItemList();
+            if (m_PopupListEmoticons != null)
+                m_PopupListEmoticons.SortItemList();
         }
         // m_PopupListActionBody
         if (m_CSEditorCharacter.m_ActionType == Editor_ActionType.Old) {
