@@ -205,7 +205,14 @@ public class CSExploderAllObjects : MonoBehaviour
             return false;
         }
 
-        m_BrokeModel[(int)Type].SetActive(true);
+        if (Type == ROLE_TYPE.ENEMY && m_ChapterStep == 3)
+        {
+            Destroy(ROLE_TYPE.ENEMY);
+        }
+        else
+        {
+            m_BrokeModel[(int)Type].SetActive(true);
+        }
 
         if (Type == ROLE_TYPE.PLAYER)
         {
@@ -476,6 +483,11 @@ public class CSExploderAllObjects : MonoBehaviour
                 break;
         }
 
+        if (state != Exploder.ExploderObject.ExplosionState.ExplosionFinished)
+        {
+            return;
+        }
+
         // On step 0 of a normal chapter with position type 1, hair is swapped in place of the
         // outfit, matching GetWearPart.
         PART Part = PART.BIKINI;
@@ -537,6 +549,11 @@ public class CSExploderAllObjects : MonoBehaviour
                 break;
             case Exploder.ExploderObject.ExplosionState.ExplosionFinished:
                 break;
+        }
+
+        if (state != Exploder.ExploderObject.ExplosionState.ExplosionFinished)
+        {
+            return;
         }
 
         CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_CSPartAvatarChar.ChangePart(PART.BIKINI, m_WearModelName[(int)ROLE_TYPE.PLAYER], null);
