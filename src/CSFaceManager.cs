@@ -97,9 +97,9 @@ public class CSFaceManager : MonoBehaviour
         if (m_Animator != null)
         {
             m_Animator.Play(Animator.StringToHash(Name));
-            // Blinks are scheduled only when layer 0 already reports Battle right after Play;
+            // Blinks are scheduled only when the requested state is Battle;
             // CloseEye then OpenEye after 0.5s re-runs Change, which reschedules the next blink.
-            if (m_Animator.GetCurrentAnimatorStateInfo(0).IsName("Battle"))
+            if (Name == "Battle")
                 Invoke("CloseEye", UnityEngine.Random.Range(1f, 2f));
         }
     }
