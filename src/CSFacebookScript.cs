@@ -112,9 +112,11 @@ public class CSFacebookScript : MonoBehaviour
 
     void OnDestroy()
     {
-        // Clears the static instance whenever any copy is destroyed, including a rejected
-        // duplicate, so Instance can become null while the first copy lives.
-        s_Instance = null;
+        // Clears the static instance only when the registered copy is destroyed.
+        if (s_Instance == this)
+        {
+            s_Instance = null;
+        }
     }
 
     public void CallFBInit()
