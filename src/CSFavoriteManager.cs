@@ -27,8 +27,8 @@ public class CSFavoriteManager : MonoBehaviour
 	/// </summary>
 	public static bool s_CheckShow { 
 		get{
-			// Reads s_instance, so this throws if the manager is not in the scene.
-			if( !s_instance.CheckNetworkType ){
+			// Reads s_instance, so this is false if the manager is not in the scene.
+			if( s_instance == null || !s_instance.CheckNetworkType ){
 				return false;
 			}
 			if(CSDataCenter.m_PKHallRoad == null){ return false; }
