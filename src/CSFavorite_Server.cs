@@ -25,15 +25,15 @@ public class CSFavorite_Server : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only a change of visibility touches the panel, and its active state then comes from
-	/// m_UIServer. The labels are refilled only when enable is true, so hiding keeps the last
+	/// Only a change of visibility touches the panel, and it is then shown only when enable and
+	/// m_UIServer are both true. The labels are refilled only when enable is true, so hiding keeps the last
 	/// values.
 	/// </summary>
 	public void Show(bool enable)
 	{
 		if(enable != m_Panel.activeSelf)
 		{
-			m_Panel.SetActive(CSDataCenter.s_instance.m_UIServer);
+			m_Panel.SetActive(enable && CSDataCenter.s_instance.m_UIServer);
 		}
 
 		if(enable == false)
