@@ -27,7 +27,7 @@ public class CSGameApplication : MonoBehaviour
 
     /// <summary>
     /// Pause and focus events arrive in varying order across devices; pauseState and focusState
-    /// pair them so pause runs once and resume runs once the following focus has been seen.
+    /// pair them so pause runs once and resume runs once when the pause ends.
     /// </summary>
     void OnApplicationPause()
     {
@@ -39,6 +39,7 @@ public class CSGameApplication : MonoBehaviour
 
                 pauseState = false;
                 focusState = false;
+                resumeGame();
                 return;
             }
         }
