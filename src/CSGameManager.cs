@@ -421,7 +421,8 @@ public class CSGameManager : MonoBehaviour
 		case GAMESTATE.GAME_KOCLIMB:
 			
 			// 等待雙方角色都已經起來之後, 再切換下一個狀態
-			if( m_RoleEnemy.CurrentStateIndex == (int)STATE_INDEX.IDLE
+			if( m_KOTouchEnable == true
+			   && m_RoleEnemy.CurrentStateIndex == (int)STATE_INDEX.IDLE
 			   && m_RolePlayer.CurrentStateIndex == (int)STATE_INDEX.IDLE
 			   )
 			{
