@@ -62,6 +62,8 @@ public class CSGestureCommand : MonoBehaviour
 					CSCommandManager.OnSendChangeState((int)ACTION.IsBlock,null);
 				}		
 			}				
+		}else if ( Input.GetMouseButtonUp(1) && m_BlockEnable ){
+			OnTouchCountIsOne_Up();
 		}else if ( Input.GetMouseButtonDown(0)&&UICamera.hoveredObject==null ){			
 			m_BlockEnable = false;		
 			m_TouchCountO = true;
