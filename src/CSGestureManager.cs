@@ -53,7 +53,7 @@ public class CSGestureManager : MonoBehaviour
 
         // Drag starts once a finger moves past one twentieth of the screen-width ratio in UI
         // units, e.g. 1280/640/20 = 0.1.
-        m_DragBornDistance = m_Screen.width / Screen.width / 20f;
+        m_DragBornDistance = (float)m_Screen.width / Screen.width / 20f;
         // m_Screen is read only for its width and is hidden afterwards.
         m_Screen.gameObject.SetActive(false);
     }
