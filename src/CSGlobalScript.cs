@@ -365,9 +365,9 @@ public class CSGlobalScript : MonoBehaviour
 			if (_temp != null) _model = _temp.m_model;
 		}
 
-		else if (_stepLv == 2 && part == PART.BIKINI) _model = equipInfo.m_BrokenModel + "_B1"; //中期沒有上衣
-		else if (_stepLv == 3 && part == PART.BIKINI) _model = equipInfo.m_BrokenModel; //衣服破掉
-		else if (_stepLv == 2 && part == PART.PANTS) _model = equipInfo.m_model + "_B2";
+		else if (_stepLv == 2 && part == PART.BIKINI && equipInfo != null) _model = equipInfo.m_BrokenModel + "_B1"; //中期沒有上衣
+		else if (_stepLv == 3 && part == PART.BIKINI && equipInfo != null) _model = equipInfo.m_BrokenModel; //衣服破掉
+		else if (_stepLv == 2 && part == PART.PANTS && equipInfo != null) _model = equipInfo.m_model + "_B2";
 		else if (_stepLv == 3 && part == PART.PANTS) _model = null;
 		return _model;
 	}
