@@ -122,6 +122,7 @@ public class CSInterfaceAsnRoleInfo : MonoBehaviour {
         // touched.
         if (error == (int)ClientErrorCode.TargetNotExist)
         {
+            CSMessageWaitServer.s_instance.SetVisible(false);
             ClickClose();
             return;
         }
