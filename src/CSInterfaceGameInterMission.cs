@@ -183,8 +183,7 @@ public class CSInterfaceGameInterMission : MonoBehaviour
             hashTable.Add("need_coin", nextData.m_Cost);
             hashTable.Add("next_coin", afterNextData.m_Cost);
         }
-        // The round timer is paused during the request and resumed only on success; an error
-        // leaves it paused.
+        // The round timer is paused during the request and resumed when the reply arrives.
         CSInterfaceGameRoundTime.s_Update = false;
         BuyBloodC2S.Send(hashTable);
     }
@@ -195,6 +194,7 @@ public class CSInterfaceGameInterMission : MonoBehaviour
         if (Error != 0)
         {
             CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get("BuyBlood_" + Error), 3f);
+            CSInterfaceGameRoundTime.s_Update = true;
         }
         else
         {
