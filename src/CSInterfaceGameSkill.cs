@@ -158,6 +158,7 @@ public class CSInterfaceGameSkill : MonoBehaviour {
         }
         else
         {
+            SkillCutIn_Enemy();
         }
         SkillCutInBG();
     }
@@ -180,8 +181,8 @@ public class CSInterfaceGameSkill : MonoBehaviour {
         CSCommonFunctionScript.LocalMoveTo(m_SkillCutIn_Player.transform, new Vector3(m_SkillCutInBG.width * 2f, 0f, 0f), 0.15f / CSGameManager.s_TimeSpeed, EaseType.EaseInSine, SkillCutInOver, 1.35f / CSGameManager.s_TimeSpeed, UpdateType.TimeScaleIndependentUpdate);
     }
     /// <summary>
-    /// This mirrors the player cut-in towards the left. SkillCutIn never calls it, so enemy cut-ins
-    /// rely on the background tweens alone and raise no completion callback from here.
+    /// This mirrors the player cut-in towards the left. SkillCutIn calls it for enemy cut-ins, and
+    /// SkillCutInOver runs when its last move completes.
     /// </summary>
     private void SkillCutIn_Enemy()
     {
