@@ -78,9 +78,8 @@ public class CSInterfaceGameSkillItem : MonoBehaviour {
 			
 			
 			CSRoleFightInfo TempRoleInfo = CSGameManager.s_instance.m_RoleFightInfo[ROLE_TYPE.PLAYER];
-			// This is read before the null checks below, so a skill with no Cost or HpLess
-			// attribute throws here.
-			if(TempRoleInfo.Rage >= m_SkillEffectCost.m_value && TempRoleInfo.PercentBlood <= m_SkillEffectHpLess.m_value)
+			// A skill with no Cost or HpLess attribute has no rage or health requirement.
+			if((m_SkillEffectCost == null || TempRoleInfo.Rage >= m_SkillEffectCost.m_value) && (m_SkillEffectHpLess == null || TempRoleInfo.PercentBlood <= m_SkillEffectHpLess.m_value))
 				CanUseSkillButton();
 			else
 				CannotUseSkillButton();
