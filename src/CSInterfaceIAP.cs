@@ -87,6 +87,7 @@ public class CSInterfaceIAP : MonoBehaviour
             Destroy(Item);
         }
         m_ItemArray.Clear();
+        m_ScriptArray.Clear();
 
         // 獲取資料
         SortingData();
