@@ -631,11 +631,11 @@ public class CSInterfaceLogin : MonoBehaviour
             }
             else if (error == 1002 || error == 1003 || error == 1015)
             {
-                CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get("GetOtherRoles_" + error));
+                BackLoginOnError(Localization.Get("GetOtherRoles_" + error));
             }
             else
             {
-                CSMessageDisplay.s_instance.OnMessageDisplay("錯誤代碼[" + error + "]", 3.0f);
+                BackLoginOnError("錯誤代碼[" + error + "]");
             }
             return;
         }
