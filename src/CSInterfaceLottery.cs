@@ -125,7 +125,7 @@ public class CSInterfaceLottery : MonoBehaviour
     {
         // Items are fetched again when a refresh is requested or no items are cached; otherwise
         // the cached ones are used.
-        if(LotteryReNewType == 1 || CSDataCenter.s_instance.m_LotteryItemArray.Count == 0)
+        if(LotteryReNewType > 0 || CSDataCenter.s_instance.m_LotteryItemArray.Count == 0)
         {
             Debug.Log("更新轉蛋");
             CSDataCenter.s_instance.GetLotteryItemFromServer(GetItemFinish);
