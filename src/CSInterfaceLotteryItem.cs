@@ -114,13 +114,13 @@ public class CSInterfaceLotteryItem : MonoBehaviour
 	
 	void FixedUpdate()
 	{
-		// Free-draw display runs only when free draws are on; m_CostData is then used unchecked,
-		// so it must have been found in Start.
+		// Free-draw display runs only when free draws are on; a missing m_CostData
+		// leaves the cost label empty, as in Start.
 		if( !CSDataCenter.s_instance.m_LotteryWithFree )
 			return;
 
 		// Cost is reset every tick because the Free state below overwrites it with the free text.
-		m_CostValue.text = m_CostData.m_Cost.ToString();
+		m_CostValue.text = m_CostData != null ? m_CostData.m_Cost.ToString() : string.Empty;
 
 		if(m_Type == CSInterfaceLottery.LotteryType.Choice)
 			return;
