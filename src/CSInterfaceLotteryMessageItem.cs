@@ -135,9 +135,12 @@ public class CSInterfaceLotteryMessageItem : MonoBehaviour
 				m_MultiItemButtonAgainContent[1].SetActive(true);
 				m_RareItemButtonAgainContent[0].SetActive(false);
 				m_RareItemButtonAgainContent[1].SetActive(true);
-				m_ItemButtonAgainCoin.text		 = m_CostData.m_Cost.ToString();
-				m_RareItemButtonAgainCoin.text	 = m_CostData.m_Cost.ToString();
-				m_MultiItemButtonAgainCoin.text	 = m_CostData.m_Cost.ToString();
+				if(m_CostData != null)
+				{
+					m_ItemButtonAgainCoin.text		 = m_CostData.m_Cost.ToString();
+					m_RareItemButtonAgainCoin.text	 = m_CostData.m_Cost.ToString();
+					m_MultiItemButtonAgainCoin.text	 = m_CostData.m_Cost.ToString();
+				}
 			}
 		}
 	}
@@ -460,8 +463,8 @@ public class CSInterfaceLotteryMessageItem : MonoBehaviour
 			break;
 		}
 
-		// With no cost entry the price labels are cleared; FixedUpdate is skipped only while the
-		// state is Free.
+		// With no cost entry the price labels are cleared; FixedUpdate writes them only when a cost
+		// entry exists and the state is not Free.
 		if(m_CostData != null)
 		{
 		}
