@@ -266,16 +266,7 @@ public class CSInterfaceMapGeneral : MonoBehaviour
 
         m_NowChapter = DataKey + m_ChapterData.m_Mode;
 
-        // Move type 0 with a loaded panel reuses it instead of loading the chapter prefab again;
-        // sliding always loads a new panel.
-        if (m_MapPanel != null && MoveType == 0)
-        {
-            LoadFinish(m_MapPanel);
-        }
-        else
-        {
-            CSLoadingGameObject.LoadPrefabAndInstanceByAsync("C" + Data.m_ID.ToString(), "Prefab/Chapter", true, LoadFinish, m_MapAttachObject);
-        }
+        CSLoadingGameObject.LoadPrefabAndInstanceByAsync("C" + Data.m_ID.ToString(), "Prefab/Chapter", true, LoadFinish, m_MapAttachObject);
     }
     void LoadFinish(GameObject Panel)
     {
@@ -284,6 +275,13 @@ public class CSInterfaceMapGeneral : MonoBehaviour
         if (Panel == null)
         {
             CSDatabase.ChapterInfo ChapterInfo = GetPreChapterInfo();
+            if (ChapterInfo == null)
+            {
+                m_NowLevel = int.MaxValue;
+                m_Box.SetActive(false);
+                m_Btn_General.enabled = true;
+                return;
+            }
             ShowMap(ChapterInfo.m_ID, 0);
         }
         else
