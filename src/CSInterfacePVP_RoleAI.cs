@@ -32,6 +32,7 @@ public class CSInterfacePVP_RoleAI : MonoBehaviour
 	private PacketRoleInfo m_Data;
 	private CSDatabase.FIGHTMODE m_FightMode;
 	private CSDatabase.FISTTYPE m_FistType;
+	private string m_PrevAIType;
 
 	private void Start()
 	{
@@ -198,8 +199,9 @@ public class CSInterfacePVP_RoleAI : MonoBehaviour
 			return;
 		}
 		CSMessageWaitServer.s_instance.SetVisible(true);
-		// The new type is written to the role before the reply comes back, and it is not restored
+		// The new type is written to the role before the reply comes back, and it is restored
 		// on failure.
+		this.m_PrevAIType = this.m_Data.PVP_AIType;
 		this.m_Data.PVP_AIType = CSGlobalScript.s_FightAIType(this.m_FightMode, this.m_FistType, CSDatabase.AIBehaviorMode.Real).ToString();
 		Hashtable hashtable = null;
 		if (!CSNetworkManager.s_NowNetwork.m_Connection)
@@ -211,11 +213,15 @@ public class CSInterfacePVP_RoleAI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The result code is ignored; the panel closes either way.
+	/// A nonzero result code restores the previous AI type; the panel closes either way.
 	/// </summary>
 	private void OnRespond_SetPvPRoleAIType(int result)
 	{
 		CSMessageWaitServer.s_instance.SetVisible(false);
+		if (result != 0)
+		{
+			this.m_Data.PVP_AIType = this.m_PrevAIType;
+		}
 		CSUIsManager.s_PanelEffect(this.m_Panel, false, new Holoville.HOTween.Core.TweenDelegate.TweenCallback(this.CloseFinish), true);
 	}
 }
