@@ -116,6 +116,7 @@ public class CSInterfaceRank_RoleInfo : MonoBehaviour
         // Error 1001 closes the view without filling anything.
         if (error == 1001)
         {
+            CSMessageWaitServer.s_instance.SetVisible(false);
             ClickClose();
             return;
         }
