@@ -202,7 +202,7 @@ public class CSInterfaceSetting : MonoBehaviour
 		}
 		/////////////////////////////////////////////////
 
-		m_ExchangeButton.SetActive(true);
+		m_ExchangeButton.SetActive(CSSceneManager.s_instance.m_IsExchange);
 		#endregion
 		// 檢查身分	
 		UpdateBindingButton();
