@@ -145,10 +145,11 @@ public class CSInterfaceStory : MonoBehaviour {
 			s_AllData = null;
 			
 			//呼叫EndCallback
-			if( s_EndCallback != null ){
-				s_EndCallback();
-			}
+			System.Action EndCallback = s_EndCallback;
 			s_EndCallback = null;
+			if( EndCallback != null ){
+				EndCallback();
+			}
 			
 			CSUIsManager.s_PanelEffect( m_Panel, false, CloseFinish, true );
 		}
