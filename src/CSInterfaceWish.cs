@@ -105,6 +105,7 @@ public class CSInterfaceWish : MonoBehaviour
             m_TxtActiveDuring.text = string.Empty;
             m_TxtContent.text = string.Empty;
             m_ImgIcon.spriteName = string.Empty;
+            m_BtnExchange.SetActive(false);
         }
         else
         {
@@ -134,7 +135,10 @@ public class CSInterfaceWish : MonoBehaviour
         m_WishDataIndex = typeIndex;
         m_SendConsumeItem = new Dictionary<string, int>();
         m_CurrentExchange = 0;
-        Refresh(null);
+        if (typeIndex < m_ListWishData.Count)
+        {
+            Refresh(null);
+        }
     }
 
     /// <summary>
