@@ -263,6 +263,8 @@ public class CSInterfaceStore : MonoBehaviour
         if (Cost != null)
         {
             m_CostData = CSDatabase.instance.GetCostData(costType, true);
+            if (m_CostData == null)
+            { Refresh_OK(); return; }
             // Both placeholders use "##": the first Replace fills the cost, and the second fills
             // the remaining times only after the times text has been appended.
             Message = Message.Replace("##", CSMessage.s_Color + m_CostData.m_Cost + "[-]");
@@ -334,7 +336,7 @@ public class CSInterfaceStore : MonoBehaviour
         {
             m_CostData = CSDatabase.instance.GetCostData(costType, true);
             // A refresh that costs zero or less hides the button.
-            if (m_CostData.m_Cost > 0)
+            if (m_CostData == null || m_CostData.m_Cost > 0)
             { m_RefreshButton.SetActive(true); return; }
         }
 
