@@ -100,6 +100,7 @@ public class CSItemObject : MonoBehaviour
 		{
 			gameObject.SetActive(false);
 		}
+		this.m_Info = null;
 		return null;
 	}
 
@@ -336,6 +337,7 @@ public class CSItemObject : MonoBehaviour
 		this.m_Info.m_lv = baseInfo.m_lv;
 		this.m_Info.m_initLv = baseInfo.m_initLv;
 		this.m_Info.Quality = baseInfo.Quality;
+		this.m_Info.m_initQuality = baseInfo.m_initQuality;
 		this.m_Info.m_dataType = baseInfo.m_dataType;
 		this.m_Info.Amount = amount;
 		if (fragmentInfo != null)
