@@ -51,8 +51,9 @@ public class CSLoadingScene : MonoBehaviour
         {
             if (progress >= 1.0f)
             {
-                // Unlike the Resources path, this path does not check the callback for null.
-                m_LoadingCallBack();
+                // Like the Resources path, this path checks the callback for null.
+                if (m_LoadingCallBack != null)
+                    m_LoadingCallBack();
                 Destroy(gameObject);
             }
         }
