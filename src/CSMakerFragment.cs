@@ -277,6 +277,7 @@ public class CSMakerFragment : MonoBehaviour
     {
         if (error != 0)
         {
+            CSMessageWaitServer.s_instance.SetVisible(false);
             if (error == 1002 || error == 1003 || error == 1015 || error == 1022)
             {
                 CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get("UseItem_" + error), 3f);
