@@ -197,16 +197,21 @@ public class CSMessageChooseAP1 : MonoBehaviour
 	}
 
 	/// <summary>
-	/// No null or amount check here, so the offline branch reads m_ItemInfo.m_id as it stands.
+	/// Returns without a request when there is no AP item, or when offline with none owned.
 	/// </summary>
 	public void ClickUse()
 	{
+        if ( m_ItemInfo == null || ( !CSNetworkManager.s_NowNetwork.m_Connection && m_ItemInfo.Amount <= 0 ) )
+        {
+            return;
+        }
+
         CSMessageWaitServer.s_instance.SetVisible( true );
 
         if ( CSNetworkManager.s_NowNetwork.m_Connection )
         {
 				Debug.Log( "xxxxxxxxxxxxxxxxxxxxxxUSE" );
-				UseItemC2S.Send( "vcoin", 1, string.Empty, null );
+				UseItemC2S.Send( m_ItemInfo.m_id, 1, string.Empty, null );
         }
         else
         {
