@@ -39,11 +39,10 @@ public class CSMessageQualityUp : MonoBehaviour
 		this.m_BeforeObject.m_itemObject.ShowStar(originalequip.m_lv);
 		this.m_AfterObject.Init(afterequip, false);
 		this.m_ClickOK = clickOK;
-		// The before total is computed from the owned item itself, while the after total comes
-		// from the target id alone, so its level is not included.
+		// Both totals are computed from the items themselves, so their levels are included.
 		CSPropertyValue cSPropertyValue = CSDataCenter.CalculateEquipmentPropertyValue(originalequip, 0);
 		float num = cSPropertyValue.Jab + cSPropertyValue.Hook + cSPropertyValue.Upper + cSPropertyValue.Spirit + cSPropertyValue.Vigor + cSPropertyValue.Defense_Jab + cSPropertyValue.Defense_Hook + cSPropertyValue.Defense_Upper;
-		CSPropertyValue equipmentPropertyValue = CSDataCenter.GetEquipmentPropertyValue(afterequip.m_id, 0);
+		CSPropertyValue equipmentPropertyValue = CSDataCenter.CalculateEquipmentPropertyValue(afterequip, 0);
 		float num2 = equipmentPropertyValue.Jab + equipmentPropertyValue.Hook + equipmentPropertyValue.Upper + equipmentPropertyValue.Spirit + equipmentPropertyValue.Vigor + equipmentPropertyValue.Defense_Jab + equipmentPropertyValue.Defense_Hook + equipmentPropertyValue.Defense_Upper;
 		// Only the first content row is filled, with the totals truncated to int.
 		this.m_ContentItems[0].SetData(CSDatabase.PropertyCode.BloodAddition, (int)num, (int)num2, true);
