@@ -74,9 +74,7 @@ public class CSNeonLight : MonoBehaviour
             }
         }
 
-        // Setting the list to null marks that no object has a CSSoftEffect. If only some have one,
-        // the list is shorter than m_GameObjectData and its indices no longer line up with
-        // m_Index.
+        // Setting the list to null marks that no object has a CSSoftEffect.
         if (m_SoftEffect.Count==0)
         {
             m_SoftEffect = null;
@@ -125,10 +123,12 @@ public class CSNeonLight : MonoBehaviour
 
         if (m_SoftEffect!=null)
         {
-            // Relies on m_SoftEffect[i] belonging to m_GameObjectData[i], which holds only when
-            // every object had a CSSoftEffect.
-            m_NowSoftEffect = m_SoftEffect[m_Index] as CSSoftEffect;
-            m_NowSoftEffect.SoftStart();
+            // Looked up on the current object, so it matches even when only some objects have one.
+            m_NowSoftEffect = m_NowGameObject.gameObject.GetComponent<CSSoftEffect>();
+            if (m_NowSoftEffect!=null)
+            {
+                m_NowSoftEffect.SoftStart();
+            }
         }
 		
 		//計時器
