@@ -260,12 +260,12 @@ public class CSPVP_NPC
             //計算裝備套裝屬性
             string[] equipIn = new string[6];
 
-            equipIn[0] = _Data.equipHair.id;
-            equipIn[1] = _Data.equipBikini.id;
-            equipIn[2] = _Data.equipGloves.id;
-            equipIn[3] = _Data.equipWaist.id;
-            equipIn[4] = _Data.equipShoes.id;
-            equipIn[5] = _Data.equipAccessory.id;
+            equipIn[0] = opponent.m_Equip[0].m_ID;
+            equipIn[1] = opponent.m_Equip[1].m_ID;
+            equipIn[2] = opponent.m_Equip[2].m_ID;
+            equipIn[3] = opponent.m_Equip[3].m_ID;
+            equipIn[4] = opponent.m_Equip[4].m_ID;
+            equipIn[5] = opponent.m_Equip[5].m_ID;
 
             var suitSkill = CSDatabase.instance.GetSuitSkillByEquip( equipIn );
 
