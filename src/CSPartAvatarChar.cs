@@ -59,11 +59,12 @@ public class CSPartAvatarChar : MonoBehaviour {
     public static bool s_IsUnloadUnusedAssets = false;
 
     /// <summary>
-    /// Only one pending change is tracked, so a second ChangePart before the first load ends
-    /// overwrites the part and callback, and both results land on the later part.
+    /// Part, callback and model of the change being applied; each async load restores its own
+    /// values here just before ChangeLoadFinish runs.
     /// </summary>
     PART m_ChangePart;
     System.Action<GameObject> m_ChangeCallback;
+    string m_ChangeModel;
     public Transform FindDummy(Transform tr, string dummyName)
     {
         foreach (Transform child in tr)
@@ -113,9 +114,15 @@ public class CSPartAvatarChar : MonoBehaviour {
             return;
         }
 
-        // Loads asynchronously, so ChangeLoadFinish runs later and reads m_ChangePart and
-        // m_ChangeCallback as they are then.
-        CSLoadingGameObject.LoadPrefabAndInstanceByAsync(model, "Prefab/Avatar", true, ChangeLoadFinish, null);
+        // Loads asynchronously; this call's part, callback and model are restored before
+        // ChangeLoadFinish runs.
+        CSLoadingGameObject.LoadPrefabAndInstanceByAsync(model, "Prefab/Avatar", true, (go) =>
+        {
+            m_ChangePart = part;
+            m_ChangeCallback = Callback;
+            m_ChangeModel = model;
+            ChangeLoadFinish(go);
+        }, null);
     }
     private void ChangeLoadFinish(GameObject go)
     {
@@ -180,19 +187,25 @@ public class CSPartAvatarChar : MonoBehaviour {
                 CSTalkingData.s_instance.OnEvent("資料錯誤", "ChangePart", "找不到model");
             }
             // Retries with an empty model, which resolves to the part's default or hides the part;
-            // if the default also fails to load this keeps retrying.
-            ChangePart(m_ChangePart, string.Empty, m_ChangeCallback);
+            // if the default itself failed, the callback gets null instead.
+            if (CSDataCenter.s_instance.m_BrokenToNaked == false && m_ChangeModel == CSDatabase.instance.GetDefaultModelByPart(m_ChangePart))
+            {
+                if (m_ChangeCallback != null)
+                    m_ChangeCallback(null);
+            }
+            else
+                ChangePart(m_ChangePart, string.Empty, m_ChangeCallback);
         }
     }
 #endregion
 
 #region 臨時部件相關
     /// <summary>
-    /// Like the change path, only one pending attach is tracked, so overlapping calls share these
-    /// fields.
+    /// Only one pending attach is tracked, so overlapping calls share these fields.
     /// </summary>
     PART m_AttachPart;
     System.Action<GameObject> m_AttachCallback;
+    string m_AttachModel;
     Transform m_AttachDummy;
     /// <summary>
     /// 暂时性部件
@@ -250,6 +263,7 @@ public class CSPartAvatarChar : MonoBehaviour {
             return;
         }
 
+        m_AttachModel = model;
         CSLoadingGameObject.LoadPrefabAndInstanceByAsync(model, "Prefab/Avatar", true, AttachLoadFinish, null);
     }
     private void AttachLoadFinish(GameObject go)
@@ -280,7 +294,13 @@ public class CSPartAvatarChar : MonoBehaviour {
             {
                 CSTalkingData.s_instance.OnEvent("資料錯誤", "AttachPart", "找不到model");
             }
-            AttachPart(m_AttachPart, string.Empty, m_AttachCallback);
+            if (m_AttachModel == CSDatabase.instance.GetDefaultModelByPart(m_AttachPart))
+            {
+                if (m_AttachCallback != null)
+                    m_AttachCallback(null);
+            }
+            else
+                AttachPart(m_AttachPart, string.Empty, m_AttachCallback);
         }
     }
     private void SetNewShader(GameObject go)
