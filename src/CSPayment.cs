@@ -89,7 +89,7 @@ public class CSPayment : MonoBehaviour
                 tempPaymentData2.transactionIdentifier = table["tr"].ToString();
                 tempPaymentData2.productIdentifier = table["id"].ToString();
                 tempPaymentData2.uid = table["uid"].ToString();
-                if (table.Contains("txid"))
+                if (table.Contains("txid") && table["txid"] != null)
                 {
                     tempPaymentData2.txid = table["txid"].ToString();
                 }
