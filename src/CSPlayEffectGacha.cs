@@ -47,7 +47,7 @@ public class CSPlayEffectGacha : MonoBehaviour {
         this.gameObject.SetActive(false);
 
         // Play
-        CSPlayEffect CTEffect = newGo.gameObject.GetComponentInChildren<CSPlayEffect>();
+        CSPlayEffectGacha CTEffect = newGo.gameObject.GetComponentInChildren<CSPlayEffectGacha>();
         CTEffect.Play(PlayEndCB, IsAutoDestroy, float.MaxValue, IsAutoHide);
         return newGo;
     }
@@ -76,7 +76,7 @@ public class CSPlayEffectGacha : MonoBehaviour {
         this.gameObject.SetActive(false);
 
         // Play
-        CSPlayEffect CTEffect = newGo.gameObject.GetComponentInChildren<CSPlayEffect>();
+        CSPlayEffectGacha CTEffect = newGo.gameObject.GetComponentInChildren<CSPlayEffectGacha>();
         float _spendTime = CTEffect.Play(PlayEndCB, IsAutoDestroy, float.MaxValue, IsAutoHide);
         return _spendTime;
     }
