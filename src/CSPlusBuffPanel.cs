@@ -129,7 +129,7 @@ public class CSPlusBuffPanel : MonoBehaviour
         SetPlusItemSprite();
         SetPlusItemParameter();
         ShowItemOfBuffProperty();
-        // Called on every opening, so each call adds 15 more result rows to m_listResult.
+        // Called on every opening; result rows are created only until m_listResult holds 15.
         CreateResultItem();
     }
 
@@ -773,7 +773,7 @@ public class CSPlusBuffPanel : MonoBehaviour
     private void CreateResultItem()
     {
         // 15 rows are placed 60 units apart, going down from y 110.
-        for (int i = 0; i < 15; i++) {
+        for (int i = m_listResult.Count; i < 15; i++) {
             GameObject obj = GameObject.Instantiate(m_perfabResultItem);
             if (obj != null) {
                 obj.transform.parent = m_perfabResultItem.transform.parent.transform;
