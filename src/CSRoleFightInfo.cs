@@ -144,10 +144,12 @@ public class CSRoleFightInfo {
 		m_IndexAttackJab = 0;
 		m_IndexAttackHook = 0;
 		m_IndexAttackUpper = 0;
+		m_IndexAttackSkill = 0;
 		m_IndexAttackTotalSuccess = 0;
 		m_IndexAttackJabSuccess = 0;
 		m_IndexAttackHookSuccess = 0;
 		m_IndexAttackUpperSuccess = 0;
+		m_IndexAttackSkillSuccess = 0;
 		m_IndexDefenseSuccess = 0;
 		m_IndexDodge = 0;
 		m_IndexDodgeSuccess = 0;
