@@ -198,8 +198,8 @@ public class CSRoleInteractive : MonoBehaviour {
 		s_CanTuoch = false;
 		CSDatabase.CSRoleInteractive data = CSDataCenter.s_instance.GetRoleInteractiveData( m_Loc );
 		
-		// Length falls back to 4 seconds with no current clip. It is read before the new line
-		// plays, so it is the previous clip's length that sets the touch lock and bubble hold.
+		// Length falls back to 4 seconds with no current clip. It is read again once the new line
+		// plays, so the new clip's length sets the touch lock and bubble hold.
 		float length = 4;
 		if( CSRoleAudio.s_instance != null && CSRoleAudio.s_instance.NowClip != null )
 		{
@@ -253,6 +253,7 @@ public class CSRoleInteractive : MonoBehaviour {
 				}
 				
 				CSRoleAudio.s_instance.PlayRoleAudio( data.m_TalkData[CSDataCenter.m_PKRoleInfo.RoleID], CSDataCenter.m_PKRoleInfo.RoleID );
+				length = CSRoleAudio.s_instance.NowClip != null ? CSRoleAudio.s_instance.NowClip.length : 4;
 				
 				if( m_TalkText != null )
 				{
