@@ -10,12 +10,12 @@ public class CSRotateCharacter
     private Vector3 m_prevMousePosition;
     public bool m_isRotatingRole;
     /// <summary>
-    /// Accumulated change of the rotation quaternion's y component during a drag; cleared 0.5
+    /// Accumulated change of the character's yaw in degrees during a drag; cleared 0.5
     /// seconds after release unless a new press restarts the timer.
     /// </summary>
     public float m_AddRotateAngle;
     /// <summary>
-    /// Quaternion y component seen on the previous held frame, not an angle in degrees.
+    /// Yaw in degrees seen on the previous held frame.
     /// </summary>
     private float m_PressRotate;    // 按下時對角色角度的紀錄
     private float m_ReleaseTimer;	// 角色旋轉判定記時器
@@ -89,6 +89,7 @@ public class CSRotateCharacter
             
                 // 紀錄鍵下位置
                 m_prevMousePosition = Input.mousePosition;
+                m_PressRotate = CSCharManager.instance.m_Player.transform.eulerAngles.y;
                 m_isRotatingRole = true;
                 m_ReleaseTimer = 0.5f;
             }
@@ -98,8 +99,8 @@ public class CSRotateCharacter
         {
             // Sums absolute frame-to-frame changes, so turning back and forth still adds up rather
             // than cancelling.
-            m_AddRotateAngle += Mathf.Abs(CSCharManager.instance.m_Player.transform.rotation.y - m_PressRotate);
-            m_PressRotate = CSCharManager.instance.m_Player.transform.rotation.y;
+            m_AddRotateAngle += Mathf.Abs(Mathf.DeltaAngle(m_PressRotate, CSCharManager.instance.m_Player.transform.eulerAngles.y));
+            m_PressRotate = CSCharManager.instance.m_Player.transform.eulerAngles.y;
         }
         // 釋放時記錄結果
         else if (Input.GetMouseButtonUp(0))

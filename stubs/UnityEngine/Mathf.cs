@@ -42,5 +42,14 @@ namespace UnityEngine
 			if (Math.Abs(target - current) <= maxDelta) return target;
 			return current + (target >= current ? 1f : -1f) * maxDelta;
 		}
+
+		// Shortest difference between two angles in degrees, from -180 to 180.
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = (target - current) % 360f;
+			if (delta > 180f) delta -= 360f;
+			if (delta < -180f) delta += 360f;
+			return delta;
+		}
 	}
 }
