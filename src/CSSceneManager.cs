@@ -167,9 +167,8 @@ public class CSSceneManager : MonoBehaviour
 		bb = PlayerPrefs.GetString("checkupdateversion").Split('.');
 		
 		PlayerPrefs.SetString("ZIP",m_ZipDataURL);
-		// s_instance is set before the duplicate check, so a second copy briefly replaces it and
-		// leaves it pointing at a destroyed object.
-		s_instance = this;
+		// s_instance is set only by the first copy; a later copy destroys itself below.
+		if (m_EnableDontDestroy == false) s_instance = this;
         InitLanguage();
 
        //application
@@ -325,8 +324,7 @@ public class CSSceneManager : MonoBehaviour
 				Debug.Log("xxxxxxxxxxxxxxxxxxxxxxxxxxxxxxx"+ (PlayerPrefs.GetString("checkupdateversion").Substring(PlayerPrefs.GetString("checkupdateversion").Length-1)));			
 			}
 			// A part-by-part comparison: the prompt shows when the stored version is newer. A
-			// higher local major number does not end the check, so the minor part is compared
-			// next.
+			// higher local major number ends the check; an equal one moves on to the minor part.
 			if ( int.Parse(bb2[0]) < int.Parse(bb[0]))
 			{
 				
@@ -334,6 +332,10 @@ public class CSSceneManager : MonoBehaviour
 				
 			}
 			else
+			if ( int.Parse(bb2[0]) > int.Parse(bb[0]))
+			{
+					CheckUpdateInterface.SetActive(false);
+			}else
 			if ( int.Parse(bb2[1]) < int.Parse(bb[1]))
 			{
 				
