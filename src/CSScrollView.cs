@@ -160,7 +160,7 @@ public class CSScrollView : MonoBehaviour
         // Moves one-to-one with the finger, held inside the background only.
         Vector3 resultPosition = m_CurrentPosition + (GetOffset(targetPosition) * multiplier);
         resultPosition = SetBackroundLimitRange(resultPosition);
-        resultPosition = ResetPosition(resultPosition);
+        resultPosition = m_CurrentPosition + ResetPosition(resultPosition - m_CurrentPosition);
         transform.position = resultPosition;
     }
 
@@ -175,7 +175,7 @@ public class CSScrollView : MonoBehaviour
         Vector3 resultPosition = m_CurrentPosition + (GetOffset(targetPosition) * multiplier);
         resultPosition = SetVeiwInChildList(resultPosition);
         resultPosition = SetBackroundLimitRange(resultPosition);              
-        resultPosition = ResetPosition(resultPosition);
+        resultPosition = m_CurrentPosition + ResetPosition(resultPosition - m_CurrentPosition);
 
         TweenParms parms = new TweenParms();
         parms.AutoKill(true);
