@@ -66,7 +66,7 @@ public class CSState_Hook : CSStateBaseScript {
             }
             else
             {
-                m_Animator.speed = 1;
+                m_Animator.speed = m_AnimatorSpeed;
             }
         }
 
