@@ -47,7 +47,7 @@ public class CSState_Upper : CSStateBaseScript {
             else if(m_Role.m_ThumpHit){
                 m_Animator.speed= m_AnimatorSpeed * m_Animator.GetFloat("Thump");//動畫根據thump速度調整
             }else{
-                m_Animator.speed=1;
+                m_Animator.speed=m_AnimatorSpeed;
             }
         }
     }
