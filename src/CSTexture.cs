@@ -50,6 +50,7 @@ public class CSTexture : MonoBehaviour
         if (string.IsNullOrEmpty(Name))
         {
             Clear();
+            m_NowTextureURL = string.Empty;
             Debug.Log("Don't have any file name");
             return true;
         }
