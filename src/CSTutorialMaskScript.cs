@@ -146,8 +146,8 @@ public class CSTutorialMaskScript : MonoBehaviour
         m_MaskCenter.width = (int)Box.size.x;
         m_MaskCenter.height = (int)Box.size.y;
 
-        // MaskCenter must not be null here, despite the null default.
-        switch (MaskCenter.m_Shape)
+        // A null MaskCenter uses the default CSMaskCenter shape.
+        switch ((MaskCenter ?? new CSMaskCenter()).m_Shape)
         {
             case CSMaskCenter.Shape.Simple:
                 m_MaskCenter.type = UIBasicSprite.Type.Simple;
