@@ -179,7 +179,7 @@ public class CSTutorialUnlock : MonoBehaviour
             }
 
             // The head entry stays queued until DoTutorial removes it from the message callback.
-            if (_CanTutorial && _unlockData.m_HasTutorial)
+            if (_CanTutorial || !_unlockData.m_HasTutorial)
             {
                 CSMessageUnlock.s_instance.CheckUnlcokShowMessage(_unlockData.m_ID,
                     _IsTutorial, delegate
@@ -199,8 +199,8 @@ public class CSTutorialUnlock : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes the head only when the matching tutorial is unfinished; a finished one returns
-    /// without removing it, so the same head comes back on the next pass.
+    /// Removes the head and shows the matching tutorial when it is unfinished; a finished one is
+    /// removed and the next entry is tried.
     /// </summary>
     public void DoTutorial(CSDatabase.CSTutorialAndLock unlockData)
     {
@@ -250,6 +250,12 @@ public class CSTutorialUnlock : MonoBehaviour
                 return;
             }
         }
+
+        if (s_instance.m_WaitList.Count > 0)
+        {
+            s_instance.m_WaitList.RemoveAt(0);
+        }
+        s_DoWaitList();
     }
 
     public static void s_ShowTutorialCallback()
