@@ -403,7 +403,7 @@ public class CSUIAttributeValueItem : MonoBehaviour {
 
     /// <summary>
     /// If Value is zero or above, the row gets NormalColor. Only a negative Value gets
-    /// s_AttributePositiveColor. m_PropertyValue is not null-checked here, unlike in ShowIcon, so a
+    /// s_AttributeNegativeColor. m_PropertyValue is not null-checked here, unlike in ShowIcon, so a
     /// row with no label will throw.
     /// </summary>
     public void UpdateValueColor(float Value, Color NormalColor)
@@ -411,7 +411,7 @@ public class CSUIAttributeValueItem : MonoBehaviour {
         if (Value >= 0) {
             m_PropertyValue.color = NormalColor;
         } else {
-            m_PropertyValue.color = CSGlobalScript.s_AttributePositiveColor;
+            m_PropertyValue.color = CSGlobalScript.s_AttributeNegativeColor;
         }
     }
 }
