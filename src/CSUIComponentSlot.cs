@@ -146,6 +146,7 @@ public class CSUIComponentSlot : MonoBehaviour
             //防呆
             if (m_itemInfo == null)
             {
+                m_itemid = string.Empty;
                 UpdateNull();
                 m_EmptySlotText.SetActive(true);
                 return;
