@@ -82,7 +82,7 @@ public class CSUIDebrisInfo : MonoBehaviour
 		m_Requirement.text = temp + " " + info.Amount.ToString() + "/" + info.m_condition[0];
 		
 		// Puts the requirement line one line distance below the amount label.
-		m_Requirement.transform.localPosition = new Vector3(m_Requirement.transform.localPosition.x, m_amount.transform.position.y - m_Requirement.transform.parent.localPosition.y - m_lineDistance);
+		m_Requirement.transform.localPosition = new Vector3(m_Requirement.transform.localPosition.x, m_Requirement.transform.parent.InverseTransformPoint(m_amount.transform.position).y - m_lineDistance);
 	}
 
 	public void BringPanel(CSDatabase.FragmentInfo info)

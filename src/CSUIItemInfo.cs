@@ -275,7 +275,7 @@ public class CSUIItemInfo : MonoBehaviour {
         // Assumes m_condition has at least one entry, which is the count needed to combine.
         m_Requirement.text = owndesc + " " + info.Amount + "/" + info.m_condition[0];
         // Places the requirement line one line distance below the amount label.
-        m_Requirement.transform.localPosition = new Vector3(m_Requirement.transform.localPosition.x, m_amount.transform.position.y - m_Requirement.transform.parent.localPosition.y - m_lineDistance);
+        m_Requirement.transform.localPosition = new Vector3(m_Requirement.transform.localPosition.x, m_Requirement.transform.parent.InverseTransformPoint(m_amount.transform.position).y - m_lineDistance);
         m_CombineOrDetailBG.spriteName = "pillbutton_red";
         if (info.m_fragmentType == CSDatabase.FragmentType.Equipment ||
             info.m_fragmentType == CSDatabase.FragmentType.Supply) {
