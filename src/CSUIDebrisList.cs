@@ -29,9 +29,14 @@ public class CSUIDebrisList : MonoBehaviour
 
 	private CSUIDebrisListEntry m_selectedEntry;
 
+	// Resting local position of the contents, taken before any slide.
+	private Vector3 m_contentsRestPos;
+
 	private void Awake()
 	{
 		instance = this;
+
+		m_contentsRestPos = m_contents.localPosition;
 
 		gameObject.SetActive(false);
 	}
@@ -143,9 +148,9 @@ public class CSUIDebrisList : MonoBehaviour
 		CreateEntries(fragmenttype);
 
 		// slide
-		Vector3 dest = m_contents.localPosition;
-		// Starts 420 units right of the current position and slides back, so it assumes the panel
-		// is resting when called.
+		Holoville.HOTween.HOTween.Kill(m_contents);
+		Vector3 dest = m_contentsRestPos;
+		// Starts 420 units right of the resting position and slides back to it.
 		m_contents.localPosition = new Vector3(dest.x + 420.0f, dest.y, dest.z);
 		Holoville.HOTween.HOTween.To(m_contents, 0.3f, new Holoville.HOTween.TweenParms()
 			.Prop("localPosition", dest)
@@ -159,7 +164,8 @@ public class CSUIDebrisList : MonoBehaviour
 	public void DropPanel()
 	{
 		// Hides only when the slide ends, so the panel stays clickable during the move.
-		Vector3 dest = m_contents.localPosition;
+		Holoville.HOTween.HOTween.Kill(m_contents);
+		Vector3 dest = m_contentsRestPos;
 		Holoville.HOTween.HOTween.To(m_contents, 0.3f, new Holoville.HOTween.TweenParms()
 			.Prop("localPosition", new Vector3(dest.x + 420.0f, dest.y, dest.z))
 			.Ease(Holoville.HOTween.EaseType.Linear)
