@@ -45,6 +45,9 @@ public class CSUIEquipComponent : MonoBehaviour
 		// the tween runs.
 		gameObject.SetActive(true);
 
+		HOTween.Kill(m_panel);
+		HOTween.Kill(transform);
+
 		m_panel.alpha = 0;
 		HOTween.To(m_panel, .3f, new TweenParms().Prop("alpha",1).Ease(EaseType.Linear).AutoKill(true));
 		

@@ -76,6 +76,9 @@ public class CSUIEquipIllustration : MonoBehaviour
 	{
 		gameObject.SetActive(true);
 
+		HOTween.Kill(m_panel);
+		HOTween.Kill(transform);
+
 		// Refreshing after SetActive lets the labels update on an active object before the fade
 		// starts from zero alpha.
 		RefreshInfo(inventoryInfo);
