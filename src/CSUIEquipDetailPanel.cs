@@ -768,6 +768,7 @@ public class CSUIEquipDetailPanel : MonoBehaviour
             // The result message is looked up from the last part attempted. If no part was
             // attempted, this lookup decides whether any message appears.
             CSDatabase.InventoryInfo inventoryInfo = CSDatabase.instance.GetInventoryInfoById(m_NowWearingSuit);
+            m_NowWearingSuit = string.Empty;
             if (inventoryInfo == null)
                 return;
             CSDatabase.SuitInfo suitInfo = CSDatabase.instance.GetSuitInfoById(inventoryInfo.m_suitId);
@@ -874,6 +875,8 @@ public class CSUIEquipDetailPanel : MonoBehaviour
     /// </summary>
     void OnSetupEquipRespond(int error)
     {
+        if (string.IsNullOrEmpty(m_NowWearingSuit))
+            return;
         // Any error stops the sequence. Parts still queued are left unsent until the next
         // EquipAllOwnSuit clears the list.
         if (error != 0)
@@ -898,6 +901,7 @@ public class CSUIEquipDetailPanel : MonoBehaviour
             SetupEquipS2C.onRespond += CSUIInventory.instance.OnSetupEquipRespond;
             CSUIInventory.instance.RefreshEquipInfo();
             CSUIRoleAttribute.instance.RefreshInfo();
+            m_NowWearingSuit = string.Empty;
             return;
         }
 
