@@ -17,12 +17,20 @@ public class CSUIEquipIllustration : MonoBehaviour
 
 	private CSDatabase.InventoryInfo m_inventoryInfo;
 	private Vector3 m_orgPos;
+	private string m_orgAddition;
+	private string m_orgBikini;
+	private string m_orgGloves;
+	private string m_orgShoes;
 
 	public static CSUIEquipIllustration instance{ get; private set; }
 	void Awake()
 	{
 		instance = this;
 		m_orgPos = transform.localPosition;
+		m_orgAddition = m_addition.text;
+		m_orgBikini = m_bikini.text;
+		m_orgGloves = m_gloves.text;
+		m_orgShoes = m_shoes.text;
 		gameObject.SetActive(false);
 	}
 	void OnDestroy()
@@ -42,6 +50,10 @@ public class CSUIEquipIllustration : MonoBehaviour
 		// item's type in green; other types leave all three grey.
 		if(!string.IsNullOrEmpty(m_inventoryInfo.m_suitId))
 		{
+			m_addition.text = m_orgAddition;
+			m_bikini.text = m_orgBikini;
+			m_gloves.text = m_orgGloves;
+			m_shoes.text = m_orgShoes;
 			m_bikini.color = Color.gray;
 			m_gloves.color = Color.gray;
 			m_shoes.color = Color.gray;
