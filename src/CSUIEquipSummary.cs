@@ -26,6 +26,7 @@ public class CSUIEquipSummary : MonoBehaviour
 	public CSUIEquipSocket[] m_sockets;
 
 	private CSDatabase.InventoryInfo m_inventoryInfo;
+	private bool m_dropping;
 
 	public static CSUIEquipSummary instance{ get; private set; }
 	void Awake()
@@ -68,7 +69,14 @@ public class CSUIEquipSummary : MonoBehaviour
 
 		// The content refreshes even when the popup is already open, so another item can be shown
 		// without replaying the opening animation.
-		if(isBring()) return;
+		if(isBring() && !m_dropping) return;
+
+		if(m_dropping)
+		{
+			HOTween.Kill(transform);
+			HOTween.Kill(m_panel);
+			m_dropping = false;
+		}
 		
 		gameObject.SetActive(true);
 
@@ -87,9 +95,10 @@ public class CSUIEquipSummary : MonoBehaviour
 		CSUIEquipIllustration.instance.DropPanel();
 		CSUIEquipComponent.instance.DropPanel();
 
+		m_dropping = true;
 		HOTween.To(m_panel, .5f, new TweenParms().Prop("alpha", 0).Ease(EaseType.Linear).AutoKill(true));
 
-		HOTween.To(transform, .5f, new TweenParms().Prop("localScale", new Vector3(.01f, .01f, .01f)).Ease(EaseType.EaseInOutBack).OnComplete(()=>{gameObject.SetActive(false);}).AutoKill(true));
+		HOTween.To(transform, .5f, new TweenParms().Prop("localScale", new Vector3(.01f, .01f, .01f)).Ease(EaseType.EaseInOutBack).OnComplete(()=>{m_dropping = false; gameObject.SetActive(false);}).AutoKill(true));
 	}
 	public void OnCloseClick()
 	{
