@@ -9,6 +9,7 @@ public class CSUIEquipTest : MonoBehaviour
 {
 	public UISprite m_clickMask;
 	public Transform m_contents;
+	private bool m_dropping;
 
 	public static CSUIEquipTest instance{ get; private set; }
 	void Awake()
@@ -26,9 +27,10 @@ public class CSUIEquipTest : MonoBehaviour
 	}
 	public void BringPanel(CSDatabase.InventoryInfo info)
 	{
-		// Guards against reopening, which would restart the mask fade and bring the illustration
-		// in again.
-		if(isBring()) return;
+		// Guards against reopening while open, which would restart the mask fade and bring the
+		// illustration in again; a reopen during the closing fade goes ahead.
+		if(isBring() && !m_dropping) return;
+		m_dropping = false;
 		gameObject.SetActive(true);
 
 		CSUIEquipIllustration.instance.BringPanel(info);
@@ -49,6 +51,7 @@ public class CSUIEquipTest : MonoBehaviour
 		CSUIEquipComponent.instance.DropPanel();
 
 		HOTween.Kill(m_clickMask);
-		HOTween.To(m_clickMask, .5f, new TweenParms().Prop("alpha", 0).Ease(EaseType.Linear).OnComplete(()=>{gameObject.SetActive(false);}).AutoKill(true));
+		m_dropping = true;
+		HOTween.To(m_clickMask, .5f, new TweenParms().Prop("alpha", 0).Ease(EaseType.Linear).OnComplete(()=>{m_dropping = false; gameObject.SetActive(false);}).AutoKill(true));
 	}
 }
