@@ -476,7 +476,7 @@ public class CSUIItemInfo : MonoBehaviour {
                     PassThroughParams.Add("amount", 1);
                     PassThroughParams.Add("vip", 1);
                     //***再加上於Server的天數
-                    PassThroughParams.Add("vip_times", CSDataCenter.s_instance.Month + addday);
+                    PassThroughParams.Add("vip_time", CSDataCenter.s_instance.Month + addday);
                     // Multiplied by 1000 because the response handler divides tp_time by 1000.
                     PassThroughParams.Add("tp_time", CSDataCenter.s_instance.GetNowTime()*1000);
                 }
