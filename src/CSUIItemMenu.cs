@@ -29,10 +29,12 @@ public class CSUIItemMenu : MonoBehaviour
     [SerializeField] private UIButton           m_blueprintButton;
 	
 	private UIButton m_currentButton;
+	private Vector3 m_restPosition;
 	
 	private void Awake()
 	{
 		instance = this;
+		m_restPosition = m_contents.localPosition;
 	}
 	
 	private void OnDestroy()
@@ -62,7 +64,7 @@ public class CSUIItemMenu : MonoBehaviour
 	
 	public void BringPanel()
 	{
-		Vector3 pos = m_contents.localPosition;
+		Vector3 pos = m_restPosition;
 		
 		// The menu starts 160 units lower and rises to its stored position over 0.5 seconds.
 		m_contents.localPosition = new Vector3(pos.x, pos.y - 160, pos.z);
