@@ -55,11 +55,14 @@ public class CSUIScaleOutBackScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Named Reset, so Unity also calls it in the editor when the component is reset; m_Scale is
-    /// then still zero.
+    /// Named Reset, so Unity also calls it in the editor when the component is reset; outside play
+    /// mode it returns at once, as m_Scale is then still zero.
     /// </summary>
     void Reset()
     {
+        if (!Application.isPlaying)
+            return;
+
         var tweenParms = new Holoville.HOTween.TweenParms();
 
         tweenParms.AutoKill(true);

@@ -30,6 +30,7 @@ namespace UnityEngine
 		internal static int s_LoadedLevel;
 
 		public static bool isEditor { get { return false; } }
+		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 
 		// The game's server runs on this machine (loopback), reached as over a local network.
