@@ -245,6 +245,7 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 if (nIndex < m_AttributeItems.Count)
                 {
                     AttributeItem = m_AttributeItems[nIndex];
+                    AttributeItem.gameObject.SetActive(true);
                 }
                 else
                 {
@@ -310,6 +311,7 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 if (nIndex < m_AttributeItems.Count)
                 {
                     AttributeItem = m_AttributeItems[nIndex];
+                    AttributeItem.gameObject.SetActive(true);
                 }
                 else
                 {
@@ -371,6 +373,10 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 propertyFactors[i] = inventoryInfo.m_levelAddition[Lv][i];
             }
         }
+        for (int i = nIndex; i < m_AttributeItems.Count; i++)
+        {
+            m_AttributeItems[i].gameObject.SetActive(false);
+        }
         // The formula section starts 10 units up when growth rows exist, or 35 units up when none
         // do, so the header moves into the space of the hidden split line.
         Vector3 ContentStart = Vector3.up * 10;
@@ -409,16 +415,17 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
 
 
         CSUIEquipDetailAttributeContent ContentItem = null;
+        int nGrowthCount = nIndex;
         // The computed total decides which formula lines appear: a stat whose total is 0 gets no
         // line.
         CSPropertyValue vexpt4_3 = CSDataCenter.GetEquipmentPropertyValue(inventoryInfo.m_id, 0);
         if (vexpt4_3.Jab != 0)
         {
-            // Content rows are looked up by nIndex, which already counts the growth rows above, so
-            // pool slots follow the running row number rather than starting at zero.
-            if (nIndex < m_ContentItems.Count)
+            // Content rows are looked up by their own count, starting at zero after the growth
+            // rows, while their positions follow the running row number.
+            if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
-                ContentItem = m_ContentItems[nIndex];
+                ContentItem = m_ContentItems[nIndex - nGrowthCount];
             }
             else
             {
@@ -426,12 +433,13 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 go.SetActive(true);
                 go.transform.parent = m_PropertyTransform;
                 go.transform.localScale = Vector3.one;
-                // Position is set only when a row is first created; a pooled row keeps the
-                // position it was given then.
+                // Position is also set below for every shown row, pooled or new.
                 go.transform.localPosition = ContentStart + Vector3.down * m_DeltaPropertyEach * (nIndex + 1.5f);
                 ContentItem = go.GetComponent<CSUIEquipDetailAttributeContent>();
                 m_ContentItems.Add(ContentItem);
             }
+            ContentItem.gameObject.SetActive(true);
+            ContentItem.transform.localPosition = ContentStart + Vector3.down * m_DeltaPropertyEach * (nIndex + 1.5f);
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Jab, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("JabAttackPower");
@@ -442,9 +450,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (vexpt4_3.Hook != 0)
         {
-            if (nIndex < m_ContentItems.Count)
+            if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
-                ContentItem = m_ContentItems[nIndex];
+                ContentItem = m_ContentItems[nIndex - nGrowthCount];
             }
             else
             {
@@ -456,6 +464,8 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 ContentItem = go.GetComponent<CSUIEquipDetailAttributeContent>();
                 m_ContentItems.Add(ContentItem);
             }
+            ContentItem.gameObject.SetActive(true);
+            ContentItem.transform.localPosition = ContentStart + Vector3.down * m_DeltaPropertyEach * (nIndex + 1.5f);
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Hook, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("HookAttackPower");
@@ -464,9 +474,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (vexpt4_3.Upper != 0)
         {
-            if (nIndex < m_ContentItems.Count)
+            if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
-                ContentItem = m_ContentItems[nIndex];
+                ContentItem = m_ContentItems[nIndex - nGrowthCount];
             }
             else
             {
@@ -478,6 +488,8 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 ContentItem = go.GetComponent<CSUIEquipDetailAttributeContent>();
                 m_ContentItems.Add(ContentItem);
             }
+            ContentItem.gameObject.SetActive(true);
+            ContentItem.transform.localPosition = ContentStart + Vector3.down * m_DeltaPropertyEach * (nIndex + 1.5f);
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Upper, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("UpperCutAttackPower");
@@ -486,9 +498,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (vexpt4_3.Spirit != 0)
         {
-            if (nIndex < m_ContentItems.Count)
+            if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
-                ContentItem = m_ContentItems[nIndex];
+                ContentItem = m_ContentItems[nIndex - nGrowthCount];
             }
             else
             {
@@ -500,6 +512,8 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 ContentItem = go.GetComponent<CSUIEquipDetailAttributeContent>();
                 m_ContentItems.Add(ContentItem);
             }
+            ContentItem.gameObject.SetActive(true);
+            ContentItem.transform.localPosition = ContentStart + Vector3.down * m_DeltaPropertyEach * (nIndex + 1.5f);
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Spirit, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("SpiritPower");
@@ -508,9 +522,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (vexpt4_3.Vigor != 0)
         {
-            if (nIndex < m_ContentItems.Count)
+            if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
-                ContentItem = m_ContentItems[nIndex];
+                ContentItem = m_ContentItems[nIndex - nGrowthCount];
             }
             else
             {
@@ -522,6 +536,8 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 ContentItem = go.GetComponent<CSUIEquipDetailAttributeContent>();
                 m_ContentItems.Add(ContentItem);
             }
+            ContentItem.gameObject.SetActive(true);
+            ContentItem.transform.localPosition = ContentStart + Vector3.down * m_DeltaPropertyEach * (nIndex + 1.5f);
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Vigor, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("VigorPower");
@@ -530,9 +546,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (vexpt4_3.Defense_Jab != 0)
         {
-            if (nIndex < m_ContentItems.Count)
+            if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
-                ContentItem = m_ContentItems[nIndex];
+                ContentItem = m_ContentItems[nIndex - nGrowthCount];
             }
             else
             {
@@ -544,6 +560,8 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 ContentItem = go.GetComponent<CSUIEquipDetailAttributeContent>();
                 m_ContentItems.Add(ContentItem);
             }
+            ContentItem.gameObject.SetActive(true);
+            ContentItem.transform.localPosition = ContentStart + Vector3.down * m_DeltaPropertyEach * (nIndex + 1.5f);
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Defense_Jab, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("DefendJabPower");
@@ -552,9 +570,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (vexpt4_3.Defense_Hook != 0)
         {
-            if (nIndex < m_ContentItems.Count)
+            if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
-                ContentItem = m_ContentItems[nIndex];
+                ContentItem = m_ContentItems[nIndex - nGrowthCount];
             }
             else
             {
@@ -566,6 +584,8 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 ContentItem = go.GetComponent<CSUIEquipDetailAttributeContent>();
                 m_ContentItems.Add(ContentItem);
             }
+            ContentItem.gameObject.SetActive(true);
+            ContentItem.transform.localPosition = ContentStart + Vector3.down * m_DeltaPropertyEach * (nIndex + 1.5f);
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Defense_Hook, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("DefendHookPower");
@@ -574,9 +594,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (vexpt4_3.Defense_Upper != 0)
         {
-            if (nIndex < m_ContentItems.Count)
+            if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
-                ContentItem = m_ContentItems[nIndex];
+                ContentItem = m_ContentItems[nIndex - nGrowthCount];
             }
             else
             {
@@ -588,15 +608,17 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 ContentItem = go.GetComponent<CSUIEquipDetailAttributeContent>();
                 m_ContentItems.Add(ContentItem);
             }
+            ContentItem.gameObject.SetActive(true);
+            ContentItem.transform.localPosition = ContentStart + Vector3.down * m_DeltaPropertyEach * (nIndex + 1.5f);
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Defense_Upper, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("DefendUpperCutPower");
             ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)vexpt4_3.Defense_Upper, " = " + (int)vexpt1.Defense_Upper + " x ", propertyFactors[7]);
             nIndex++;
         }
-        // Pooled content rows beyond this refresh's count are hidden, but rows that are reused are
-        // not set active again here.
-        for (int i = nIndex; i < m_ContentItems.Count; i++)
+        // Pooled content rows beyond this refresh's count are hidden; rows that are reused are
+        // set active again where they are filled.
+        for (int i = nIndex - nGrowthCount; i < m_ContentItems.Count; i++)
         {
             m_ContentItems[i].gameObject.SetActive(false);
         }
@@ -606,11 +628,10 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         CSUIEquipDetailAttributeContent2 ContentItem2 = null;
         if (vexpt4_3.CritLV != 0)
         {
-            // Like the formula rows, these pooled rows are looked up by nIndex while their offsets
-            // use Content2Index.
-            if (nIndex < m_ContentItem2s.Count)
+            // These pooled rows are looked up by Content2Index, which also drives their offsets.
+            if (Content2Index < m_ContentItem2s.Count)
             {
-                ContentItem2 = m_ContentItem2s[nIndex];
+                ContentItem2 = m_ContentItem2s[Content2Index];
             }
             else
             {
@@ -623,6 +644,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 ContentItem2 = go.GetComponent<CSUIEquipDetailAttributeContent2>();
                 m_ContentItem2s.Add(ContentItem2);
             }
+            ContentItem2.gameObject.SetActive(true);
+            ContentItem2.transform.localPosition = ContentStart + Vector3.down * m_DeltaPropertyEach * (nIndex + 1.5f)
+                + Vector3.down * m_DeltaProperty2Each * Content2Index;
             ContentItem2.m_PropertyName.text = Localization.Get("CriticalLevel");
             string AddValue = Localization.Get("AddPercentage");
             // The "##" placeholder in the localized text takes half the critical level, truncated,
@@ -633,9 +657,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         }
         if (vexpt4_3.CritDamage != 0)
         {
-            if (nIndex < m_ContentItem2s.Count)
+            if (Content2Index < m_ContentItem2s.Count)
             {
-                ContentItem2 = m_ContentItem2s[nIndex];
+                ContentItem2 = m_ContentItem2s[Content2Index];
             }
             else
             {
@@ -648,6 +672,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 ContentItem2 = go.GetComponent<CSUIEquipDetailAttributeContent2>();
                 m_ContentItem2s.Add(ContentItem2);
             }
+            ContentItem2.gameObject.SetActive(true);
+            ContentItem2.transform.localPosition = ContentStart + Vector3.down * m_DeltaPropertyEach * (nIndex + 1.5f)
+                + Vector3.down * m_DeltaProperty2Each * Content2Index;
             ContentItem2.m_PropertyName.text = Localization.Get("CriticalDamageLevel");
             string Value = Localization.Get("AddDamagePercentage");
             // Critical damage level is shown as a quarter, truncated, e.g. 30 gives 7.
@@ -658,9 +685,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
 
         if (vexpt4_3.BloodReply != 0)
         {
-            if (nIndex < m_ContentItem2s.Count)
+            if (Content2Index < m_ContentItem2s.Count)
             {
-                ContentItem2 = m_ContentItem2s[nIndex];
+                ContentItem2 = m_ContentItem2s[Content2Index];
             }
             else
             {
@@ -673,6 +700,9 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
                 ContentItem2 = go.GetComponent<CSUIEquipDetailAttributeContent2>();
                 m_ContentItem2s.Add(ContentItem2);
             }
+            ContentItem2.gameObject.SetActive(true);
+            ContentItem2.transform.localPosition = ContentStart + Vector3.down * m_DeltaPropertyEach * (nIndex + 1.5f)
+                + Vector3.down * m_DeltaProperty2Each * Content2Index;
             ContentItem2.m_PropertyName.text = Localization.Get("RecoverLevel");
             string Value = Localization.Get("RecoverPerSecond");
             // Recovery is shown as one-fiftieth of the value, truncated, e.g. 250 gives 5 and any
@@ -680,6 +710,10 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             Value = Value.Replace("##", ((int)(vexpt4_3.BloodReply * 0.02f)).ToString());
             ContentItem2.m_PropertyValue.text = (int)vexpt4_3.BloodReply + " = " + Value;
             Content2Index++;
+        }
+        for (int i = Content2Index; i < m_ContentItem2s.Count; i++)
+        {
+            m_ContentItem2s[i].gameObject.SetActive(false);
         }
         // Total height of the stat sections below the introduction, e.g. 4 content-side rows and 2
         // bonus rows give 50 * 5 + 30 * 2 = 310 units.
