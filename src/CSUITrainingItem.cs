@@ -251,10 +251,14 @@ public class CSUITrainingItem : MonoBehaviour {
         }
 
         // Price table is indexed by level; past the end of the table the last entry is reused, so
-        // cost stops rising. An empty table would throw here.
+        // cost stops rising. An empty table would throw here. Skill rows use the skill level cost.
         m_price = 0;
         CSDatabase.CSCost cost = CSDatabase.instance.GetCost(CSDatabase.CostType.TrainBasePointCost);
-        if (cost != null)
+        if (m_trainingType == CSUITrainingMenu.TrainingType.Skill)
+        {
+            m_price = CSDatabase.instance.GetCostByLv(m_lv + 1);
+        }
+        else if (cost != null)
         {
             if (m_lv < cost.m_Value.Count)
             {
