@@ -121,6 +121,7 @@ public class CSUITrainingSuperSkillLearnPanel : MonoBehaviour {
     }
     void BringPanel(CSDatabase.SkillInfo skillInfo) {
         gameObject.SetActive(true);
+        m_WaitLearnSkills.Clear();
         RefreshInfo(skillInfo);
         m_panel.alpha = 0f;
         // Kill running tweens first so a quick reopen doesn't fight a pending drop that would
@@ -270,6 +271,9 @@ public class CSUITrainingSuperSkillLearnPanel : MonoBehaviour {
 
         if(Error != 0) {
             CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get("LevelUpSkill_" + Error), 3f);
+            for(int i = 0; i < m_WaitLearnSkills.Count; i++) {
+                m_WaitLearnSkills[i].m_LearnLevel = 0;
+            }
             return;
         }
         // Uses m_LearnIndex from the last LearnSkill call; costs are read at the pre-upgrade level
@@ -282,8 +286,7 @@ public class CSUITrainingSuperSkillLearnPanel : MonoBehaviour {
         CSDataCenter.m_PKHallRoad.PT_Amount -= costdata.m_TrainPointRequire;
         SkillEffect.Lv++;
 
-        // Pending levels are cleared only on success; after an error they stay raised and are sent
-        // again next time.
+        // Pending levels are cleared after every reply, on success here and on error above.
         for(int i = 0; i < m_WaitLearnSkills.Count; i++) {
             m_WaitLearnSkills[i].m_LearnLevel = 0;
         }
