@@ -219,6 +219,9 @@ public class CSUIsManager : MonoBehaviour
             if (uiName == "InterfaceEquipment")
             {
                 CSUIEquipmentPanel.OpenPanel(CSUICategory.CategoryType.None);
+
+                if (callback != null)
+                    callback();
             }
             else
             {
@@ -241,7 +244,7 @@ public class CSUIsManager : MonoBehaviour
         }
         else
         {
-            s_LoadMainUI("InterfaceLobby", string.Empty, null);
+            s_LoadMainUI("InterfaceLobby", string.Empty, callback);
         }
         
     }
@@ -388,7 +391,7 @@ public class CSUIsManager : MonoBehaviour
                 if(s_instance.m_ChildList.Contains(child))
                     s_instance.m_ChildList.Remove(child);
 
-                if (s_instance.m_ChildList.Count == 0)
+                if (s_ChildList.Count == 0)
                 {
                     CSPromptManager.s_DirectShow();
                 }
