@@ -123,7 +123,7 @@ public class CSFavorite_GetNeedCodeType : MonoBehaviour
 
 	/// <summary>
 	/// Resets the sentinels (Max, or None for logistics) that SelectType relies on. m_InventoryType
-	/// is not reset here.
+	/// is reset to None here as well.
 	/// </summary>
 	public void InitBase(int codeTypeIndex)
 	{
@@ -131,6 +131,7 @@ public class CSFavorite_GetNeedCodeType : MonoBehaviour
 		m_LvType = CSFavorite_GetNeed.LvType.Max;
 		m_ItemType = CSDatabase.ItemEffectCode.Max;
 		m_LogisticsType = CSDatabase.LogisticsType.None;
+		m_InventoryType = CSDatabase.InventoryType.None;
 
 		m_CodeTypeIndex = codeTypeIndex;
 		gameObject.SetActive(true);
