@@ -77,4 +77,19 @@ public class BootTests
 		Assert.Equal(int.Parse(chapter("AP")), chapterInfo.m_AP_Need);
 		Assert.Equal(chapter("NPCID"), chapterInfo.m_NPCID);
 	}
+
+	// A server list downloaded to the cache with a row of order 0 loads, every row in the ordered list.
+	[Fact]
+	public void ServerListWithAZeroOrderRowLoadsEveryRow()
+	{
+		Scene.Load();
+		string file = CSSceneManager.s_instance.m_NetworkFileName + ".txt";
+		string shipped = File.ReadAllText(Path.Combine(EngineLoop.ResourcesFolder, "Data", "Setting", file));
+		File.WriteAllText(Path.Combine(Application.temporaryCachePath, file), shipped.Replace("2\tOffline\t1\t", "2\tOffline\t0\t"));
+		CSDatabase.instance.GetNetworkList(false).Clear();
+		CSDatabase.instance.GetNetworkList(true).Clear();
+		Assert.True(System.Threading.Tasks.Task.Run(() => CSDatabase.instance.LoadNetworkInfoData()).Wait(2000));
+		Assert.Equal(new[] { 1, 2 }, CSDatabase.instance.GetNetworkList(true).Select(n => n.m_ID));
+		Assert.Equal(0, CSDatabase.instance.GetNetworkInfoDataByID(2).m_Order);
+	}
 }
