@@ -57,4 +57,23 @@ public class EquipmentTests
 		// Quality up needs all six part slots filled; five are.
 		Assert.False(db.CheckQualityUp(db.GetInventoryInfoById("0103007")));
 	}
+
+	// With all six part slots filled, an item below its top quality can go up; one at the top cannot.
+	[Fact]
+	public void QualityUpWithSixPartsOnlyBelowTheTopQuality()
+	{
+		Scene.Load();
+		Scene.Held("equipqual01", p =>
+		{
+			GameServer.World.Give(p, "0103007", 1);                    // quality 2 of 3 (SlotAcc1..3)
+			GameServer.World.Give(p, "0105007", 1);
+			p.Equips["0105007"].Quality = 3;
+			for (int i = 0; i < 6; i++) p.Equips["0103007"].Slot[i] = p.Equips["0105007"].Slot[i] = GameServer.Ids.SlotParts[i];
+		});
+		Scene.LogIn("equipqual01", "secret01", false);
+		CSDatabase db = CSDatabase.instance;
+
+		Assert.True(db.CheckQualityUp(db.GetInventoryInfoById("0103007")));
+		Assert.False(db.CheckQualityUp(db.GetInventoryInfoById("0105007")));
+	}
 }

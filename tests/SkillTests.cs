@@ -84,4 +84,33 @@ public class SkillTests
 		Assert.False(stored.SkillProps.ContainsKey("0301001"));
 		Assert.Equal(coins, CSDataCenter.m_PKHallRoad.Coin_General);
 	}
+
+	// A level-up the server refused is not carried over: the next click asks for one level only.
+	[Fact]
+	public void SkillLevelUpAfterARefusalRaisesOneLevel()
+	{
+		Scene.Load();
+		GameServer.Player stored = Scene.Held("skillagain01", p => p.Lv = 5);
+		Scene.LogIn("skillagain01", "secret01", false);
+		int coins = CSDataCenter.m_PKHallRoad.Coin_General;
+		lock (Scene.Server.World.Lock) stored.Coin[0] = 0;
+		int result = -1;
+		System.Action<int> onLevelUp = error => result = error;
+		LevelUpSkillS2C.onRespond += onLevelUp;
+		try
+		{
+			CSUITrainingSuperSkillLearnPanel panel = LearnPanel("0301001");
+			panel.LearnSkill(0);
+			Assert.True(Scene.RunUntil(() => result == 1003), Scene.Log.ToString());
+
+			// The gcoin is back on the server and the player clicks again.
+			lock (Scene.Server.World.Lock) stored.Coin[0] = coins;
+			panel.LearnSkill(0);
+			Assert.True(Scene.RunUntil(() => result == 0), Scene.Log.ToString());
+		}
+		finally { LevelUpSkillS2C.onRespond -= onLevelUp; }
+		Assert.Equal(2, Attribute("0301001", 0).Lv);
+		Assert.Equal(new List<int> { 2, 1, 1, 1 }, stored.SkillProps["0301001"]);
+		Assert.Equal(stored.Coin[0], CSDataCenter.m_PKHallRoad.Coin_General);
+	}
 }
