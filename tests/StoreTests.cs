@@ -137,6 +137,25 @@ public class StoreTests
 		Assert.Equal(stored.Tp, me.PT_Amount);
 	}
 
+	// The AP popup's use button spends one of the player's AP drinks on the server, which adds the
+	// drink's AP to the player.
+	[Fact]
+	public void ApPopupUsesTheApItem()
+	{
+		Scene.Load();
+		GameServer.Player stored = Scene.LogIn("store04", "secret01");
+		CSMessageChooseAP1 ap = Scene.Add<CSMessageChooseAP1>();
+		EngineLoop.Step();
+		CSDatabase.ItemInfo drink = CSDatabase.instance.GetApIem();
+		int had = stored.ItemCount(drink.m_id), apBefore = stored.Ap;
+		Assert.True(had > 0);
+		// Shown as the AP button shows it: it picks the item, then stops at the item icon (prefab content).
+		try { ap.OnMessageDisplay(null); } catch (NullReferenceException) { }
+		Assert.Equal(0, Answer<Hashtable>("UseItemC2S", h => UseItemS2C.onRespond += h, h => UseItemS2C.onRespond -= h, ap.ClickUse));
+		Assert.Equal(had - 1, stored.ItemCount(drink.m_id));
+		Assert.Equal(apBefore + drink.m_effectValue, stored.Ap);
+	}
+
 	// The good's detail popup as the store's ClickItem opens it, and its buy button; the reply's code, or -1
 	// when nothing was sent. Show stops at the item icon that its prefab holds (none here), after it has
 	// kept the good it sells.
