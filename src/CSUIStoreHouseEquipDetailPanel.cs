@@ -393,33 +393,33 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         // With three growth rows the formula header sits 10 - 50 * 3.5 = -165 units from the
         // origin, half a row below the split line.
         m_Formula.localPosition = ContentStart + Vector3.down * m_DeltaPropertyEach * (nIndex + 0.5f);
-        CSPropertyValue vexpt1 = new CSPropertyValue();
-        vexpt1.Add(inventoryInfo.m_EquipBaseProperty);
+        CSPropertyValue BaseValues = new CSPropertyValue();
+        BaseValues.Add(inventoryInfo.m_EquipBaseProperty);
 
-        CSPropertyValue vexpt2 = new CSPropertyValue();
-        vexpt2.AddAttribute(inventoryInfo.m_prop);
+        CSPropertyValue accProperty = new CSPropertyValue();
+        accProperty.AddAttribute(inventoryInfo.m_prop);
 
-        CSPropertyValue vexpt3 = new CSPropertyValue();
+        CSPropertyValue starproperty = new CSPropertyValue();
 
-        foreach (string vexpt4 in inventoryInfo.Slot)
+        foreach (string slot in inventoryInfo.Slot)
         {
-            if (!string.IsNullOrEmpty(vexpt4))
+            if (!string.IsNullOrEmpty(slot))
             {
-                CSDataCenter.AddPropertyValue(vexpt3, vexpt4);
+                CSDataCenter.AddPropertyValue(starproperty, slot);
             }
         }
 
-        // The base and the prop values are summed into vexpt1, which is the left-hand value
-        // printed after "=" in each formula line; vexpt3 is built here but not read again.
-        vexpt1.Add(vexpt2);
+        // The base and the prop values are summed into BaseValues, which is the left-hand value
+        // printed after "=" in each formula line; starproperty is built here but not read again.
+        BaseValues.Add(accProperty);
 
 
         CSUIEquipDetailAttributeContent ContentItem = null;
         int nGrowthCount = nIndex;
         // The computed total decides which formula lines appear: a stat whose total is 0 gets no
         // line.
-        CSPropertyValue vexpt4_3 = CSDataCenter.GetEquipmentPropertyValue(inventoryInfo.m_id, 0);
-        if (vexpt4_3.Jab != 0)
+        CSPropertyValue nowvalues = CSDataCenter.GetEquipmentPropertyValue(inventoryInfo.m_id, 0);
+        if (nowvalues.Jab != 0)
         {
             // Content rows are looked up by their own count, starting at zero after the growth
             // rows, while their positions follow the running row number.
@@ -445,10 +445,10 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             ContentItem.m_PropertyName.text = Localization.Get("JabAttackPower");
             // The line reads total = base x factor, e.g. "120 = 40 x 3"; values are truncated to
             // int, so the shown product may not match the total exactly.
-            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)vexpt4_3.Jab, " = " + (int)vexpt1.Jab + " x ", propertyFactors[0]);
+            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)nowvalues.Jab, " = " + (int)BaseValues.Jab + " x ", propertyFactors[0]);
             nIndex++;
         }
-        if (vexpt4_3.Hook != 0)
+        if (nowvalues.Hook != 0)
         {
             if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
@@ -469,10 +469,10 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Hook, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("HookAttackPower");
-            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)vexpt4_3.Hook, " = " + (int)vexpt1.Hook + " x ", propertyFactors[1]);
+            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)nowvalues.Hook, " = " + (int)BaseValues.Hook + " x ", propertyFactors[1]);
             nIndex++;
         }
-        if (vexpt4_3.Upper != 0)
+        if (nowvalues.Upper != 0)
         {
             if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
@@ -493,10 +493,10 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Upper, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("UpperCutAttackPower");
-            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)vexpt4_3.Upper, " = " + (int)vexpt1.Upper + " x ", propertyFactors[2]);
+            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)nowvalues.Upper, " = " + (int)BaseValues.Upper + " x ", propertyFactors[2]);
             nIndex++;
         }
-        if (vexpt4_3.Spirit != 0)
+        if (nowvalues.Spirit != 0)
         {
             if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
@@ -517,10 +517,10 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Spirit, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("SpiritPower");
-            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)vexpt4_3.Spirit, " = " + (int)vexpt1.Spirit + " x ", propertyFactors[3]);
+            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)nowvalues.Spirit, " = " + (int)BaseValues.Spirit + " x ", propertyFactors[3]);
             nIndex++;
         }
-        if (vexpt4_3.Vigor != 0)
+        if (nowvalues.Vigor != 0)
         {
             if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
@@ -541,10 +541,10 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Vigor, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("VigorPower");
-            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)vexpt4_3.Vigor, " = " + (int)vexpt1.Vigor + " x ", propertyFactors[4]);
+            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)nowvalues.Vigor, " = " + (int)BaseValues.Vigor + " x ", propertyFactors[4]);
             nIndex++;
         }
-        if (vexpt4_3.Defense_Jab != 0)
+        if (nowvalues.Defense_Jab != 0)
         {
             if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
@@ -565,10 +565,10 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Defense_Jab, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("DefendJabPower");
-            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)vexpt4_3.Defense_Jab, " = " + (int)vexpt1.Defense_Jab + " x ", propertyFactors[5]);
+            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)nowvalues.Defense_Jab, " = " + (int)BaseValues.Defense_Jab + " x ", propertyFactors[5]);
             nIndex++;
         }
-        if (vexpt4_3.Defense_Hook != 0)
+        if (nowvalues.Defense_Hook != 0)
         {
             if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
@@ -589,10 +589,10 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Defense_Hook, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("DefendHookPower");
-            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)vexpt4_3.Defense_Hook, " = " + (int)vexpt1.Defense_Hook + " x ", propertyFactors[6]);
+            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)nowvalues.Defense_Hook, " = " + (int)BaseValues.Defense_Hook + " x ", propertyFactors[6]);
             nIndex++;
         }
-        if (vexpt4_3.Defense_Upper != 0)
+        if (nowvalues.Defense_Upper != 0)
         {
             if (nIndex - nGrowthCount < m_ContentItems.Count)
             {
@@ -613,7 +613,7 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             ContentItem.ShowIcon(CSDatabase.PropertyCode.Defense_Upper, 0, -1, true);
             ContentItem.m_PropertyValue.color = Color.white;
             ContentItem.m_PropertyName.text = Localization.Get("DefendUpperCutPower");
-            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)vexpt4_3.Defense_Upper, " = " + (int)vexpt1.Defense_Upper + " x ", propertyFactors[7]);
+            ContentItem.m_PropertyValue.text = string.Format("[FFFFFF]{0}{1}[FFC800]{2}[-]", (int)nowvalues.Defense_Upper, " = " + (int)BaseValues.Defense_Upper + " x ", propertyFactors[7]);
             nIndex++;
         }
         // Pooled content rows beyond this refresh's count are hidden; rows that are reused are
@@ -626,7 +626,7 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
         // below the last formula row.
         int Content2Index = 0;
         CSUIEquipDetailAttributeContent2 ContentItem2 = null;
-        if (vexpt4_3.CritLV != 0)
+        if (nowvalues.CritLV != 0)
         {
             // These pooled rows are looked up by Content2Index, which also drives their offsets.
             if (Content2Index < m_ContentItem2s.Count)
@@ -651,11 +651,11 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             string AddValue = Localization.Get("AddPercentage");
             // The "##" placeholder in the localized text takes half the critical level, truncated,
             // e.g. 15 gives 7.
-            AddValue = AddValue.Replace("##",((int)(vexpt4_3.CritLV * 0.5f)).ToString());
-            ContentItem2.m_PropertyValue.text = (int)vexpt4_3.CritLV + " = " + AddValue;
+            AddValue = AddValue.Replace("##",((int)(nowvalues.CritLV * 0.5f)).ToString());
+            ContentItem2.m_PropertyValue.text = (int)nowvalues.CritLV + " = " + AddValue;
             Content2Index++;
         }
-        if (vexpt4_3.CritDamage != 0)
+        if (nowvalues.CritDamage != 0)
         {
             if (Content2Index < m_ContentItem2s.Count)
             {
@@ -678,12 +678,12 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             ContentItem2.m_PropertyName.text = Localization.Get("CriticalDamageLevel");
             string Value = Localization.Get("AddDamagePercentage");
             // Critical damage level is shown as a quarter, truncated, e.g. 30 gives 7.
-            Value = Value.Replace("##", ((int)(vexpt4_3.CritDamage * 0.25f)).ToString());
-            ContentItem2.m_PropertyValue.text = (int)vexpt4_3.CritDamage + " = " + Value;
+            Value = Value.Replace("##", ((int)(nowvalues.CritDamage * 0.25f)).ToString());
+            ContentItem2.m_PropertyValue.text = (int)nowvalues.CritDamage + " = " + Value;
             Content2Index++;
         }
 
-        if (vexpt4_3.BloodReply != 0)
+        if (nowvalues.BloodReply != 0)
         {
             if (Content2Index < m_ContentItem2s.Count)
             {
@@ -707,8 +707,8 @@ public class CSUIStoreHouseEquipDetailPanel : MonoBehaviour
             string Value = Localization.Get("RecoverPerSecond");
             // Recovery is shown as one-fiftieth of the value, truncated, e.g. 250 gives 5 and any
             // value under 50 shows 0.
-            Value = Value.Replace("##", ((int)(vexpt4_3.BloodReply * 0.02f)).ToString());
-            ContentItem2.m_PropertyValue.text = (int)vexpt4_3.BloodReply + " = " + Value;
+            Value = Value.Replace("##", ((int)(nowvalues.BloodReply * 0.02f)).ToString());
+            ContentItem2.m_PropertyValue.text = (int)nowvalues.BloodReply + " = " + Value;
             Content2Index++;
         }
         for (int i = Content2Index; i < m_ContentItem2s.Count; i++)
