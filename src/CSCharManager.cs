@@ -90,7 +90,7 @@ public class CSCharManager : MonoBehaviour
 
     public void CreatePlayerTestShowBody(PacketRoleInfo pk)
     {
-        instance.m_CSCharControl[1].CreateCharacter
+        instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].CreateCharacter
         (
             pk.BodyFaceId,
             pk.BodySkinId,
@@ -106,8 +106,8 @@ public class CSCharManager : MonoBehaviour
         // and suit effects are in place when the callback runs.
         this.SetBattleBuff();
         // Slot 0 is the enemy side, yet it receives the player's equipment and role id here.
-        m_CSCharControl[0].EquipInUseDefault_IsNullOrEmpty(pk.EquipIn, pk.RoleID);
-        instance.m_CSCharControl[1].CreateCharacter
+        m_CSCharControl[(int)ROLE_TYPE.ENEMY].EquipInUseDefault_IsNullOrEmpty(pk.EquipIn, pk.RoleID);
+        instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].CreateCharacter
         (
             pk.BodyFaceId,
             pk.BodySkinId,
@@ -127,8 +127,8 @@ public class CSCharManager : MonoBehaviour
         // m_RoleInfoAddition.
         SetLogistics_Enemy(_npcInfo);
         this.SetBattleBuff();
-        m_CSCharControl[0].EquipInUseDefault_IsNullOrEmpty(_npcInfo.m_equipIn, string.Empty);
-        m_CSCharControl[0].CreateCharacter
+        m_CSCharControl[(int)ROLE_TYPE.ENEMY].EquipInUseDefault_IsNullOrEmpty(_npcInfo.m_equipIn, string.Empty);
+        m_CSCharControl[(int)ROLE_TYPE.ENEMY].CreateCharacter
         (
             _npcInfo.m_faceId,
             _npcInfo.m_skinId,
@@ -201,8 +201,8 @@ public class CSCharManager : MonoBehaviour
     {
         // UseInit runs first on both sides so that the Use calls below stack onto a fresh baseline
         // rather than onto the previous battle's bonuses.
-        m_CSCharControl[0].m_BattleSkill_Passive.UseInit(m_CSCharControl[0].m_RoleInfoAddition);
-        m_CSCharControl[1].m_BattleSkill_Passive.UseInit(m_CSCharControl[1].m_RoleInfoAddition);
+        m_CSCharControl[(int)ROLE_TYPE.ENEMY].m_BattleSkill_Passive.UseInit(m_CSCharControl[(int)ROLE_TYPE.ENEMY].m_RoleInfoAddition);
+        m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_BattleSkill_Passive.UseInit(m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition);
         CSDatabase.SuitSkill suitSkillList = CSDatabase.instance.GetSuitSkillOfCurrent();
         if (suitSkillList != null)
         {
@@ -210,11 +210,11 @@ public class CSCharManager : MonoBehaviour
             {
                 // Suit and passive skills always go to the player side; NPC skill buffs go only to
                 // the enemy.
-                m_CSCharControl[1].m_BattleSkill_Passive.Use(suitInfo.m_skillInfo);
+                m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_BattleSkill_Passive.Use(suitInfo.m_skillInfo);
             }
         }
         CSDatabase.SkillInfo passiveSkillInfo = CSDatabase.instance.GetSkillInfoById(CSDataCenter.m_PKRoleInfo.PassiveSkill);
-        m_CSCharControl[1].m_BattleSkill_Passive.Use(passiveSkillInfo);
+        m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_BattleSkill_Passive.Use(passiveSkillInfo);
         // NPC buffs apply only inside a chapter fight with a known opponent; otherwise the enemy
         // keeps just its initial passive values.
         if (CSGameManager.s_ChapterData != null && CSGameManager.s_FightingNpcInfo != null)
@@ -222,7 +222,7 @@ public class CSCharManager : MonoBehaviour
             foreach (string skillId in CSGameManager.s_FightingNpcInfo.m_skillBuff)
             {
                 CSDatabase.SkillInfo skillInfo = CSDatabase.instance.GetSkillInfoById(skillId);
-                m_CSCharControl[0].m_BattleSkill_Passive.Use(skillInfo);
+                m_CSCharControl[(int)ROLE_TYPE.ENEMY].m_BattleSkill_Passive.Use(skillInfo);
             }
         }
     }
@@ -235,17 +235,17 @@ public class CSCharManager : MonoBehaviour
             CSDatabase.LogisticsInfo logisticsInfo = CSDatabase.instance.GetLogisticsInfoById(playerData.Logistics[i]);
             // Array position i maps to logistics type i + 1, so the first entry becomes type 1 and
             // a longer array yields types past the enum's range.
-            m_CSCharControl[1].m_RoleInfoAddition.SetLogistics((CSDatabase.LogisticsType)i + 1, logisticsInfo);
+            m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.SetLogistics((CSDatabase.LogisticsType)i + 1, logisticsInfo);
         }
     }
 
     public void SetLogistics_Enemy(CSDatabase.NpcInfo _npcInfo)
     {
-        m_CSCharControl[0].m_RoleInfoAddition.m_AddPlayerExp = _npcInfo.m_addPlayerExp;
-        m_CSCharControl[0].m_RoleInfoAddition.m_AddRoleExp = _npcInfo.m_addRoleExp;
-        m_CSCharControl[0].m_RoleInfoAddition.m_DeduceDizzyTime = _npcInfo.m_deduceDizzyTime;
-        m_CSCharControl[0].m_RoleInfoAddition.m_DeduceSkillDamage = _npcInfo.m_deduceSkillDamage;
-        m_CSCharControl[0].m_RoleInfoAddition.m_ReplyDurable = _npcInfo.m_replyDurable;
+        m_CSCharControl[(int)ROLE_TYPE.ENEMY].m_RoleInfoAddition.m_AddPlayerExp = _npcInfo.m_addPlayerExp;
+        m_CSCharControl[(int)ROLE_TYPE.ENEMY].m_RoleInfoAddition.m_AddRoleExp = _npcInfo.m_addRoleExp;
+        m_CSCharControl[(int)ROLE_TYPE.ENEMY].m_RoleInfoAddition.m_DeduceDizzyTime = _npcInfo.m_deduceDizzyTime;
+        m_CSCharControl[(int)ROLE_TYPE.ENEMY].m_RoleInfoAddition.m_DeduceSkillDamage = _npcInfo.m_deduceSkillDamage;
+        m_CSCharControl[(int)ROLE_TYPE.ENEMY].m_RoleInfoAddition.m_ReplyDurable = _npcInfo.m_replyDurable;
     }
 
     public CSFaceManager GetFaceManager(ROLE_TYPE type)
@@ -264,8 +264,8 @@ public class CSCharManager : MonoBehaviour
 
         if (childToInit)
         {
-            m_CSCharControl[0].SetInitTransform();
-            m_CSCharControl[1].SetInitTransform();
+            m_CSCharControl[(int)ROLE_TYPE.ENEMY].SetInitTransform();
+            m_CSCharControl[(int)ROLE_TYPE.PLAYER].SetInitTransform();
         }
     }
 }

@@ -303,13 +303,13 @@ public class CSGlobalScript : MonoBehaviour
 		// Each bonus is a percentage read from role slot 1. A 150 coin bonus gives 2.5x, and
 		// anything at or above 200 caps at 3x. The list order (coin, role exp, player exp,
 		// stamina) is positional for whoever reads it.
-		double _coinMultiply = 1 + CSCharManager.instance.m_CSCharControl[1].m_BattleSkill_Passive.Buff_AddCoin * 0.01;
+		double _coinMultiply = 1 + CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_BattleSkill_Passive.Buff_AddCoin * 0.01;
 		if (_coinMultiply > 3) _coinMultiply = 3; //最大值3倍
 		_return.Add(_coinMultiply);
-		double _expMultiply = 1 + CSCharManager.instance.m_CSCharControl[1].m_RoleInfoAddition.m_AddRoleExp * 0.01;
+		double _expMultiply = 1 + CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.m_AddRoleExp * 0.01;
 		if (_expMultiply > 2.5) _expMultiply = 2.5;
 		_return.Add(_expMultiply);
-		double _playerExpMultiply = 1 + CSCharManager.instance.m_CSCharControl[1].m_RoleInfoAddition.m_AddPlayerExp * 0.01;
+		double _playerExpMultiply = 1 + CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.m_AddPlayerExp * 0.01;
 		if (_playerExpMultiply > 2.5) _playerExpMultiply = 2.5;
 		_return.Add(_playerExpMultiply);
 		// Stamina has no bonus source, so it is always 1.

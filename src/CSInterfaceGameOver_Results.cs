@@ -110,9 +110,9 @@ public class CSInterfaceGameOver_WinAssassin : CSInterfaceGameOver_Base
         // The bonus is a whole-number percent: 100 base experience with a 20 bonus gives (int)(100
         // × 1.2) = 120. The cast truncates, so 100 × 1.15 shows 114 or 115 depending on float
         // rounding.
-        int t_AddExp_Role = (int)(t_ChapterInfo.m_Exp_Player * (1 + (CSCharManager.instance.m_CSCharControl[1].m_RoleInfoAddition.m_AddRoleExp * 0.01f)));
+        int t_AddExp_Role = (int)(t_ChapterInfo.m_Exp_Player * (1 + (CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.m_AddRoleExp * 0.01f)));
         m_RoleAddExp.text = "+" + t_AddExp_Role.ToString();
-        int t_AddExp_HallRoad = (int)(t_ChapterInfo.m_Exp_Hallroad * (1 + (CSCharManager.instance.m_CSCharControl[1].m_RoleInfoAddition.m_AddPlayerExp * 0.01f)));
+        int t_AddExp_HallRoad = (int)(t_ChapterInfo.m_Exp_Hallroad * (1 + (CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.m_AddPlayerExp * 0.01f)));
         m_GymExp.text = "+" + t_AddExp_HallRoad.ToString();
 
         int t_RoleLv = CSDataCenter.m_PKRoleInfo.LV;
@@ -448,9 +448,9 @@ public class CSInterfaceGameOver_WinNormal : CSInterfaceGameOver_Base
         m_Coin.text = t_TotalCoin.ToString();
 
         CSDatabase.ChapterInfo t_ChapterInfo = CSDatabase.instance.GetChapterInfoById(CSGameManager.s_ChapterData.m_ID);
-        int t_AddExp_Role = (int)(t_ChapterInfo.m_Exp_Player * (1 + (CSCharManager.instance.m_CSCharControl[1].m_RoleInfoAddition.m_AddRoleExp * 0.01f)));
+        int t_AddExp_Role = (int)(t_ChapterInfo.m_Exp_Player * (1 + (CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.m_AddRoleExp * 0.01f)));
         m_RoleAddExp.text = "+" + t_AddExp_Role.ToString();
-        int t_AddExp_HallRoad = (int)(t_ChapterInfo.m_Exp_Hallroad * (1 + (CSCharManager.instance.m_CSCharControl[1].m_RoleInfoAddition.m_AddPlayerExp * 0.01f)));
+        int t_AddExp_HallRoad = (int)(t_ChapterInfo.m_Exp_Hallroad * (1 + (CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.m_AddPlayerExp * 0.01f)));
         m_GymExp.text = "+" + t_AddExp_HallRoad.ToString();
 
         int t_RoleLv = CSDataCenter.m_PKRoleInfo.LV;

@@ -63,11 +63,11 @@ public class CSLoadEffectObj : MonoBehaviour {
             CheckEffectList("FX_Hit_Guard");
             CheckEffectList("FX_Trail");
             CheckEffectList("FX_Skill_P011");
-            // Both trail names come from the gloves of character controls 0 and 1; equal qualities
+            // Both trail names come from the gloves of the enemy and player controls; equal qualities
             // add only one name, because CheckEffectList drops duplicates.
-            int glovequality = CSCharManager.instance.m_CSCharControl[0].m_GloveQuality;
+            int glovequality = CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.ENEMY].m_GloveQuality;
             CheckEffectList("FX_Trail_" + glovequality);
-            glovequality = CSCharManager.instance.m_CSCharControl[1].m_GloveQuality;
+            glovequality = CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_GloveQuality;
             CheckEffectList("FX_Trail_" + glovequality);
             CheckEffectList("FX_Combination");
             CheckEffectList("FX_Weakup_G");

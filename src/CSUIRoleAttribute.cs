@@ -919,7 +919,7 @@ public class CSUIRoleAttribute : MonoBehaviour
             }
         }
 
-        CSCharManager.instance.m_CSCharControl[1].m_RoleInfoAddition.ResetAdditionalSkillLevelToOwnSkills();
+        CSCharManager.instance.m_CSCharControl[(int)ROLE_TYPE.PLAYER].m_RoleInfoAddition.ResetAdditionalSkillLevelToOwnSkills();
 
         if (CSUIInventory.instance != null)
         {
