@@ -136,28 +136,27 @@ public partial class CSDatabase
     {
         string empty = string.Empty;
         CSDatabase.NpcTable npcTable = CSDatabase.instance.GetNpcTable();
-        using (CSDatabase.NpcTable.Enumerator enumerator = npcTable.GetEnumerator())
+        using (CSDatabase.NpcTable.Enumerator npcEnumerator = npcTable.GetEnumerator())
         {
-            while (enumerator.MoveNext())
+            while (npcEnumerator.MoveNext())
             {
-                KeyValuePair<string, CSDatabase.NpcInfo> current = enumerator.Current;
-                using (List<string>.Enumerator enumerator2 = new List<string>(current.Value.m_equipIn).GetEnumerator())
+                KeyValuePair<string, CSDatabase.NpcInfo> npc = npcEnumerator.Current;
+                using (List<string>.Enumerator equipEnumerator = new List<string>(npc.Value.m_equipIn).GetEnumerator())
                 {
-                    while (enumerator2.MoveNext())
+                    while (equipEnumerator.MoveNext())
                     {
-                        string current2 = enumerator2.Current;
-                        if (current2 != string.Empty && current2 != null)
+                        string equipId = equipEnumerator.Current;
+                        if (equipId != string.Empty && equipId != null)
                         {
-                            CSDatabase.InventoryInfo inventoryInfoById = CSDatabase.instance.GetInventoryInfoById(current2);
+                            CSDatabase.InventoryInfo inventoryInfoById = CSDatabase.instance.GetInventoryInfoById(equipId);
                             if (inventoryInfoById == null)
                             {
-                                object obj = empty;
                                 empty = string.Concat(new object[]
                                 {
-                                    obj,
-                                    current.Value.m_id,
+                                    empty,
+                                    npc.Value.m_id,
                                     " equit:",
-                                    current2,
+                                    equipId,
                                     " 裝備資訊不存在\n"
                                 });
                             }
@@ -166,14 +165,13 @@ public partial class CSDatabase
                                 GameObject gameObject = Resources.Load("Prefab/Avatar/" + inventoryInfoById.m_model, typeof(GameObject)) as GameObject;
                                 if (gameObject == null)
                                 {
-                                    object obj2 = empty;
                                     empty = string.Concat(new object[]
                                     {
-                                        obj2,
+                                        empty,
                                         "NPC ID:",
-                                        current.Value.m_id,
+                                        npc.Value.m_id,
                                         " equit:",
-                                        current2,
+                                        equipId,
                                         " model:",
                                         inventoryInfoById.m_model,
                                         " 裝備model不存在\n"
@@ -369,11 +367,11 @@ public partial class CSDatabase
         {
             return;
         }
-        string[] array = new string[]
+        string[] crlfSeparators = new string[]
         {
             "\r\n"
         };
-        string[] array2 = new string[]
+        string[] lfSeparators = new string[]
         {
             "\n"
         };
@@ -381,16 +379,16 @@ public partial class CSDatabase
         {
             '\t'
         };
-        string[] array3 = text.Split(array, StringSplitOptions.RemoveEmptyEntries);
+        string[] lines = text.Split(crlfSeparators, StringSplitOptions.RemoveEmptyEntries);
         // A single line after splitting on CRLF means the file uses bare LF endings, so it is
         // split again on "\n". A one-row file gets split a second time, with the same result.
-        if (array3.Length == 1)
+        if (lines.Length == 1)
         {
-            array3 = text.Split(array2, StringSplitOptions.RemoveEmptyEntries);
+            lines = text.Split(lfSeparators, StringSplitOptions.RemoveEmptyEntries);
         }
-        for (int i = 1; i < array3.Length; i++)
+        for (int i = 1; i < lines.Length; i++)
         {
-            string[] obj = array3[i].Split(separator);
+            string[] obj = lines[i].Split(separator);
             doSomeThing(obj);
         }
     }
@@ -413,28 +411,27 @@ public partial class CSDatabase
             {
                 separator = '\t';
             }
-            string[] array = new string[]
+            string[] crlfSeparators = new string[]
             {
                 "\r\n"
             };
-            string[] array2 = new string[]
+            string[] lfSeparators = new string[]
             {
                 "\n"
             };
-            string[] array3 = Data.Split(array, StringSplitOptions.RemoveEmptyEntries);
-            if (array3.Length == 1)
+            string[] lines = Data.Split(crlfSeparators, StringSplitOptions.RemoveEmptyEntries);
+            if (lines.Length == 1)
             {
-                array3 = Data.Split(array2, StringSplitOptions.RemoveEmptyEntries);
+                lines = Data.Split(lfSeparators, StringSplitOptions.RemoveEmptyEntries);
             }
-            string[] array4 = array3;
-            for (int i = 0; i < array4.Length; i++)
+            for (int i = 0; i < lines.Length; i++)
             {
-                string text = array4[i];
-                char[] separator2 = new char[]
+                string text = lines[i];
+                char[] fieldSeparators = new char[]
                 {
                     separator
                 };
-                string[] value = text.Split(separator2);
+                string[] value = text.Split(fieldSeparators);
                 arrayList.Add(value);
             }
         }
@@ -480,12 +477,12 @@ public partial class CSDatabase
         {
             return this.LoadingFromResources(filename, path);
         }
-        string path2 = System.IO.Path.Combine(Application.temporaryCachePath, filename + ".txt");
-        if (System.IO.File.Exists(path2))
+        string cachedFilePath = System.IO.Path.Combine(Application.temporaryCachePath, filename + ".txt");
+        if (System.IO.File.Exists(cachedFilePath))
         {
             try
             {
-                FileStream fileStream = new FileStream(path2, FileMode.Open);
+                FileStream fileStream = new FileStream(cachedFilePath, FileMode.Open);
                 StreamReader streamReader = new StreamReader(fileStream);
                 string text = streamReader.ReadToEnd();
                 fileStream.Close();
