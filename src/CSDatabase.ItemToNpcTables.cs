@@ -111,7 +111,7 @@ public partial class CSDatabase
         // JSON, sell price, icon and quality. Shorter rows are logged and skipped, not added to
         // the table.
         string itemInfoString = LoadTextData("item_info", string.Empty, true);
-        ArrayList arrayList = new ArrayList();
+        ArrayList itemInfos = new ArrayList();
         this.ParseTextData(itemInfoString, delegate(string[] fields)
         {
             if (fields.Length < 8)
@@ -126,9 +126,9 @@ public partial class CSDatabase
             // The effect JSON is an object. An "LV" key sets the item level. The first other key
             // is parsed as the effect code, and the loop then stops, so any later keys are
             // ignored. Key order comes from the Hashtable, not from the text.
-            foreach (DictionaryEntry dictionaryEntry in ((Hashtable)MiniJSON.jsonDecode(fields[3])))
+            foreach (DictionaryEntry effectEntry in ((Hashtable)MiniJSON.jsonDecode(fields[3])))
             {
-                string key = dictionaryEntry.Key.ToString();
+                string key = effectEntry.Key.ToString();
                 // Any key that is not "LV" must parse as an int, or int.Parse throws and the load
                 // stops. For example, {"LV":2,"5":30} gives level 2, and effect code 5 with value
                 // 30, if no other effect code is given.
@@ -141,16 +141,16 @@ public partial class CSDatabase
                         // Only the last pair in the Components map survives, because each pass
                         // overwrites m_key and m_value. A map with two attributes keeps only one
                         // of them.
-                        foreach (DictionaryEntry dictionaryEntry2 in (Hashtable)dictionaryEntry.Value)
+                        foreach (DictionaryEntry attrEntry in (Hashtable)effectEntry.Value)
                         {
-                            itemInfo.m_attrValue.m_key = int.Parse(dictionaryEntry2.Key.ToString());
-                            itemInfo.m_attrValue.m_value = int.Parse(dictionaryEntry2.Value.ToString());
+                            itemInfo.m_attrValue.m_key = int.Parse(attrEntry.Key.ToString());
+                            itemInfo.m_attrValue.m_value = int.Parse(attrEntry.Value.ToString());
                         }
                     }
                     else if (itemInfo.m_effectCode == CSDatabase.ItemEffectCode.Blueprint)
                     {
                         itemInfo.m_BlueprintEquip = new CSDatabase.ItemInfo.BlueprintEquip();
-                        Hashtable hashtable = (Hashtable)dictionaryEntry.Value;
+                        Hashtable hashtable = (Hashtable)effectEntry.Value;
                         if (hashtable.ContainsKey("id"))
                         {
                             itemInfo.m_BlueprintEquip.m_id = hashtable["id"].ToString();
@@ -159,10 +159,10 @@ public partial class CSDatabase
                         {
                             // The "slot" array lists material ids in order.
                             // GetItemOfBlueprintByMaterial matches against these strings exactly.
-                            ArrayList arrayList3 = (ArrayList)hashtable["slot"];
-                            for (int k = 0; k < arrayList3.Count; k++)
+                            ArrayList materials = (ArrayList)hashtable["slot"];
+                            for (int k = 0; k < materials.Count; k++)
                             {
-                                itemInfo.m_BlueprintEquip.m_material.Add(arrayList3[k].ToString());
+                                itemInfo.m_BlueprintEquip.m_material.Add(materials[k].ToString());
                             }
                         }
                         if (hashtable.ContainsKey("gcoin"))
@@ -172,18 +172,18 @@ public partial class CSDatabase
                     }
                     else if (itemInfo.m_effectCode != CSDatabase.ItemEffectCode.Fukubukuro)
                     {
-                        itemInfo.m_effectValue = int.Parse(dictionaryEntry.Value.ToString());
+                        itemInfo.m_effectValue = int.Parse(effectEntry.Value.ToString());
                     }
                     break;
                 }
-                itemInfo.m_lv = int.Parse(dictionaryEntry.Value.ToString());
+                itemInfo.m_lv = int.Parse(effectEntry.Value.ToString());
             }
             itemInfo.m_buyPrice = new List<int>();
             // Only the values of the buy-price object are kept, in Hashtable enumeration order.
             // The keys are dropped, so the position in the list does not carry the price type.
-            foreach (DictionaryEntry dictionaryEntry3 in ((Hashtable)MiniJSON.jsonDecode(fields[4])))
+            foreach (DictionaryEntry priceEntry in ((Hashtable)MiniJSON.jsonDecode(fields[4])))
             {
-                itemInfo.m_buyPrice.Add(int.Parse(dictionaryEntry3.Value.ToString()));
+                itemInfo.m_buyPrice.Add(int.Parse(priceEntry.Value.ToString()));
             }
             itemInfo.m_sellPrice = int.Parse(fields[5]);
             itemInfo.m_icon = fields[6];
@@ -201,24 +201,24 @@ public partial class CSDatabase
             // returned by GetItemOfBuffProperty.
             if (fields.Length > 9 && !string.IsNullOrEmpty(fields[9]))
             {
-                ArrayList arrayList2 = (ArrayList)MiniJSON.jsonDecode(fields[9]);
-                foreach (object obj in arrayList2)
+                ArrayList buffProperties = (ArrayList)MiniJSON.jsonDecode(fields[9]);
+                foreach (object buffProperty in buffProperties)
                 {
-                    ArrayList arrayList4 = (ArrayList)obj;
+                    ArrayList buffValues = (ArrayList)buffProperty;
                     List<int> list = new List<int>();
-                    foreach (object obj2 in arrayList4)
+                    foreach (object buffValue in buffValues)
                     {
-                        list.Add(int.Parse(obj2.ToString()));
+                        list.Add(int.Parse(buffValue.ToString()));
                     }
                     itemInfo.m_BuffProperty.Add(list);
                 }
             }
-            arrayList.Add(itemInfo);
+            itemInfos.Add(itemInfo);
         });
         // The list is sorted before it goes into the table. A later row with the same id
         // overwrites an earlier one, so the sort order decides which duplicate wins.
-        arrayList.Sort(new CSDatabase.SkillDoingComparer());
-        foreach (object obj in arrayList)
+        itemInfos.Sort(new CSDatabase.SkillDoingComparer());
+        foreach (object obj in itemInfos)
         {
             CSDatabase.ItemInfo itemInfo = (CSDatabase.ItemInfo)obj;
             if (this.m_itemTable.ContainsKey(itemInfo.m_id))
@@ -283,20 +283,20 @@ public partial class CSDatabase
     /// </summary>
     public void ClearLogisticsDatabase()
     {
-        foreach (KeyValuePair<CSDatabase.LogisticsType, CSDatabase.LogisticsTable> kvp in this.m_logisticsDatabase)
+        foreach (KeyValuePair<CSDatabase.LogisticsType, CSDatabase.LogisticsTable> tableKvp in this.m_logisticsDatabase)
         {
-            foreach (KeyValuePair<string, CSDatabase.LogisticsInfo> kvp2 in kvp.Value)
+            foreach (KeyValuePair<string, CSDatabase.LogisticsInfo> infoKvp in tableKvp.Value)
             {
-                kvp2.Value.m_lv = 0;
-                kvp2.Value.Quality = 1;
-                kvp2.Value.m_currentOwn = false;
-                kvp2.Value.Amount = 0;
-                kvp2.Value.Slot.Clear();
+                infoKvp.Value.m_lv = 0;
+                infoKvp.Value.Quality = 1;
+                infoKvp.Value.m_currentOwn = false;
+                infoKvp.Value.Amount = 0;
+                infoKvp.Value.Slot.Clear();
                 for (int i = 0; i < 6; i++)
                 {
-                    kvp2.Value.Slot.Add(string.Empty);
+                    infoKvp.Value.Slot.Add(string.Empty);
                 }
-                kvp2.Value.m_prop.Clear();
+                infoKvp.Value.m_prop.Clear();
             }
         }
     }
@@ -890,26 +890,26 @@ public partial class CSDatabase
             // whatever order the JSON used.
             if (fields[7] != null && fields[7] != string.Empty)
             {
-                ArrayList arrayList = new ArrayList();
-                foreach (object obj in ((Hashtable)MiniJSON.jsonDecode(fields[7])))
+                ArrayList rewards = new ArrayList();
+                foreach (object rewardEntry in ((Hashtable)MiniJSON.jsonDecode(fields[7])))
                 {
-                    DictionaryEntry dictionaryEntry = (DictionaryEntry)obj;
-                    arrayList.Add(NewRewardInfo(dictionaryEntry.Key.ToString(), int.Parse(dictionaryEntry.Value.ToString()), string.Empty, 0));
+                    DictionaryEntry dictionaryEntry = (DictionaryEntry)rewardEntry;
+                    rewards.Add(NewRewardInfo(dictionaryEntry.Key.ToString(), int.Parse(dictionaryEntry.Value.ToString()), string.Empty, 0));
                 }
-                foreach (object obj2 in arrayList)
+                foreach (object reward in rewards)
                 {
-                    CSDatabase.RewardInfo rewardInfo = (CSDatabase.RewardInfo)obj2;
+                    CSDatabase.RewardInfo rewardInfo = (CSDatabase.RewardInfo)reward;
                     if (rewardInfo.m_ID == "exp")
                     {
                         missionInfo.m_reward.Add(rewardInfo);
                     }
                 }
-                foreach (object obj3 in arrayList)
+                foreach (object reward in rewards)
                 {
-                    CSDatabase.RewardInfo rewardInfo2 = (CSDatabase.RewardInfo)obj3;
-                    if (rewardInfo2.m_ID != "exp")
+                    CSDatabase.RewardInfo rewardInfo = (CSDatabase.RewardInfo)reward;
+                    if (rewardInfo.m_ID != "exp")
                     {
-                        missionInfo.m_reward.Add(rewardInfo2);
+                        missionInfo.m_reward.Add(rewardInfo);
                     }
                 }
             }
