@@ -50,49 +50,49 @@ public class CSInterfacePVP_Log : MonoBehaviour
 	private void GetRecordData()
 	{
 		CSMessageWaitServer.s_instance.SetVisible(true);
-		Hashtable hashtable = null;
+		Hashtable offlineReply = null;
 		// Offline, ten random records are built here and passed to Send in place of a server
 		// reply; online the table stays null.
 		if (!CSNetworkManager.s_NowNetwork.m_Connection)
 		{
-			hashtable = new Hashtable();
+			offlineReply = new Hashtable();
 			ArrayList arrayList = new ArrayList();
 			for (int i = 0; i < 10; i++)
 			{
-				long num = 0L;
+				long battleTime = 0L;
 				// Each sample battle lies within one of four ranges back from now: 259200 s (three
 				// days), 86400 s (one day), 3600 s (one hour) or 60 s.
-				int num2 = UnityEngine.Random.Range(0, 4);
-				if (num2 == 0)
+				int timeRange = UnityEngine.Random.Range(0, 4);
+				if (timeRange == 0)
 				{
-					num = CSDataCenter.s_instance.GetNowTime() - (long)UnityEngine.Random.Range(1, 259200);
+					battleTime = CSDataCenter.s_instance.GetNowTime() - (long)UnityEngine.Random.Range(1, 259200);
 				}
-				else if (num2 == 1)
+				else if (timeRange == 1)
 				{
-					num = CSDataCenter.s_instance.GetNowTime() - (long)UnityEngine.Random.Range(1, 86400);
+					battleTime = CSDataCenter.s_instance.GetNowTime() - (long)UnityEngine.Random.Range(1, 86400);
 				}
-				else if (num2 == 2)
+				else if (timeRange == 2)
 				{
-					num = CSDataCenter.s_instance.GetNowTime() - (long)UnityEngine.Random.Range(1, 3600);
+					battleTime = CSDataCenter.s_instance.GetNowTime() - (long)UnityEngine.Random.Range(1, 3600);
 				}
-				else if (num2 == 3)
+				else if (timeRange == 3)
 				{
-					num = CSDataCenter.s_instance.GetNowTime() - (long)UnityEngine.Random.Range(1, 60);
+					battleTime = CSDataCenter.s_instance.GetNowTime() - (long)UnityEngine.Random.Range(1, 60);
 				}
-				Hashtable hashtable2 = new Hashtable();
+				Hashtable record = new Hashtable();
 				// Stored in milliseconds, so a "now" of 1000 seconds minus 60 becomes 940000.
-				hashtable2.Add("ctime", num * 1000L);
-				hashtable2.Add("opponent_auid", UnityEngine.Random.Range(100000, 999999).ToString());
-				hashtable2.Add("opponent_name", "Beleive" + UnityEngine.Random.Range(1, 100).ToString());
-				hashtable2.Add("opponent_rid", (1100001 + UnityEngine.Random.Range(0, 6)).ToString());
-				hashtable2.Add("opponent_lv", UnityEngine.Random.Range(50, 100));
-				hashtable2.Add("variation", UnityEngine.Random.Range(-1000, 1000));
-				arrayList.Add(hashtable2);
+				record.Add("ctime", battleTime * 1000L);
+				record.Add("opponent_auid", UnityEngine.Random.Range(100000, 999999).ToString());
+				record.Add("opponent_name", "Beleive" + UnityEngine.Random.Range(1, 100).ToString());
+				record.Add("opponent_rid", (1100001 + UnityEngine.Random.Range(0, 6)).ToString());
+				record.Add("opponent_lv", UnityEngine.Random.Range(50, 100));
+				record.Add("variation", UnityEngine.Random.Range(-1000, 1000));
+				arrayList.Add(record);
 			}
-			hashtable.Add("res", "0");
-			hashtable.Add("list", arrayList);
+			offlineReply.Add("res", "0");
+			offlineReply.Add("list", arrayList);
 		}
-		GetPvPBattleRecordC2S.Send(hashtable);
+		GetPvPBattleRecordC2S.Send(offlineReply);
 	}
 
 	/// <summary>
@@ -178,13 +178,13 @@ public class CSInterfacePVP_Log : MonoBehaviour
 			{
 				return 0;
 			}
-			CSPVP_PlayerData csPVP_PlayerData = (CSPVP_PlayerData)x;
-			CSPVP_PlayerData csPVP_PlayerData2 = (CSPVP_PlayerData)y;
-			if (csPVP_PlayerData.m_BattleTime < csPVP_PlayerData2.m_BattleTime)
+			CSPVP_PlayerData recordX = (CSPVP_PlayerData)x;
+			CSPVP_PlayerData recordY = (CSPVP_PlayerData)y;
+			if (recordX.m_BattleTime < recordY.m_BattleTime)
 			{
 				return -1;
 			}
-			if (csPVP_PlayerData.m_BattleTime > csPVP_PlayerData2.m_BattleTime)
+			if (recordX.m_BattleTime > recordY.m_BattleTime)
 			{
 				return 1;
 			}
