@@ -264,23 +264,23 @@ public class CSDataManager : MonoBehaviour
 	{
 		this.m_LoginAccount = Account;
 		PlayerPrefs.SetString("LoginAccountRecord", Account);
-		CSAccount cSAccount = null;
+		CSAccount savedAccount = null;
 		foreach (CSAccount current in this.m_Account)
 		{
 			if (current.m_Account == Account)
 			{
-				cSAccount = current;
+				savedAccount = current;
 				NetworkId = current.m_NetworkId;
 				break;
 			}
 		}
 		string value;
-		if (cSAccount != null)
+		if (savedAccount != null)
 		{
-			cSAccount.m_Password = Password;
-			cSAccount.m_Type = Type;
-			value = this.ProduceAccountDataString(Account, Password, Type, cSAccount.m_NetworkId, cSAccount.m_Name);
-			PlayerPrefs.SetString(cSAccount.m_Key, value);
+			savedAccount.m_Password = Password;
+			savedAccount.m_Type = Type;
+			value = this.ProduceAccountDataString(Account, Password, Type, savedAccount.m_NetworkId, savedAccount.m_Name);
+			PlayerPrefs.SetString(savedAccount.m_Key, value);
 		}
 		else
 		{
@@ -289,21 +289,21 @@ public class CSDataManager : MonoBehaviour
 				this.m_Account.RemoveAt(0);
 				for (int i = 0; i < this.m_Account.Count; i++)
 				{
-					CSAccount cSAccount2 = this.m_Account[i] as CSAccount;
-					cSAccount2.m_Key = "Account_" + i;
-					value = this.ProduceAccountDataString(cSAccount2.m_Account, cSAccount2.m_Password, cSAccount2.m_Type, cSAccount2.m_NetworkId, cSAccount2.m_Name);
-					PlayerPrefs.SetString(cSAccount2.m_Key, value);
+					CSAccount keptAccount = this.m_Account[i] as CSAccount;
+					keptAccount.m_Key = "Account_" + i;
+					value = this.ProduceAccountDataString(keptAccount.m_Account, keptAccount.m_Password, keptAccount.m_Type, keptAccount.m_NetworkId, keptAccount.m_Name);
+					PlayerPrefs.SetString(keptAccount.m_Key, value);
 				}
 			}
-			CSAccount cSAccount3 = new CSAccount();
-			cSAccount3.m_Key = "Account_" + this.m_Account.Count;
-			cSAccount3.m_Account = Account;
-			cSAccount3.m_Password = Password;
-			cSAccount3.m_Type = Type;
-			cSAccount3.m_NetworkId = NetworkId;
-			this.m_Account.Add(cSAccount3);
-			value = this.ProduceAccountDataString(Account, Password, Type, cSAccount3.m_NetworkId, cSAccount3.m_Name);
-			PlayerPrefs.SetString(cSAccount3.m_Key, value);
+			CSAccount newAccount = new CSAccount();
+			newAccount.m_Key = "Account_" + this.m_Account.Count;
+			newAccount.m_Account = Account;
+			newAccount.m_Password = Password;
+			newAccount.m_Type = Type;
+			newAccount.m_NetworkId = NetworkId;
+			this.m_Account.Add(newAccount);
+			value = this.ProduceAccountDataString(Account, Password, Type, newAccount.m_NetworkId, newAccount.m_Name);
+			PlayerPrefs.SetString(newAccount.m_Key, value);
 		}
 		PlayerPrefs.Save();
 	}
