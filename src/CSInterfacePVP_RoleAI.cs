@@ -62,27 +62,27 @@ public class CSInterfacePVP_RoleAI : MonoBehaviour
 			this.m_FaceTexture.transform.localPosition = new Vector3(roleDataByID.m_FaceOffset.x, roleDataByID.m_FaceOffset.y, 0f);
 			// Role ids are assumed to start at 1100001, so 1100003 selects offset index 2;
 			// m_RoleOffset needs one entry per role.
-			int num = int.Parse(role.RoleID) - 1100001;
-			this.m_RoleTexture.transform.localPosition = new Vector3(this.m_RoleOffset[num].x, this.m_RoleOffset[num].y, 0f);
+			int roleIndex = int.Parse(role.RoleID) - 1100001;
+			this.m_RoleTexture.transform.localPosition = new Vector3(this.m_RoleOffset[roleIndex].x, this.m_RoleOffset[roleIndex].y, 0f);
 			this.m_RoleTexture.m_Texture.width = (int)roleDataByID.m_RoleSize.x;
 			this.m_RoleTexture.m_Texture.height = (int)roleDataByID.m_RoleSize.y;
 			this.m_RoleTexture.SetTexture("Role_Normal", "Texture/Character/" + role.RoleID, -1, null);
 			this.m_FaceTexture.SetTexture(roleDataByID.m_FaceDefault, "Texture/Character/Face", -1, null);
 		}
 		// Falls back to the default AI type when the role has none; a string that fails to parse
-		// leaves num2 at 0 because TryParse sets it.
-		int num2 = CSDataCenter.s_instance.m_AITypeInit_PVP;
+		// leaves aiType at 0 because TryParse sets it.
+		int aiType = CSDataCenter.s_instance.m_AITypeInit_PVP;
 		if (!string.IsNullOrEmpty(role.PVP_AIType))
 		{
-			int.TryParse(role.PVP_AIType, out num2);
+			int.TryParse(role.PVP_AIType, out aiType);
 		}
-		this.m_FightMode = CSGlobalScript.s_FightAIMode(num2);
+		this.m_FightMode = CSGlobalScript.s_FightAIMode(aiType);
 		// Missing parts of a decoded AI type fall back to ATTACK mode and a JAB punch.
 		if (this.m_FightMode == CSDatabase.FIGHTMODE.NULL)
 		{
 			this.m_FightMode = CSDatabase.FIGHTMODE.ATTACK;
 		}
-		this.m_FistType = CSGlobalScript.s_FightAIFist(num2);
+		this.m_FistType = CSGlobalScript.s_FightAIFist(aiType);
 		if (this.m_FistType == CSDatabase.FISTTYPE.NULL)
 		{
 			this.m_FistType = CSDatabase.FISTTYPE.JAB;
