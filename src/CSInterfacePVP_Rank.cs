@@ -60,25 +60,25 @@ public class CSInterfacePVP_Rank : MonoBehaviour
 	private void GetRankData()
 	{
 		CSMessageWaitServer.s_instance.SetVisible(true);
-		Hashtable hashtable = null;
+		Hashtable offlineReply = null;
 		// Offline, ten random entries stand in for the reply; they carry no "rank" key.
 		if (!CSNetworkManager.s_NowNetwork.m_Connection)
 		{
-			hashtable = new Hashtable();
+			offlineReply = new Hashtable();
 			ArrayList arrayList = new ArrayList();
 			for (int i = 0; i < 10; i++)
 			{
-				Hashtable hashtable2 = new Hashtable();
-				hashtable2.Add("auid", UnityEngine.Random.Range(100000, 999999).ToString());
-				hashtable2.Add("name", "Beleive" + UnityEngine.Random.Range(1, 100).ToString());
-				hashtable2.Add("rid", (1100001 + UnityEngine.Random.Range(0, 6)).ToString());
-				hashtable2.Add("lv", UnityEngine.Random.Range(50, 100));
-				arrayList.Add(hashtable2);
+				Hashtable entry = new Hashtable();
+				entry.Add("auid", UnityEngine.Random.Range(100000, 999999).ToString());
+				entry.Add("name", "Beleive" + UnityEngine.Random.Range(1, 100).ToString());
+				entry.Add("rid", (1100001 + UnityEngine.Random.Range(0, 6)).ToString());
+				entry.Add("lv", UnityEngine.Random.Range(50, 100));
+				arrayList.Add(entry);
 			}
-			hashtable.Add("res", "0");
-			hashtable.Add("list", arrayList);
+			offlineReply.Add("res", "0");
+			offlineReply.Add("list", arrayList);
 		}
-		GetPvPLeaderboardC2S.Send(1, CSInterfacePVP_Rank.s_RankCount, hashtable);
+		GetPvPLeaderboardC2S.Send(1, CSInterfacePVP_Rank.s_RankCount, offlineReply);
 	}
 
 	public void GetRankResult(int Error, ArrayList ResultData)
