@@ -34,27 +34,26 @@ public class LotteryDetialItemArray
 			if (fields[0].ToString() == _type && fields[1] == _event)
 			{
 				this.ImageID = fields[2].ToString().Replace("\\n", "\n");
-				string text2 = CSDataManager.s_instance.GetCurrentNetworkId().ToString();
-				string @string = PlayerPrefs.GetString(text2 + "_GachaImageID" + _type);
+				string networkId = CSDataManager.s_instance.GetCurrentNetworkId().ToString();
+				string @string = PlayerPrefs.GetString(networkId + "_GachaImageID" + _type);
 				if (!string.IsNullOrEmpty(@string) && @string != this.ImageID)
 				{
-					string path = Path.Combine(Application.temporaryCachePath, text2 + "_" + _type + ".png");
+					string path = Path.Combine(Application.temporaryCachePath, networkId + "_" + _type + ".png");
 					File.Delete(path);
 				}
-				PlayerPrefs.SetString(text2 + "_GachaImageID" + _type, this.ImageID);
+				PlayerPrefs.SetString(networkId + "_GachaImageID" + _type, this.ImageID);
 				PlayerPrefs.Save();
 				this.GachaTxt = fields[3].ToString().Replace("\\n", "\n");
 				if (fields.Length > 4)
 				{
-					string[] array = fields[4].Split(new char[]
+					string[] oneDrawRewards = fields[4].Split(new char[]
 					{
 						','
 					});
-					string[] array2 = array;
-					for (int i = 0; i < array2.Length; i++)
+					for (int i = 0; i < oneDrawRewards.Length; i++)
 					{
-						string item = array2[i];
-						this.RewardOne.Add(item);
+						string reward = oneDrawRewards[i];
+						this.RewardOne.Add(reward);
 					}
 				}
 				else
@@ -63,15 +62,14 @@ public class LotteryDetialItemArray
 				}
 				if (fields.Length > 5)
 				{
-					string[] array3 = fields[5].Split(new char[]
+					string[] tenDrawRewards = fields[5].Split(new char[]
 					{
 						','
 					});
-					string[] array4 = array3;
-					for (int j = 0; j < array4.Length; j++)
+					for (int j = 0; j < tenDrawRewards.Length; j++)
 					{
-						string item2 = array4[j];
-						this.RewardTen.Add(item2);
+						string reward = tenDrawRewards[j];
+						this.RewardTen.Add(reward);
 					}
 				}
 				else
