@@ -40,12 +40,12 @@ public class CSMessageQualityUp : MonoBehaviour
 		this.m_AfterObject.Init(afterequip, false);
 		this.m_ClickOK = clickOK;
 		// Both totals are computed from the items themselves, so their levels are included.
-		CSPropertyValue cSPropertyValue = CSDataCenter.CalculateEquipmentPropertyValue(originalequip, 0);
-		float num = cSPropertyValue.Jab + cSPropertyValue.Hook + cSPropertyValue.Upper + cSPropertyValue.Spirit + cSPropertyValue.Vigor + cSPropertyValue.Defense_Jab + cSPropertyValue.Defense_Hook + cSPropertyValue.Defense_Upper;
-		CSPropertyValue equipmentPropertyValue = CSDataCenter.CalculateEquipmentPropertyValue(afterequip, 0);
-		float num2 = equipmentPropertyValue.Jab + equipmentPropertyValue.Hook + equipmentPropertyValue.Upper + equipmentPropertyValue.Spirit + equipmentPropertyValue.Vigor + equipmentPropertyValue.Defense_Jab + equipmentPropertyValue.Defense_Hook + equipmentPropertyValue.Defense_Upper;
+		CSPropertyValue beforePropertyValue = CSDataCenter.CalculateEquipmentPropertyValue(originalequip, 0);
+		float beforeTotal = beforePropertyValue.Jab + beforePropertyValue.Hook + beforePropertyValue.Upper + beforePropertyValue.Spirit + beforePropertyValue.Vigor + beforePropertyValue.Defense_Jab + beforePropertyValue.Defense_Hook + beforePropertyValue.Defense_Upper;
+		CSPropertyValue afterPropertyValue = CSDataCenter.CalculateEquipmentPropertyValue(afterequip, 0);
+		float afterTotal = afterPropertyValue.Jab + afterPropertyValue.Hook + afterPropertyValue.Upper + afterPropertyValue.Spirit + afterPropertyValue.Vigor + afterPropertyValue.Defense_Jab + afterPropertyValue.Defense_Hook + afterPropertyValue.Defense_Upper;
 		// Only the first content row is filled, with the totals truncated to int.
-		this.m_ContentItems[0].SetData(CSDatabase.PropertyCode.BloodAddition, (int)num, (int)num2, true);
+		this.m_ContentItems[0].SetData(CSDatabase.PropertyCode.BloodAddition, (int)beforeTotal, (int)afterTotal, true);
 	}
 
 	public void ClickOK()

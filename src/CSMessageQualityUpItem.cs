@@ -29,43 +29,43 @@ public class CSMessageQualityUpItem : MonoBehaviour
 		}
 		else
 		{
-			// The gain is shown as "+" followed by num, so a drop would read "+-5".
-			int num = aftervalue - beforevalue;
-			string text = string.Empty;
-			string text2 = string.Empty;
+			// The gain is shown as "+" followed by gain, so a drop would read "+-5".
+			int gain = aftervalue - beforevalue;
+			string groupKey = string.Empty;
+			string growthKey = string.Empty;
 			switch (type)
 			{
 			case CSDatabase.PropertyCode.Jab:
-				text = "AttackPower";
-				text2 = "JabAttackPowerGrowth";
+				groupKey = "AttackPower";
+				growthKey = "JabAttackPowerGrowth";
 				break;
 			case CSDatabase.PropertyCode.Hook:
-				text = "AttackPower";
-				text2 = "HookAttackPowerGrowth";
+				groupKey = "AttackPower";
+				growthKey = "HookAttackPowerGrowth";
 				break;
 			case CSDatabase.PropertyCode.Upper:
-				text = "AttackPower";
-				text2 = "UpperCutAttackPowerGrowth";
+				groupKey = "AttackPower";
+				growthKey = "UpperCutAttackPowerGrowth";
 				break;
 			case CSDatabase.PropertyCode.Spirit:
-				text = "ThePower";
-				text2 = "SpiritPowerGrowth";
+				groupKey = "ThePower";
+				growthKey = "SpiritPowerGrowth";
 				break;
 			case CSDatabase.PropertyCode.Vigor:
-				text = "ThePower";
-				text2 = "VigorPowerGrowth";
+				groupKey = "ThePower";
+				growthKey = "VigorPowerGrowth";
 				break;
 			case CSDatabase.PropertyCode.Defense_Jab:
-				text = "AssistancePower";
-				text2 = "DefendJabPowerGrowth";
+				groupKey = "AssistancePower";
+				growthKey = "DefendJabPowerGrowth";
 				break;
 			case CSDatabase.PropertyCode.Defense_Hook:
-				text = "AssistancePower";
-				text2 = "DefendHookPowerGrowth";
+				groupKey = "AssistancePower";
+				growthKey = "DefendHookPowerGrowth";
 				break;
 			case CSDatabase.PropertyCode.Defense_Upper:
-				text = "AssistancePower";
-				text2 = "DefendUpperCutPowerGrowth";
+				groupKey = "AssistancePower";
+				growthKey = "DefendUpperCutPowerGrowth";
 				break;
 			default:
 				// Unknown property codes hide the row, but its labels are still written below with
@@ -73,7 +73,7 @@ public class CSMessageQualityUpItem : MonoBehaviour
 				base.gameObject.SetActive(false);
 				break;
 			}
-			this.m_BeforeText.text = "[FFF2C3]" + Localization.Get(text2) + "[-]:[FFFFFF]" + beforevalue + "[-]";
+			this.m_BeforeText.text = "[FFF2C3]" + Localization.Get(growthKey) + "[-]:[FFFFFF]" + beforevalue + "[-]";
 			this.m_Arrow.localPosition = new Vector3(this.m_BeforeText.transform.localPosition.x + this.m_BeforeText.printedSize.x + this.m_DeltaArrowBefore, this.m_Arrow.localPosition.y);
 			this.m_AfterText.transform.localPosition = new Vector3(this.m_Arrow.localPosition.x + this.m_DeltaArrowAfter, this.m_AfterText.transform.localPosition.y);
 			this.m_AfterText.text = string.Concat(new object[]
@@ -81,9 +81,9 @@ public class CSMessageQualityUpItem : MonoBehaviour
 				"[70FFA6]",
 				aftervalue,
 				"[-][00FF12](",
-				Localization.Get(text),
+				Localization.Get(groupKey),
 				"+",
-				num,
+				gain,
 				")[-]"
 			});
 		}
