@@ -1021,7 +1021,7 @@ public class CSDataCenter : MonoBehaviour
 		{
 			ArrayList list = new ArrayList();
 			List<int> Value = new List<int>();
-			ArrayList aArray = new ArrayList();
+			ArrayList aRewardList = new ArrayList();
 
 			// This offline activity already gets a note through a later Add. Passing string.Empty
 			// as TargetItem keeps NewActivityData from adding "note" first, which would make the
@@ -1035,39 +1035,39 @@ public class CSDataCenter : MonoBehaviour
 			
 			list.Add(Act);
 
-			aArray.Clear();
+			aRewardList.Clear();
 			Hashtable exchange = new Hashtable();
 			exchange.Add( "0201002", 1 );
 			exchange.Add( "0501001", 5 );
-			aArray.Add( exchange );
+			aRewardList.Add( exchange );
 			exchange = new Hashtable();
 			exchange.Add( "0201004", 1 );
 			exchange.Add( "0501001", 5 );
 			exchange.Add( "0501002", 5 );
-			aArray.Add( exchange );
+			aRewardList.Add( exchange );
 			
 			Value.Clear();
 			Value.Add(10);
 			// Offline ranking activities get rule thresholds of 10 and 100. NewActivityData adds
 			// each value to the "rule" list in the same order.
 			Value.Add(100);
-			list.Add(NewActivityData("2011", 500, "排行榜-一次兌換", 0, 6, "排行榜-一次兌換","0201001", null, Value, aArray));		//需求：多個
-			list.Add(NewActivityData("2021", 400, "排行榜-多次兌換", 0, 6, "排行榜-多次兌換","0201001", null, Value, aArray));		//需求：多個
+			list.Add(NewActivityData("2011", 500, "排行榜-一次兌換", 0, 6, "排行榜-一次兌換","0201001", null, Value, aRewardList));		//需求：多個
+			list.Add(NewActivityData("2021", 400, "排行榜-多次兌換", 0, 6, "排行榜-多次兌換","0201001", null, Value, aRewardList));		//需求：多個
 			
-			list.Add(NewActivityData("2031", 600, "排行榜-累計", 0, 6, "排行榜-累計","0202011", null, Value, aArray));			//需求：單個
+			list.Add(NewActivityData("2031", 600, "排行榜-累計", 0, 6, "排行榜-累計","0202011", null, Value, aRewardList));			//需求：單個
 		
-			ArrayList aArray2 = new ArrayList();
+			ArrayList aNoteList = new ArrayList();
 			exchange = new Hashtable();
 			exchange.Add( "0201005", 4 );
 			exchange.Add( "0201006", 8 );
-			aArray2.Add( exchange );
+			aNoteList.Add( exchange );
 			exchange = new Hashtable();
 			exchange.Add( "0201005", 5 );
 			exchange.Add( "0201006", 3 );
-			aArray2.Add( exchange );
+			aNoteList.Add( exchange );
 
-			list.Add(NewActivityData("900", 1000, "排行榜-多需求一次兌換", 0, 6, "排行榜-多需求一次兌換","0201001", null, null, aArray, aArray2));		//需求：多個
-			list.Add(NewActivityData("1000", 900, "排行榜-多需求多次兌換", 0, 6, "排行榜-多需求多次兌換","0201001", null, null, aArray, aArray2));		//需求：多個
+			list.Add(NewActivityData("900", 1000, "排行榜-多需求一次兌換", 0, 6, "排行榜-多需求一次兌換","0201001", null, null, aRewardList, aNoteList));		//需求：多個
+			list.Add(NewActivityData("1000", 900, "排行榜-多需求多次兌換", 0, 6, "排行榜-多需求多次兌換","0201001", null, null, aRewardList, aNoteList));		//需求：多個
 			
 			res = new Hashtable();
 			res.Add ("res", "0");
