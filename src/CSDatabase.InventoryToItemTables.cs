@@ -693,8 +693,8 @@ public partial class CSDatabase
 			EventTimeCode pvpMarketType = EventTimeCode.PVP_Market_Refresh;
 			if( !m_eventTimeTable.ContainsKey( pvpMarketType ) ) m_eventTimeTable.Add( pvpMarketType, new List<EventTimeInfo>() );
 			
-			int target = int.Parse( fields[1] );
-			if( target == 1 )
+			int pvpTarget = int.Parse( fields[1] );
+			if( pvpTarget == 1 )
 			{
 				EventTimeInfo pvpinfo = new EventTimeInfo();
 				pvpinfo.m_EventTimeCode = pvpMarketType;
@@ -708,8 +708,8 @@ public partial class CSDatabase
 			EventTimeCode normalMarketType = EventTimeCode.Normal_Market_Refresh;
 			if( !m_eventTimeTable.ContainsKey( normalMarketType ) ) m_eventTimeTable.Add( normalMarketType, new List<EventTimeInfo>() );
 			
-			int target2 = int.Parse( fields[2] );
-			if( target2 == 1 )
+			int normalTarget = int.Parse( fields[2] );
+			if( normalTarget == 1 )
 			{
 				EventTimeInfo normalInfo = new EventTimeInfo();
 				normalInfo.m_EventTimeCode = normalMarketType;
@@ -723,8 +723,8 @@ public partial class CSDatabase
 			EventTimeCode getAPType = EventTimeCode.Get_AP;
 			if( !m_eventTimeTable.ContainsKey( getAPType ) ) m_eventTimeTable.Add( getAPType, new List<EventTimeInfo>() );
 			
-			int target3 = int.Parse( fields[3] );
-			if( target3 == 1 )
+			int getAPTarget = int.Parse( fields[3] );
+			if( getAPTarget == 1 )
 			{
 				EventTimeInfo getAPInfo = new EventTimeInfo();
 				getAPInfo.m_EventTimeCode = getAPType;
