@@ -58,16 +58,16 @@ public class CSMessageMultiItem : MonoBehaviour
 		{
 			// Lays items out in a grid 5 wide and 105 units apart, e.g. the 7th item goes to
 			// column 1, row 1 at (105, -105). Items after the 10th are skipped.
-			int num = this.m_ItemArray.Count % 5;
-			int num2 = this.m_ItemArray.Count / 5;
-			if (num2 >= 2)
+			int column = this.m_ItemArray.Count % 5;
+			int row = this.m_ItemArray.Count / 5;
+			if (row >= 2)
 			{
 				break;
 			}
 			GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.m_ItemPrefab, Vector3.zero, Quaternion.identity);
 			gameObject.transform.parent = this.m_ItemScrollView.transform;
 			gameObject.transform.localScale = Vector3.one;
-			gameObject.transform.localPosition = new Vector3((float)(105 * num), (float)(105 * -num2), 0f);
+			gameObject.transform.localPosition = new Vector3((float)(105 * column), (float)(105 * -row), 0f);
 			this.m_ItemArray.Add(gameObject);
 			CSItemObject componentInChildren = gameObject.gameObject.GetComponentInChildren<CSItemObject>();
 			componentInChildren.SetData(current.m_ID, 0, null, null, false, false, false);
