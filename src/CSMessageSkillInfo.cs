@@ -30,33 +30,33 @@ public class CSMessageSkillInfo : MonoBehaviour
 		this.m_Panel.gameObject.SetActive(true);
 		this.m_PlayerName.text = skillInfo.m_name;
 		this.m_Description.text = skillInfo.m_description;
-		string text = "[00FF00]" + Localization.Get("AdditionalEffect") + ":[-]\n[FFFFFF]";
-		int num = 0;
+		string addEffectDescription = "[00FF00]" + Localization.Get("AdditionalEffect") + ":[-]\n[FFFFFF]";
+		int effectCount = 0;
 		for (int i = 0; i < skillInfo.m_appendEffect.Count; i++)
 		{
 			CSDatabase.SkillEffect skillEffect = skillInfo.m_appendEffect[i] as CSDatabase.SkillEffect;
 			if (skillEffect != null)
 			{
-				if (num != 0)
+				if (effectCount != 0)
 				{
 					// A full-width comma is placed between effect descriptions, not before the
 					// first.
-					text += "，";
+					addEffectDescription += "，";
 				}
-				string text2 = skillEffect.Description;
-				float num2 = skillEffect.m_value;
+				string effectText = skillEffect.Description;
+				float effectValue = skillEffect.m_value;
 				// These effect kinds store their values as fractions and are shown multiplied by
 				// 100, e.g. 0.15 becomes 15.
 				if (skillEffect.m_AttributeType == CSDatabase.SkillAttributeType.HpLess || (skillEffect.m_AttributeType == CSDatabase.SkillAttributeType.Null && (skillEffect.m_type == 2 || skillEffect.m_type == 3)))
 				{
-					num2 *= 100f;
+					effectValue *= 100f;
 				}
-				text2 = text2.Replace("##", "[FFC800]" + num2.ToString() + "[-]");
-				text += text2;
-				num++;
+				effectText = effectText.Replace("##", "[FFC800]" + effectValue.ToString() + "[-]");
+				addEffectDescription += effectText;
+				effectCount++;
 			}
 		}
-		this.m_AddEffectDescription.text = text + "[-]";
+		this.m_AddEffectDescription.text = addEffectDescription + "[-]";
 		CSUITrainingSuperSkillLearnItem[] skillItem = this.m_SkillItem;
 		for (int j = 0; j < skillItem.Length; j++)
 		{
