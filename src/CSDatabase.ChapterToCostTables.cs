@@ -984,8 +984,8 @@ public partial class CSDatabase
 
             //如果進階卡片的等級超過了最大星等就扣回來
             FragmentInfo fromCard = GetFragmentInfoById(LocalInventory.m_CombineFrom);
-            // The level from the server is capped at the star maximum of the source fragment. When
-            // add is true, the runtime level below keeps that cap.
+            // The level from the server, set by Set above, is capped at the star maximum of the
+            // source fragment.
             if (fromCard != null && LocalInventory.m_lv > fromCard.m_starMaxLv)
                 LocalInventory.m_lv = fromCard.m_starMaxLv;
             
@@ -995,9 +995,6 @@ public partial class CSDatabase
                 LocalInventory.Amount = 1;
                 LocalInventory.m_currentOwn = true;
 
-                //更新runtime卡片資料
-                if (fromCard == null || equip.lv <= fromCard.m_starMaxLv)
-                    LocalInventory.m_lv = equip.lv;
                 if (!m_InventoryOwn.ContainsKey(LocalInventory.m_id))
                 {
                     m_InventoryOwn.Add(LocalInventory.m_id, LocalInventory);
