@@ -70,11 +70,11 @@ public class CSUILogisticsItem : MonoBehaviour
 					LVNow = CSGlobalScript.s_MaxStarCount - 1;
 				}
 				
-				TargetAmount = CombineFrom != null ? CombineFrom.m_condition[LVNow] : TargetAmount;
+				if (CombineFrom != null) TargetAmount = CombineFrom.m_condition[LVNow];
 			}
 			else
 			{
-				TargetAmount = CombineFrom != null ? CombineFrom.m_condition[0] : TargetAmount;
+				if (CombineFrom != null) TargetAmount = CombineFrom.m_condition[0];
 			}
 			
 			if (CombineFrom != null && CombineFrom.Amount >= TargetAmount)
@@ -195,11 +195,11 @@ public class CSUILogisticsItem : MonoBehaviour
 	
 			if (itemInfo.m_currentOwn)
 			{
-				TargetAmount = CombineFrom != null ? CombineFrom.m_condition[itemInfo.m_lv] : TargetAmount;
+				if (CombineFrom != null) TargetAmount = CombineFrom.m_condition[itemInfo.m_lv];
 			}
 			else
 			{
-				TargetAmount = CombineFrom != null ? CombineFrom.m_condition[0] : TargetAmount;
+				if (CombineFrom != null) TargetAmount = CombineFrom.m_condition[0];
 			}
 
 			if (CombineFrom != null && CombineFrom.Amount >= TargetAmount)
