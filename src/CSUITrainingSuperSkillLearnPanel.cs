@@ -269,11 +269,13 @@ public class CSUITrainingSuperSkillLearnPanel : MonoBehaviour {
     public void LevelUpSkillResult(int Error) {
         CSMessageWaitServer.s_instance.SetVisible(false);
 
+        // Pending levels are cleared after every reply, success or error.
+        for(int i = 0; i < m_WaitLearnSkills.Count; i++) {
+            m_WaitLearnSkills[i].m_LearnLevel = 0;
+        }
+
         if(Error != 0) {
             CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get("LevelUpSkill_" + Error), 3f);
-            for(int i = 0; i < m_WaitLearnSkills.Count; i++) {
-                m_WaitLearnSkills[i].m_LearnLevel = 0;
-            }
             return;
         }
         // Uses m_LearnIndex from the last LearnSkill call; costs are read at the pre-upgrade level
@@ -285,11 +287,6 @@ public class CSUITrainingSuperSkillLearnPanel : MonoBehaviour {
         CSUIJumpOutNumberPanel.ShowGeneralCoin(-costdata.m_CoinRequire);
         CSDataCenter.m_PKHallRoad.PT_Amount -= costdata.m_TrainPointRequire;
         SkillEffect.Lv++;
-
-        // Pending levels are cleared after every reply, on success here and on error above.
-        for(int i = 0; i < m_WaitLearnSkills.Count; i++) {
-            m_WaitLearnSkills[i].m_LearnLevel = 0;
-        }
 
         m_LearnSkillCount++;
         RefreshInfo(m_skillInfo, false);
