@@ -63,8 +63,8 @@ public class CSDataManager : MonoBehaviour
 				}
 				else
 				{
-					cSAccount.m_Account = array[0];
-					cSAccount.m_Password = array[1];
+					cSAccount.m_Account = Uri.UnescapeDataString(array[0]);
+					cSAccount.m_Password = Uri.UnescapeDataString(array[1]);
 					cSAccount.m_Type = int.Parse(array[2]);
 				}
 				if (array.Length > 3 && !int.TryParse(array[3], out cSAccount.m_NetworkId))
@@ -73,7 +73,7 @@ public class CSDataManager : MonoBehaviour
 				}
 				if (array.Length > 4)
 				{
-					cSAccount.m_Name = array[4];
+					cSAccount.m_Name = Uri.UnescapeDataString(array[4]);
 				}
 				this.m_Account.Add(cSAccount);
 			}
@@ -252,11 +252,11 @@ public class CSDataManager : MonoBehaviour
 	{
 		return string.Format("{0},{1},{2},{3},{4}", new object[]
 		{
-			Account,
-			Password,
+			Uri.EscapeDataString(Account),
+			Uri.EscapeDataString(Password),
 			Type,
 			NetworkId,
-			Name
+			Uri.EscapeDataString(Name ?? string.Empty)
 		});
 	}
 

@@ -100,8 +100,8 @@ public class CSLoginHttps : MonoBehaviour {
 		strUrl += CSNetworkManager.s_NowNetwork.m_IP;
 		strUrl += "/BALoginServer/Login/";
 		strUrl += sendMessageType;
-		strUrl += "?acc=" + CSInterfaceLogin.s_instance.m_AcccountRecord;
-		strUrl += "&pwd=" + CSInterfaceLogin.s_instance.m_PasswordRecord;
+		strUrl += "?acc=" + Uri.EscapeDataString(CSInterfaceLogin.s_instance.m_AcccountRecord);
+		strUrl += "&pwd=" + Uri.EscapeDataString(CSInterfaceLogin.s_instance.m_PasswordRecord);
 		strUrl += "&type=" + loginType.ToString();
 		strUrl += "&ver=" + CSSceneManager.s_instance.m_Version;
 		

@@ -48,6 +48,23 @@ public class LoginTests
 		Assert.Equal(1, next.GetCurrentType());
 	}
 
+	// Job 2: a password holding the URL's and the saved record's separators ('&', ',') reaches the
+	// login server whole and is read back whole by the next CSDataManager.
+	[Fact]
+	public void PasswordWithSeparatorsIsSentAndKeptWhole()
+	{
+		Scene.Load();
+		CSInterfaceLogin login = Scene.Add<CSInterfaceLogin>();
+		EngineLoop.Step();
+		login.Login("boxer08", "se&cret,08", 1, "se&cret,08");
+		Assert.True(Scene.RunUntil(() => CSDataManager.s_instance.GetCurrentAccount() == "boxer08"), Scene.Log.ToString());
+		Assert.Equal("se&cret,08", Scene.Server.World.Accounts["boxer08"].Pwd);
+
+		CSDataManager next = Scene.Add<CSDataManager>();
+		Assert.Equal("se&cret,08", next.GetCurrentPassword());
+		Assert.Equal(1, next.GetCurrentType());
+	}
+
 	// Job 2: a server picked in the list becomes the network the login uses (the offline row,
 	// connection "0", answers without the login server), and the account remembers it.
 	[Fact]
