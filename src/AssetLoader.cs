@@ -589,7 +589,7 @@ public class AssetLoader : MonoBehaviour
 
                 if (tabSplitDatas[0] == "@default_version")
                 {
-                    m_Version = int.Parse(tabSplitDatas[1]);
+                    m_Version = m_defaultVersion = int.Parse(tabSplitDatas[1]);
                 }
 				else if (tabSplitDatas[0] == "@bundle")
 				{

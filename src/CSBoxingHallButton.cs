@@ -130,10 +130,10 @@ public class CSBoxingHallButton : MonoBehaviour {
                 CSUILogisticsMenu.instance.OnCheerleadingClick();
                 break;
             case BOXINGHALLBUTTONTYPE.SUPPLY_CAMPSTOOL:
-                CSUILogisticsMenu.instance.OnMouthguardClick();
+                CSUILogisticsMenu.instance.OnFoldingStoolClick();
                 break;
             case BOXINGHALLBUTTONTYPE.SUPPLY_GUARD:
-                CSUILogisticsMenu.instance.OnFoldingStoolClick();
+                CSUILogisticsMenu.instance.OnMouthguardClick();
                 break;
             case BOXINGHALLBUTTONTYPE.CHANGE_ROLE:
                 CSUIBoxingHallMenu.instance.OnCharacterClick();

@@ -259,9 +259,9 @@ public class CSFavorite_FightInfo : MonoBehaviour {
         info.m_speedJ.text = roleManager.m_RoleData.m_Speed_Jab + "";
         info.m_speedH.text = roleManager.m_RoleData.m_Speed_Hook + "";
         info.m_speedU.text = roleManager.m_RoleData.m_Speed_Uppercut + "";
-        info.m_atkJ.text = roleManager.m_RoleData.m_Speed_Jab + "";
-        info.m_atkH.text = roleManager.m_RoleData.m_Speed_Hook + "";
-        info.m_atkU.text = roleManager.m_RoleData.m_Speed_Uppercut + "";
+        info.m_atkJ.text = roleManager.m_RoleData.m_ATK_Jab + "";
+        info.m_atkH.text = roleManager.m_RoleData.m_ATK_Hook + "";
+        info.m_atkU.text = roleManager.m_RoleData.m_ATK_Uppercut + "";
 
         info.m_indexATK.text = roleManager.m_RoleData.IndexAttackTotalSuccess + "/" + roleManager.m_RoleData.IndexAttackTotal;
         info.m_indexDodge.text = roleManager.m_RoleData.IndexDodgeSuccess + "/" + roleManager.m_RoleData.IndexDodge;

@@ -304,7 +304,7 @@ public class CSInterfaceIAPItem : MonoBehaviour
 	void Update(){
 		if (m_Titel.text == "3750 เพชร" || m_Titel.text == "3750 Daimond")
 		{
-            m_Titel.text = "3750 เพชร [FF0000FF] +750[-]";
+            m_Titel.text += " [FF0000FF] +750[-]";
             m_DoubleValue.text = "20%";
             m_Double.gameObject.SetActive(true);
 		}

@@ -273,7 +273,7 @@ public class CSUIEquipAccessoryInsertPanel : MonoBehaviour
         _index2 = AddEquipDetailAttribute(valuelist.CritDamage, _index, _index2,
             "CriticalDamageLevel", "AddDamagePercentage",0.5f);
         _index2 = AddEquipDetailAttribute(valuelist.BloodReply, _index, _index2,
-            "CriticalDamageLevel", "AddDamagePercentage", 0.02f, true, 1.0f);
+            "RecoverLevel", "RecoverPerSecond", 0.02f, true, 1.0f);
 
         var fragment = CSDatabase.instance.GetFragmentInfoById(m_itemInfo.m_CombineFrom);
         // An item with no fragment recipe cannot be inserted or crafted from here, so the button

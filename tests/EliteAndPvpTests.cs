@@ -174,6 +174,18 @@ public class EliteAndPvpTests
 		Assert.True(Scene.RunUntil(() => CSUIsManager.s_FrontList.Contains("InterfacePVP")), Scene.Log.ToString());
 		Assert.Same(foe, CSGameManager.s_PVP_Opponent);
 		CSGameManager game = Fight();
+		// The fight-info panel, switched on, shows each fighter's attack and speed apart, one label each.
+		CSFavorite_FightInfo info = CSFavorite_FightInfo.s_instance;
+		CSFavorite_FightInfo.CSInfo[] sides = { new CSFavorite_FightInfo.CSInfo(), new CSFavorite_FightInfo.CSInfo() };
+		foreach (CSFavorite_FightInfo.CSInfo side in sides)
+			foreach (FieldInfo label in typeof(CSFavorite_FightInfo.CSInfo).GetFields()) label.SetValue(side, Part<UILabel>(info));
+		Field(info, "m_Role").SetValue(info, sides);
+		info.m_Plane.SetActive(true);
+		EngineLoop.Step();
+		info.m_Plane.SetActive(false);
+		Assert.Equal(game.m_RolePlayer.m_RoleData.m_ATK_Jab + "", sides[0].m_atkJ.text);
+		Assert.Equal(game.m_RolePlayer.m_RoleData.m_Speed_Jab + "", sides[0].m_speedJ.text);
+		Assert.NotEqual(sides[0].m_speedJ.text, sides[0].m_atkJ.text);
 		Assert.Equal(CSDataCenter.s_PVP_TimesMax - 1, CSDataCenter.s_instance.m_PVP_Times);
 		Assert.Equal(1, stored.PvpTimes);
 		Win(game);

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -30,5 +31,22 @@ public class LobbyTests
 		Scene.RunUntil(() => false, 60);
 		Assert.Same(lobby, CSInterfaceLobby.s_instance);
 		Assert.DoesNotContain("Exception", Scene.Log.ToString(logged, Scene.Log.Length - logged));
+	}
+
+	// The boxing hall's folding stool and mouthguard supply buttons each open their own list (which
+	// stops at its first row, prefab content).
+	[Fact]
+	public void SupplyButtonsOpenTheirOwnList()
+	{
+		Scene.Load();
+		Scene.LogIn("lobby02", "secret01");
+		Scene.Add<CSUILogisticsMenu>();
+		CSUILogisticsItemList list = Scene.Add<CSUILogisticsItemList>();
+		CSBoxingHallButton button = Scene.Add<CSBoxingHallButton>();
+		EngineLoop.Step();
+		try { button.OnPanelSwitch(CSBoxingHallButton.BOXINGHALLBUTTONTYPE.SUPPLY_CAMPSTOOL); } catch (NullReferenceException) { }
+		Assert.Equal(CSDatabase.LogisticsType.FoldingStool, list.logisticsType);
+		try { button.OnPanelSwitch(CSBoxingHallButton.BOXINGHALLBUTTONTYPE.SUPPLY_GUARD); } catch (NullReferenceException) { }
+		Assert.Equal(CSDatabase.LogisticsType.Mouthguard, list.logisticsType);
 	}
 }

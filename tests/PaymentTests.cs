@@ -61,6 +61,18 @@ public class PaymentTests
 		}
 	}
 
+	// The 3750 diamond product's row adds its bonus to the title it was given, in that title's language.
+	[Fact]
+	public void ProductTitleKeepsItsLanguage()
+	{
+		Scene.Load();
+		CSInterfaceIAPItem row = Scene.Add<CSInterfaceIAPItem>();
+		try { row.SetData(null, new CSIAP { m_ItemName = "3750 Daimond" }, new CSIAPManager.ProductInfo()); } catch (NullReferenceException) { }
+		UILabel title = Array.Find(row.gameObject.GetComponentsInChildren<UILabel>(), l => l.text == "3750 Daimond");
+		EngineLoop.Step();
+		Assert.StartsWith("3750 Daimond", title.text);
+	}
+
 	// What the lobby loading asks for (the products, then the billing service's inventory) and the IAP
 	// screen that lists them.
 	static CSInterfaceIAP Products()
