@@ -15,11 +15,7 @@ public class BuyRoleS2C : CSCommunication.Receiver
             return;
         }
 
-        // Listeners are told before the item data is stored, so they see the store as it was
-        // before this reward.
         int res = int.Parse(param[key].ToString());
-        if (onRespond != null)
-            onRespond(res);
 
         if (param.ContainsKey(CSPacketKey.key_change_reward))
         {
@@ -41,5 +37,9 @@ public class BuyRoleS2C : CSCommunication.Receiver
                 }
             }
         }
+
+        // Listeners are told after the item data is stored, so they see the store with this reward.
+        if (onRespond != null)
+            onRespond(res);
     }
 }

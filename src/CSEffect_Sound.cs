@@ -39,19 +39,19 @@ public class CSEffect_Sound : CSEffect_Base {
         {
             return;
         }
-        // When sound is off, both the sound and the notification are skipped.
+        // When sound is off, only the sound is skipped; the target is still notified.
         if (CSAudioManager.IsSound)
         {
             if (m_Sound != null)
             {
                 m_Sound.Play();
             }
+        }
 
-            if (m_TargetObject != null)
-            {
-                // The sender is passed as the argument, and a missing receiver is allowed here.
-                m_TargetObject.SendMessage(m_FunName, gameObject, SendMessageOptions.DontRequireReceiver);
-            }
+        if (m_TargetObject != null)
+        {
+            // The sender is passed as the argument, and a missing receiver is allowed here.
+            m_TargetObject.SendMessage(m_FunName, gameObject, SendMessageOptions.DontRequireReceiver);
         }
     }
 }

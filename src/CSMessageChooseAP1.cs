@@ -241,8 +241,24 @@ public class CSMessageChooseAP1 : MonoBehaviour
             return;
         }
 
-        // On success, only Close runs: no AP, item count or callback is updated in this variant.
         this.Close();
+
+        // The local stack drops by one and AP rises by the item's effect value, matching the
+        // single item sent in ClickUse.
+        --m_ItemInfo.Amount;
+
+        CSDataCenter.m_PKHallRoad.AP += m_ItemInfo.m_effectValue;
+
+        string HitMessage = Localization.Get( "Message_RecoveryAP" );
+        HitMessage = HitMessage.Replace( "##", CSMessage.s_Color + m_ItemInfo.m_effectValue.ToString() + "[-]" );
+
+        CSMessageDisplay.s_instance.OnMessageDisplay( HitMessage, 3.0f );
+
+        if ( null != m_UseCallback )
+        {
+            m_UseCallback();
+            m_UseCallback = null;
+        }
 	}
 
 	public void ClickCancel()

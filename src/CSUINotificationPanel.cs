@@ -64,9 +64,9 @@ public class CSUINotificationPanel : MonoBehaviour
 
     public void OnCloseClick()
     {
-        // The callback runs before the close animation starts, not after it.
-        if (m_onClose != null) m_onClose();
+        // The close animation starts before the callback runs, so a Show from the callback is kept.
         DropPanel();
+        if (m_onClose != null) m_onClose();
     }
 
     public static void Show(string message, Action onClose)

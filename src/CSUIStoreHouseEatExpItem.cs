@@ -159,10 +159,10 @@ public class CSUIStoreHouseEatExpItem : MonoBehaviour
 
         // A role at the player's level with a full bar cannot take more experience. Below that
         // level, overflow is turned into level-ups.
-        if (m_PacketRoleInfo.LV >= CSDataCenter.m_PKHallRoad.LV)
+        if (m_CharacterRealLevel >= CSDataCenter.m_PKHallRoad.LV)
         {
-            int tempMaxExp = CSDatabase.instance.GetRoleExp(m_PacketRoleInfo.LV);
-            if (m_PacketRoleInfo.Exp >= tempMaxExp)
+            int tempMaxExp = CSDatabase.instance.GetRoleExp(m_CharacterRealLevel);
+            if (m_CharacterRealExp >= tempMaxExp)
             {
                 CSMessageDisplay.s_instance.OnMessageDisplay(Localization.Get("ExpIsMax"), 3f);
                 return;
@@ -332,13 +332,18 @@ public class CSUIStoreHouseEatExpItem : MonoBehaviour
                 tempOffLineParams.Add("id", m_UIStoreHouseEatExpPanel.UsingItem.m_id);
                 tempOffLineParams.Add("amount", m_EatCountValue);
                 tempOffLineParams.Add("role_id", m_PacketRoleInfo.RoleID);
-				tempOffLineParams.Add("role_lv", m_PacketRoleInfo.LV);
-				tempOffLineParams.Add("role_exp", m_PacketRoleInfo.Exp);
+				tempOffLineParams.Add("role_lv", m_CharacterRealLevel);
+				tempOffLineParams.Add("role_exp", m_CharacterRealExp);
             }
             // The callback is held in a single static slot. Cards are submitted one at a time
             // through DoEat, so only one card's callback is set at once.
             CSUIItemInfo.s_UseItemCallback = UseItemCallback;
             CSUIItemInfo.instance.UseItem(m_UIStoreHouseEatExpPanel.UsingItem.m_id, m_EatCountValue, m_PacketRoleInfo.RoleID, tempOffLineParams);
+        }
+        else
+        {
+            // Nothing can be submitted without the item screen: the card gives up as on a failed reply.
+            UseItemCallback(false);
         }
     }
 

@@ -31,6 +31,41 @@ public class EquipmentTests
 		Assert.True(string.IsNullOrEmpty(CSDataCenter.m_PKRoleInfo.EquipIn[5]));
 	}
 
+	// The storehouse's feed panel (one card per role) with an exp drink: closing it hands each card's
+	// count to the item screen, or, with no item screen, gives the count up and still ends. A role at
+	// the player's level fills its bar with one drink; a second quick tap is refused, not counted.
+	[Fact]
+	public void FeedPanelCountsOnlyWhatTheRoleTakesAndAlwaysCloses()
+	{
+		Scene.Load();
+		GameServer.Player stored = Scene.Held("equipfeed01", p => p.Items["0201002"] = 5);
+		Scene.LogIn("equipfeed01", "secret01", false);
+		CSUIStoreHouseEatExpPanel panel = Scene.Add<CSUIStoreHouseEatExpPanel>();
+		CSUIStoreHouseEatExpItem row = Scene.Add<CSUIStoreHouseEatExpItem>();
+		Object.Destroy(row.m_UIStoreHouseEatExpPanel.gameObject);
+		row.m_UIStoreHouseEatExpPanel = panel;
+		panel.m_UIStoreHouseEatExpItem = row;
+		panel.UsingItem = CSDatabase.instance.GetItemInfoById("0201002");
+		EngineLoop.Step();
+		CSUIStoreHouseEatExpItem card = System.Array.Find(panel.m_ContentPanret.gameObject.GetComponentsInChildren<CSUIStoreHouseEatExpItem>(), c => c.m_RoleIcon.spriteName == "head_" + stored.LastUse);
+
+		card.OnClickEat();
+		Scene.RunUntil(() => false, 15);
+		panel.DropPanel();
+		Assert.Equal(0, panel.EatCount);
+		Assert.Equal(string.Empty, card.m_EatCount.text);
+		Assert.Equal(5, stored.ItemCount("0201002"));
+
+		Scene.Add<CSUIItemInfo>().BringPanel(panel.UsingItem);
+		card.OnClickEat();
+		card.OnClickEat();
+		Assert.Equal(1, panel.EatCount);
+		Assert.Equal(Localization.Get("ExpIsMax"), CSMessageDisplay.s_instance.m_Message.text);
+		panel.DropPanel();
+		Assert.True(Scene.RunUntil(() => panel.EatCount == 0), Scene.Log.ToString());
+		Assert.Equal(4, stored.ItemCount("0201002"));
+	}
+
 	[Fact]
 	public void FragmentStarAndQualityRulesFollowTheTables()
 	{

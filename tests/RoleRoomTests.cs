@@ -155,6 +155,13 @@ public class RoleRoomTests
 
 			audio.SetSoundVolume(0);
 			Assert.Equal(int.MaxValue, audio.PlaySound(true, 0));
+			// With the sound off, a sound effect still tells its target when its delay is over.
+			Notified target = Scene.Add<Notified>();
+			CSEffect_Sound effect = Scene.Add<CSEffect_Sound>();
+			effect.m_TargetObject = target.gameObject;
+			effect.m_FunName = "Done";
+			effect.Play();
+			Assert.True(Scene.RunUntil(() => target.Count == 1, 5));
 			audio.SetSoundVolume(100);
 			Assert.NotEqual(int.MaxValue, audio.PlaySound(true, 0));
 			Assert.Equal(100, audio.GetSound());
@@ -165,4 +172,12 @@ public class RoleRoomTests
 			audio.SetSoundVolume(50);
 		}
 	}
+}
+
+// A sound effect's target: counts the effect's message.
+public class Notified : MonoBehaviour
+{
+	public int Count;
+
+	void Done(GameObject sender) { Count++; }
 }

@@ -138,7 +138,7 @@ public class StoreTests
 	}
 
 	// The AP popup's use button spends one of the player's AP drinks on the server, which adds the
-	// drink's AP to the player.
+	// drink's AP to the player; the client counts the drink and the AP alike and calls the popup's caller back.
 	[Fact]
 	public void ApPopupUsesTheApItem()
 	{
@@ -150,10 +150,14 @@ public class StoreTests
 		int had = stored.ItemCount(drink.m_id), apBefore = stored.Ap;
 		Assert.True(had > 0);
 		// Shown as the AP button shows it: it picks the item, then stops at the item icon (prefab content).
-		try { ap.OnMessageDisplay(null); } catch (NullReferenceException) { }
+		bool calledBack = false;
+		try { ap.OnMessageDisplay(() => calledBack = true); } catch (NullReferenceException) { }
 		Assert.Equal(0, Answer<Hashtable>("UseItemC2S", h => UseItemS2C.onRespond += h, h => UseItemS2C.onRespond -= h, ap.ClickUse));
 		Assert.Equal(had - 1, stored.ItemCount(drink.m_id));
 		Assert.Equal(apBefore + drink.m_effectValue, stored.Ap);
+		Assert.Equal(stored.ItemCount(drink.m_id), drink.Amount);
+		Assert.Equal(stored.Ap, CSDataCenter.m_PKHallRoad.AP);
+		Assert.True(calledBack);
 	}
 
 	// The good's detail popup as the store's ClickItem opens it, and its buy button; the reply's code, or -1
